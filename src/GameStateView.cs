@@ -61,7 +61,7 @@ public class GameStateView : MonoBehaviour
 		if (!isBonusLevel) {
 			if(GameManager.Instance.gameMode == GameModes.CliffJump) {
 				StartCoroutine(AnimateCliffStateScore(1f));
-			} else if(GameManager.Instance.gameMode == GameModes.RaceMode) {
+			} else if(GameManager.Instance.gameMode == GameModes.Race) {
 				StartCoroutine(AnimateRaceStateScore(1f));
 			}
 		} else {

@@ -88,7 +88,7 @@ public class UiEventManager : MonoBehaviour
 	
 	void SetSkierOnMain()
 	{
-		if (GlobalUtility.playerType == PlayerType.Male) 
+		if (GlobalUtility.playerType == PlayerType.Man) 
 		{
 			femaleSkier.SetActive(false);
 			maleSkier.SetActive(true);

@@ -96,7 +96,7 @@ public class UIGrid : MonoBehaviour
 		foreach (Transform child in transform)
 		{
 			if (!child.gameObject.activeSelf) continue;
-			child.localPosition = new Vector3(cellWidth * i, -cellHeight * i, 0f);
+			child.localPosition = new Vector3(cellWidth * i, cellHeight * -i, 0f);
 			i++;
 		}
 	}

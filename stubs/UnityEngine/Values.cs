@@ -23,7 +23,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { No, Hard, Soft }
 	public class Light : Behaviour { public LightShadows shadows; public float intensity = 1f; public Color color = Color.white; }
 
 	public class Texture : Object { public int width, height; }
@@ -38,11 +38,14 @@ namespace UnityEngine
 	{
 		public Texture mainTexture;
 		public Color color = Color.white;
+		public Vector2 mainTextureOffset;
+		public void SetTextureOffset(string property, Vector2 offset) { mainTextureOffset = offset; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
+		public string sortingLayerName = "Default";
 		public Material[] materials = { new Material() };
 		public Material material { get { return materials[0]; } set { materials[0] = value; } }
 	}

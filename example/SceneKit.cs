@@ -1,0 +1,75 @@
+// What a scene file would hold, built in code: the helpers the scene builders share.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static partial class Scenes
+{
+	public static void Register()
+	{
+		Engine.RegisterScene(0, Menu);
+		Engine.RegisterScene(1, Slope);
+		Engine.RegisterScene(2, Bonus);
+		for (int i = 3; i <= 5; i++) { int n = i; Engine.RegisterScene(n, () => Video(n)); }
+	}
+
+	/// <summary>Every live object, inactive ones too.</summary>
+	public static IEnumerable<GameObject> All() => Object.FindObjectsOfType<Transform>().Select(t => t.root).Distinct().SelectMany(r => Tree(r.gameObject));
+	static IEnumerable<GameObject> Tree(GameObject g) => new[] { g }.Concat(g.transform.children().SelectMany(c => Tree(c.gameObject)));
+	static IEnumerable<Transform> children(this Transform t) { foreach (Transform c in t) yield return c; }
+
+	public static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+	/// <summary>A new object under parent, with the given tag and components.</summary>
+	public static GameObject Make(string name, Transform parent = null, string tag = null, params Type[] components)
+	{
+		GameObject g = new GameObject(name);
+		if (parent != null) g.transform.SetParent(parent, false);
+		if (tag != null) g.tag = tag;
+		foreach (Type t in components) g.AddComponent(t);
+		return g;
+	}
+
+	/// <summary>A new object under parent holding one component T.</summary>
+	public static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component
+	{
+		GameObject g = Make(name, parent);
+		g.SetActive(active);
+		return g.AddComponent<T>();
+	}
+
+	/// <summary>A label under parent, with its text.</summary>
+	public static UILabel Label(string name, Transform parent, string text = "")
+	{
+		UILabel l = Add<UILabel>(name, parent);
+		l.text = text;
+		return l;
+	}
+
+	/// <summary>
+	/// Fills the unset fields of a component that hold plain engine or widget objects with a child of that
+	/// name (blank art for textures, materials and sprites); fields of the game's own scripts are wired by hand.
+	/// </summary>
+	public static T Wire<T>(T component) where T : Component
+	{
+		foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			Type t = f.FieldType;
+			if (f.GetValue(component) is Object o && o) continue;
+			if (t == typeof(GameObject)) f.SetValue(component, Make(f.Name, component.transform));
+			else if (t == typeof(Transform)) f.SetValue(component, Make(f.Name, component.transform).transform);
+			else if (typeof(Component).IsAssignableFrom(t) && t.Assembly == typeof(Engine).Assembly && !t.IsAbstract)
+				f.SetValue(component, Make(f.Name, component.transform).AddComponent(t));
+			else if (t == typeof(Texture) || t == typeof(Texture2D)) f.SetValue(component, new Texture2D(4, 4) { name = f.Name });
+			else if (typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+				f.SetValue(component, Activator.CreateInstance(t));
+		}
+		return component;
+	}
+
+	/// <summary>Blank placeholder art.</summary>
+	public static T[] Blank<T>(int count) where T : Object, new() => Enumerable.Range(0, count).Select(i => new T { name = typeof(T).Name + i }).ToArray();
+}
