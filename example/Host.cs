@@ -48,6 +48,7 @@ public class Host : IDisposable
 					break;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0], true)); Engine.Frame(); break;
 				case "wait": Engine.Run(Number(args[0])); break;
+				case "set": Set(FindAny(args[0]) ?? throw new ArgumentException(), words[1].Substring(args[0].Length).Trim()); Engine.Frame(); break;
 				case "look": result = Look(); break;
 				default: result = "unknown command: " + words[0]; break;
 			}
@@ -58,6 +59,14 @@ public class Host : IDisposable
 		return (printed + result).TrimEnd();
 	}
 
+	/// <summary>Types into an input, drags a slider or flips a toggle on the named object.</summary>
+	static void Set(GameObject g, string value)
+	{
+		if (g.GetComponent<UIInput>() != null) g.GetComponent<UIInput>().value = value;
+		else if (g.GetComponent<UISlider>() != null) g.GetComponent<UISlider>().value = Number(value);
+		else g.GetComponent<UIToggle>().value = bool.Parse(value);
+	}
+
 	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
 	/// <summary>Calls a public handler of the live component, as a wired button does.</summary>
@@ -65,7 +74,11 @@ public class Host : IDisposable
 	{
 		int dot = target.LastIndexOf('.');
 		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
-		MonoBehaviour component = Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == typeName);
+		// The live one, the one holding the named argument first (a list centring on its item); else an inactive
+		// one, as a button's event calls its target wherever it sits.
+		MonoBehaviour[] all = Scenes.All().SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(b => b.GetType().Name == typeName).ToArray();
+		GameObject near = arg == null ? null : FindAny(arg);
+		MonoBehaviour component = all.Where(b => b.isActiveAndEnabled).OrderBy(b => near != null && near.transform.IsChildOf(b.transform) ? 0 : 1).FirstOrDefault() ?? all.FirstOrDefault();
 		if (component == null) return "no live " + typeName;
 		MethodInfo m = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));

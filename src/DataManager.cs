@@ -27,10 +27,10 @@ public class DataManager : MonoBehaviour {
 		return "LEVEL" + level + "_" + field;
 	}
 
-	// Level 1 starts at Beginner, level 2 at Difficult; practice and bonus keep the chosen difficulty.
+	// Level 1 starts at Beginner, level 2 at Difficult; practice and bonus keep the chosen difficulty (Beginner before any).
 	static Difficulty StartDifficulty(int level)
 	{
-		return level == 1 ? Difficulty.Beginner : level == 2 ? Difficulty.Difficult : GlobalUtility.difficulty;
+		return level == 1 || level > 2 && GlobalUtility.difficulty == Difficulty.None ? Difficulty.Beginner : level == 2 ? Difficulty.Difficult : GlobalUtility.difficulty;
 	}
 
 	public static LevelProgressTemplate LoadProgress(int level)

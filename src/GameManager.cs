@@ -740,7 +740,7 @@ public class GameManager : MonoBehaviour {
 							if(SoundManager.instance != null)
 								SoundManager.instance.CliffRacePracticeMusicStop(2f);
 							if(gameMode != GameModes.CliffJump) {
-								ShowLoadingScreen ();StartCoroutine(LoadSceneAsync(0));
+								ShowLoadingScreen ();StartCoroutine(LoadSceneAsync(0));yield break;
 							}
 						}
 						

@@ -355,7 +355,7 @@ public class InGameView : BaseView {
         HuckItCharacterControllerNew.onChrash += OnCharacterCrash;
         GameManager.Instance.updateLevelDetails += UpdateLevelDetails;
         TierSelection.instance.SetTier += SetCurrentTier;
-        if (GlobalUtility.difficulty > Difficulty.Beginner)
+        if (GlobalUtility.difficulty >= Difficulty.Beginner)
         {
             if (GlobalUtility.difficulty == Difficulty.Beginner)
             {

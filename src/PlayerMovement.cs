@@ -9,8 +9,8 @@ using System.Collections.Generic;
 public class PlayerMovement : MonoBehaviour {
 
 	/// <summary>
-	/// Static, so it outlives a scene reload; Update, jumping and steering all stop while it is
-	/// true, and StartAgain clears it after a revive.
+	/// Update, jumping and steering all stop while it is true; Start clears it for each round,
+	/// StartAgain after a revive.
 	/// </summary>
 	public static bool isGameOver;
 	private delegate void SpeedReset ();
@@ -175,6 +175,7 @@ public class PlayerMovement : MonoBehaviour {
             Singleton<CustomAdView>.Instance.LoadCustomAd();
         }
         score = 0;
+        isGameOver = false;
         snowParticle.GetComponent<Renderer>().sortingLayerName="SnowParticle";
         canJump = true;
         canDie = true;

@@ -178,6 +178,7 @@ public class ShopPanelManager: MonoBehaviour
                                 mainScreenCharacterOnlyCamera.SetActive (true);
                         }
                 }
+
 		}
 		
 		void OnDisable()
@@ -185,11 +186,12 @@ public class ShopPanelManager: MonoBehaviour
                 if (mainScreenCharacterOnlyCamera != null) {
                         mainScreenCharacterOnlyCamera.SetActive (false);
                 }
+
 		}
 
 		public void Initialize()
 		{
-			DeInitialize ();
+
 			InAppPurchaseManager.onInAppPurchaseSuccess += PurchaseSkiFromShop;
 			InAppPurchaseManager.onManagedItemRestore += RestorePurchaseFromShop;
 			InAppPurchaseManager.onInAppPurchaseFail += FailPurchseFromShop;

@@ -120,9 +120,19 @@ public class UICenterOnChild : MonoBehaviour
 		if (onCenterManually != null) onCenterManually();
 	}
 
+	bool moving;
+
+	// The list springs to the target and reports the end of the move on a later frame, once.
 	public void CenterOn(Transform target)
 	{
 		centeredObject = target.gameObject;
+		moving = true;
+	}
+
+	void Update()
+	{
+		if (!moving) return;
+		moving = false;
 		if (onCenterFinished != null) onCenterFinished();
 	}
 }

@@ -15,7 +15,8 @@ public class InAppPurchaseManager : MonoBehaviour
 	public static event Action<string> onInAppPurchaseFail;
 	public static event Action<InAppProducts> onManagedItemRestore;
 
-	static readonly HashSet<InAppProducts> paid = new HashSet<InAppProducts>();
+	// A plain list, not readonly: a restart of the app (TestGame.ClearStatics) forgets what a test marked paid.
+	static List<InAppProducts> paid = new List<InAppProducts>();
 	static InAppPurchaseManager live;
 
 	public static InAppPurchaseManager Instance
@@ -28,7 +29,7 @@ public class InAppPurchaseManager : MonoBehaviour
 		}
 	}
 
-	public static void SetPaid(InAppProducts product) { paid.Add(product); }
+	public static void SetPaid(InAppProducts product) { if (!paid.Contains(product)) paid.Add(product); }
 
 	static InAppProductsTypes TypeOf(InAppProducts product)
 	{

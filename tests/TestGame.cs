@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -32,8 +33,18 @@ public sealed class TestGame : IDisposable
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				t.TypeInitializer?.Invoke(null, null);
+				if (t.TypeInitializer != null) RunInitializer(t.TypeInitializer);
 			}
+	}
+
+	// Reflection's Invoke does not run a type initializer twice; a call from emitted code does.
+	static void RunInitializer(ConstructorInfo initializer)
+	{
+		DynamicMethod call = new DynamicMethod("init", null, null, initializer.DeclaringType, true);
+		ILGenerator il = call.GetILGenerator();
+		il.Emit(OpCodes.Call, initializer);
+		il.Emit(OpCodes.Ret);
+		call.Invoke(null, null);
 	}
 
 	/// <summary>Restarts the app: statics cleared and scene 0 loaded again, the PlayerPrefs file kept.</summary>

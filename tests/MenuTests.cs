@@ -1,0 +1,273 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using IAP = InAppPurchaseManager.InAppProducts;
+
+/// <summary>The main menu (scene 0): its panels, level and difficulty choice, settings, shop, store, account and leaderboard.</summary>
+public class MenuTests
+{
+	static GameObject Obj(string path)
+	{
+		string[] p = path.Split(new[] { '/' }, 2);
+		return p.Length == 1 ? Host.FindAny(path) : Host.FindAny(p[0]).transform.Find(p[1]).gameObject;
+	}
+	static bool On(string path) => Obj(path).activeInHierarchy;
+	static string Text(string path) => Obj(path).GetComponent<UILabel>().text;
+	static string Get(string call) => new WWW(GlobalUtility.GetHostName(false) + call).text;
+
+	[Fact]
+	public void MainMenuPlaysMusicShowsSkierAndOpensPanelsWithSounds()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("wait 1.2");
+			Assert.True(AudioController.IsPlaying("MainMenuMusic"));
+			Assert.True(On("MaleSkier") && !Obj("Skier/FemaleSkier").activeSelf);
+			foreach (string[] p in new[] { new[] { "SettingButtonClickAtMain", "BackButtonClickAtSetting", "SettingPanel" },
+				new[] { "ShopButtonClickAtMain", "BackButtonClickAtShop", "ShopPanel" }, new[] { "LeaderBoardButtonClickAtMain", "BackButtonClickAtLeadeboard", "LeaderboardPanel" },
+				new[] { "PlayButtonClickAtMain", "BackButtonClickAtPlay", "PlayPanel" }, new[] { "SponsorButtonClick", "BackButtonClickAtSponsorPanel", "SponsorPanel" },
+				new[] { "CreditsButtonClick", "BackButtonClickAtCreditPanel", "CreditPanel" }, new[] { "HelpButtonClick", "BackButtonClickAtHelpPanel", "HelpPanel" } })
+			{
+				AudioController.Stop("MainMenuForwardButton");
+				game.Do("tap UiEventManager.On" + p[0]);
+				Assert.Contains("panel UI Root/" + p[2] + "\n", Host.Look());
+				Assert.True(AudioController.IsPlaying("MainMenuForwardButton"));
+				AudioController.Stop("MainMenuBackButton");
+				game.Do("tap UiEventManager.On" + p[1]);
+				Assert.DoesNotContain("panel UI Root/" + p[2] + "\n", Host.Look());
+				Assert.True(AudioController.IsPlaying("MainMenuBackButton"));
+			}
+		}
+	}
+
+	[Fact]
+	public void LevelChoiceLocksLevel2OffersBonusOnceThenOpensDifficulty()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel2ButtonClick");
+			Assert.True(On("Level2/$/Lock") && !On("Level Bonus/$") && On("NextButton/disable"));
+			game.Do("tap PlayPanelManager.OnLevel1ButtonClick", "tap PlayPanelManager.OnNextButtonClick");
+			Assert.True(On("PlayPanel/TryBonusRound"));
+			game.Do("tap PlayPanelManager.HideTryBonusRoundPopup", "wait 0.1");
+			Assert.True(On("DifficultyPanel") && !On("UI Root/PlayPanel") && GlobalUtility.currentLevel == 1);
+			game.Do("tap UiEventManager.OnBackButtonClickAtDifficulty", "tap PlayPanelManager.OnNextButtonClick");
+			Assert.False(On("PlayPanel/TryBonusRound"));
+		}
+	}
+
+	[Fact]
+	public void ClearedLevel1UnlocksLevel2AndAsksToResetBeforeReplay()
+	{
+		using (var game = new TestGame())
+		{
+			DataManager.instance.SetProgressForCompletedLevel(1);
+			PlayerPrefs.SetInt("BONUS_ROUND_FOR_FIRST_TIME", 1);
+			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "wait 0.1");
+			Assert.True(On("Level1/CompletedMark") && !On("Level2/$") && On("Level1/LevelSelected"));
+			game.Do("tap PlayPanelManager.OnNextButtonClick");
+			Assert.True(On("PlayPanel/ResetConfirmation") && !On("DifficultyPanel"));
+			game.Do("tap PlayPanelManager.OnOKClickAtResetConfirm");
+			Assert.False(DataManager.LoadProgress(1).isCleared);
+			Assert.True(On("DifficultyPanel"));
+		}
+	}
+
+	[Fact]
+	public void TryingTheBonusRoundLoadsSceneTwo()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnNextButtonClick", "tap PlayPanelManager.OnTryBonusRound", "wait 2");
+			Assert.Equal(4, GlobalUtility.currentLevel);
+			Assert.Equal(2, Application.loadedLevel);
+		}
+	}
+
+	[Fact]
+	public void DifficultyChoiceLocksFromProgressAndPlayLoadsTheSlope()
+	{
+		using (var game = new TestGame())
+		{
+			DataManager.instance.SetGameProgressLocally(new LevelProgressTemplate { difficulty = Difficulty.Difficult }, 1);
+			PlayerPrefs.SetInt("BONUS_ROUND_FOR_FIRST_TIME", 1);
+			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnNextButtonClick", "wait 0.1");
+			Assert.True(On("DiffBeg/CompletedMark") && On("DiffInt/CompletedMark") && !On("Diff1/Lock") && On("Diff2/Lock") && On("Diff1/LevelSelected"));
+			game.Do("tap DifficultyPanelManager.OnDifficulty2ButtonClick", "tap DifficultyPanelManager.AutoNext", "wait 1.5");
+			Assert.True(On("DifficultyPanel/LockedMessage") && On("PlayButton/disable") && Application.loadedLevel == 0);
+			game.Do("tap DifficultyPanelManager.OnOkButtonClickAtMSG", "tap DifficultyPanelManager.OnDifficulty1ButtonClick", "tap UiEventManager.OnPlayButtonClickAtDifficulty");
+			Assert.True(On("UI Root/Loading"));
+			game.Do("wait 2");
+			Assert.Equal(1, Application.loadedLevel);
+			Assert.Equal(Difficulty.Difficult, GlobalUtility.difficulty);
+		}
+	}
+
+	[Fact]
+	public void PracticeLoadsTheSlopeInPracticeMode()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 2");
+			Assert.Equal(1, Application.loadedLevel);
+			Assert.True(GlobalUtility.gameMode == GameModes.Practice && GlobalUtility.currentLevel == 3);
+		}
+	}
+
+	[Fact]
+	public void SettingsTogglesAndVolumesAreSavedAppliedAndKept()
+	{
+		using (var game = new TestGame())
+		{
+			var toggles = new[] { ("FlipControls", "FlipControls", 0), ("JumpControl", "JumpControls", 1), ("Shadows", "Shadows", 0), ("FX", "FX", 1),
+				("Facebook", "FacebookPost", 0), ("Instagram", "InstagramPost", 0), ("Google", "GooglePost", 0), ("YelloArrow", "YellowArrow", 1) };
+			game.Do("tap UiEventManager.OnSettingButtonClickAtMain", "set musicScrollBar 0.4", "tap SettingPanelManager.OnMusicVolumeChanges",
+				"set soundScrollBar 0.25", "tap SettingPanelManager.OnSoundFXVolumeChanges");
+			foreach (var t in toggles) game.Do("tap SettingPanelManager.On" + t.Item1 + "ToggleClick");
+			Assert.Equal(0.4f, AudioController.GetCategory("Music").Volume);
+			game.Restart();
+			Assert.Equal(0.4f, AudioController.GetCategory("Music").Volume);
+			Assert.Equal(0.25f, AudioController.GetCategory("SFX").Volume);
+			game.Do("tap UiEventManager.OnSettingButtonClickAtMain");
+			SettingPanelManager s = TestGame.Find<SettingPanelManager>();
+			Assert.Equal(0.4f, s.musicScrollBar.value);
+			Assert.All(toggles, t => Assert.Equal(1 - t.Item3, PlayerPrefs.GetInt(t.Item2)));
+			Assert.True(s.flipControlsToggle.value && s.shadowsToggle.value && s.googleToggle.value);
+		}
+	}
+
+	[Fact]
+	public void ShopEquipsOwnedSkisDressesTheSkierAndLockedSkisAskTheStore()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnShopButtonClickAtMain", "tap UICenterOnChild.CenterOn Ski5");
+			Assert.True(On("Skis/BuySkis") && GlobalUtility.SkiName == "All Mountain" && Text("SkiCard/nameLabel") == "Down Hill");
+			game.Do("tap ShopPanelManager.OnSkiPurchaseButtonClick", "tap ShopPanelManager.OnSkiPurchaseButtonClickAtConfirm");
+			Assert.Equal("The payment for AllSki was not made.", Text("ShopPanel/PurchaseFailed"));
+			game.Do("tap ShopPanelManager.DisableFailedMessage", "tap ShopPanelManager.PurchaseSkiTuneAttempts");
+			Assert.Equal("The payment for SkiTune was not made.", Text("ShopPanel/PurchaseFailed"));
+			game.Do("tap UICenterOnChild.CenterOn Cloth3", "tap ShopPanelManager.OnSelectCharacterTab", "tap ShopPanelManager.SelectWoman", "tap UiEventManager.OnBackButtonClickAtShop");
+			FemaleCharacterOutfits woman = TestGame.Find<FemaleCharacterOutfits>();
+			Assert.True(woman != null && !On("MaleSkier") && GlobalUtility.playerType == PlayerType.Woman);
+			Assert.Same(woman.clothes[2], woman.body.material.mainTexture);
+			PlayerPrefs.SetInt("SlalomPurchased", 1);
+			game.Do("tap UiEventManager.OnShopButtonClickAtMain", "tap UICenterOnChild.CenterOn Ski3");
+			Assert.True(GlobalUtility.SkiName == "Slalom" && GlobalUtility.Gravity == 104f && GlobalUtility.JumpFactor == 9.3f && !On("Skis/BuySkis"));
+		}
+	}
+
+	[Fact]
+	public void StoreAnswersUnpaidForLevelsFullGameAndRestore()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel2ButtonClick", "tap PlayPanelManager.PurchaseLevel2",
+				"tap PlayPanelManager.OnPurchaseButtonClick");
+			Assert.Equal("The payment for Level2 was not made.", Text("PlayPanel/PurchaseFailed"));
+			game.Do("tap PlayPanelManager.ShowPurchasePopup", "tap PlayPanelManager.OnUnlockFullGame");
+			Assert.Equal("The payment for FullGameUnlock was not made.", Text("PlayPanel/PurchaseFailed"));
+			Assert.False(On("Popup/ProgressPanel") || On("PlayPanel/PurchasePopup"));
+			game.Do("tap UiEventManager.RestorePurchasesButtonClick", "wait 10.5");
+			Assert.Equal("YOU DON'T HAVE ANY PURCHASED ITEM TO RESTORE!", Text("MainScreen/RestoreMessage"));
+		}
+	}
+
+	[Fact]
+	public void PaidProductsUnlockAndAreRestored()
+	{
+		using (var game = new TestGame())
+		{
+			InAppPurchaseManager.SetPaid(IAP.Level2);
+			InAppPurchaseManager.SetPaid(IAP.SkiTune);
+			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel2ButtonClick", "tap PlayPanelManager.OnPurchaseButtonClick");
+			Assert.True(!On("Level2/$") && !On("NextButton/disable") && PlayerPrefs.GetInt("IsLevel2Purchased") == 1);
+			game.Do("tap UiEventManager.OnBackButtonClickAtPlay", "tap UiEventManager.OnShopButtonClickAtMain", "tap ShopPanelManager.PurchaseSkiTuneAttempts");
+			Assert.Equal("3", Text("SkiTunes/SkiTunesAttempts"));
+			game.Do("tap UiEventManager.OnBackButtonClickAtShop", "tap UiEventManager.RestorePurchasesButtonClick", "wait 10.5");
+			Assert.Equal("PURCHASED ITEMS ARE RESTORED.", Text("MainScreen/RestoreMessage"));
+		}
+	}
+
+	[Fact]
+	public void AccountRegistersLogsInSyncsEditsAndLogsOut()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnAccountButtonClick", "tap LoginView.OnRegisterButtonClickAtLogin", "set RegisterName Ann", "set RegisterEmail ann@x.io",
+				"set RegisterPassword pw", "set RegisterConfirm pw", "tap LoginView.OnRegisterButtonClick");
+			Assert.Equal("Registered. Please log in.", Text("LoginPanel/MessageBox"));
+			game.Do("set Email ann@x.io", "set Password pw", "tap LoginView.OnLoginButtonClick");
+			Assert.Equal("Welcome, Ann", Text("LoginPanel/MessageBox"));
+			game.Do("wait 0.5");
+			Assert.True(!On("UI Root/LoginPanel") && !On("Popup/ProgressPanel") && PlayerPrefs.GetString("Name") == "Ann");
+			Assert.Contains("\"success\":\"true\"", Get("get_progress.php?userid=1"));
+			game.Do("tap UiEventManager.OnAccountButtonClick", "tap UiEventManager.OnEditButtonClick", "wait 0.2");
+			Assert.True(On("UpdateButton") && TestGame.Find<LoginView>().emailAtRegister.value == "ann@x.io");
+			game.Do("set RegisterName Anna", "tap LoginView.OnUpdateButtonClick", "wait 0.2", "tap UiEventManager.OnAccountButtonClick");
+			Assert.Equal("Anna", Text("UserDetails/UserName").Trim());
+			game.Do("tap UiEventManager.OnLogoutButtonClick", "tap LoginView.OnLogOutButtonClick", "tap UiEventManager.OnAccountButtonClick");
+			Assert.True(On("UI Root/LoginPanel") && PlayerPrefs.GetString("ID") == "");
+		}
+	}
+
+	[Fact]
+	public void AccountFieldsThatAreEmptyOrWrongShowTheirMessage()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnAccountButtonClick", "tap LoginView.OnRegisterButtonClickAtLogin", "set RegisterEmail bo@x.io", "tap LoginView.OnRegisterButtonClick");
+			Assert.Equal("Please enter a User Name", Text("LoginPanel/MessageBox"));
+			game.Do("set RegisterName Bo", "set RegisterPassword a", "set RegisterConfirm b", "tap LoginView.OnRegisterButtonClick");
+			Assert.Equal("Password & Confirm Password not matched!", Text("LoginPanel/MessageBox"));
+			game.Do("set RegisterEmail bo@", "set RegisterConfirm a", "tap LoginView.OnRegisterButtonClick");
+			Assert.Equal("Please Enter A Valid Email Address.", Text("LoginPanel/MessageBox"));
+			game.Do("tap LoginView.OnCancelButtonClickAtRegister", "set Email bo@x.io", "set Password a", "tap LoginView.OnLoginButtonClick");
+			Assert.Equal("This email is not registered.", Text("LoginPanel/MessageBox"));
+			game.Do("tap LoginView.OnForgotPasswordButtonClick", "set ForgotEmail bo.x.io", "tap LoginView.OnSendPasswordButtonClick");
+			Assert.Equal("Please Enter A Valid Email Address.", Text("LoginPanel/MessageBox"));
+			game.Do("set ForgotEmail bo@x.io", "tap LoginView.OnSendPasswordButtonClick");
+			Assert.Equal("This email is not registered.", Text("LoginPanel/MessageBox"));
+			game.Do("tap LoginView.OnFacebookLoginButtonClick");
+			Assert.True(On("LoginPanel/FacebookResponse") && !On("LoginPanel/LoadingScreen"));
+		}
+	}
+
+	[Fact]
+	public void FacebookLoginSignsInTheLocalUser()
+	{
+		Environment.SetEnvironmentVariable("FB_USER_NAME", "Cy");
+		Environment.SetEnvironmentVariable("FB_USER_EMAIL", "cy@x.io");
+		try
+		{
+			using (var game = new TestGame())
+			{
+				game.Do("tap UiEventManager.OnAccountButtonClick", "tap LoginView.OnFacebookLoginButtonClick", "wait 0.5");
+				Assert.True(!On("UI Root/LoginPanel") && PlayerPrefs.GetString("Name") == "Cy" && PlayerPrefs.GetString("ID") != "");
+			}
+		}
+		finally { Environment.SetEnvironmentVariable("FB_USER_NAME", null); Environment.SetEnvironmentVariable("FB_USER_EMAIL", null); }
+	}
+
+	[Fact]
+	public void LeaderboardShowsPostedScoresBestFirst()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnLeaderBoardButtonClickAtMain");
+			Assert.Equal("No scores yet.", Text("LeaderboardPanel/Message"));
+			Get("register.php?name=Ann&email=a@x.io&password=p");
+			Get("register.php?name=Ben&email=b@x.io&password=p");
+			Get("post_score.php?game_mode=1&score=120&userid=1&score_time=75");
+			Get("post_score.php?game_mode=1&score=300&userid=2&score_time=3700");
+			game.Do("tap UiEventManager.OnBackButtonClickAtLeadeboard", "tap UiEventManager.OnLeaderBoardButtonClickAtMain");
+			Transform grid = TestGame.Find<LeaderboardManager>().gridOfLeaderboard.transform;
+			string Cell(int row, string column) => grid.GetChild(row).Find(column + "/Label").GetComponent<UILabel>().text;
+			Assert.Equal(2, grid.childCount);
+			Assert.Equal(new[] { "1", "BEN", "300", "01 H 01 M" }, new[] { "PositionNumber", "PlayerName", "Score", "Time" }.Select(c => Cell(0, c)));
+			Assert.Equal(new[] { "2", "ANN", "120", "01 M 15 S" }, new[] { "PositionNumber", "PlayerName", "Score", "Time" }.Select(c => Cell(1, c)));
+			Assert.False(On("LeaderboardPanel/Message"));
+		}
+	}
+}
