@@ -1,5 +1,5 @@
 // The slope's pause menu with the settings and shop it opens, the popup view, and the captions of the practice
-// hints, tutorial buttons, replay button, tier choice and debug panel, so `look` shows them.
+// hints, tutorial buttons, replay button, tier choice, wind sock and debug panel, so `look` shows them.
 using UnityEngine;
 
 public static partial class Scenes
@@ -33,7 +33,7 @@ public static partial class Scenes
 		foreach (var (g, text) in new[] { (view.startInstruction, "TOUCH TO START YOUR PRACTICE RUN"), (view.tiltInstruction, "TILT TO TURN LEFT OR RIGHT"),
 			(view.jumpInstruction, "JUMP NOW!"), (view.joystickInstruction, "USE THE JOYSTICK IN THE AIR"), (view.aimInstruction, "AIM FOR THE LANDING ZONE"),
 			(view.skipTutorialButton, "SKIP TUTORIAL"), (view.skipTutorialButtonPractice, "SKIP TUTORIAL"), (view.tapToProceedButton, "TAP TO PROCEED"),
-			(view.practiceMenu, "PRACTICE"), (view.replayButton, "REPLAY"), (view.tapToProceedButtonForVideo, "TAP TO CONTINUE") })
+			(view.practiceMenu, "PRACTICE"), (view.replayButton, "REPLAY"), (view.tapToProceedButtonForVideo, "TAP TO CONTINUE"), (Object.FindObjectOfType<WindSock>().windLabel, "WIND") })
 			g.AddComponent<UILabel>().text = text;
 
 		foreach (var (l, text) in new[] { (debug.fpsButtonLabel, "FPS On"), (debug.timerButtonLabel, "Timer On"), (debug.lightButtonLabel, "Light Off"),

@@ -178,7 +178,7 @@ public class ShopPanelManager: MonoBehaviour
                                 mainScreenCharacterOnlyCamera.SetActive (true);
                         }
                 }
-
+			Initialize ();
 		}
 		
 		void OnDisable()
@@ -186,12 +186,12 @@ public class ShopPanelManager: MonoBehaviour
                 if (mainScreenCharacterOnlyCamera != null) {
                         mainScreenCharacterOnlyCamera.SetActive (false);
                 }
-
+			DeInitialize ();
 		}
 
 		public void Initialize()
 		{
-
+			DeInitialize ();
 			InAppPurchaseManager.onInAppPurchaseSuccess += PurchaseSkiFromShop;
 			InAppPurchaseManager.onManagedItemRestore += RestorePurchaseFromShop;
 			InAppPurchaseManager.onInAppPurchaseFail += FailPurchseFromShop;

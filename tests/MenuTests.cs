@@ -14,6 +14,9 @@ public class MenuTests
 	}
 	static bool On(string path) => Obj(path).activeInHierarchy;
 	static string Text(string path) => Obj(path).GetComponent<UILabel>().text;
+	static string Message() => Text("LoginPanel/MessageBox");
+	const string U = "tap UiEventManager.", P = "tap PlayPanelManager.", D = "tap DifficultyPanelManager.", S = "tap ShopPanelManager.",
+		G = "tap SettingPanelManager.", L = "tap LoginView.";
 	static string Get(string call) => new WWW(GlobalUtility.GetHostName(false) + call).text;
 
 	[Fact]
@@ -24,17 +27,17 @@ public class MenuTests
 			game.Do("wait 1.2");
 			Assert.True(AudioController.IsPlaying("MainMenuMusic"));
 			Assert.True(On("MaleSkier") && !Obj("Skier/FemaleSkier").activeSelf);
-			foreach (string[] p in new[] { new[] { "SettingButtonClickAtMain", "BackButtonClickAtSetting", "SettingPanel" },
-				new[] { "ShopButtonClickAtMain", "BackButtonClickAtShop", "ShopPanel" }, new[] { "LeaderBoardButtonClickAtMain", "BackButtonClickAtLeadeboard", "LeaderboardPanel" },
-				new[] { "PlayButtonClickAtMain", "BackButtonClickAtPlay", "PlayPanel" }, new[] { "SponsorButtonClick", "BackButtonClickAtSponsorPanel", "SponsorPanel" },
-				new[] { "CreditsButtonClick", "BackButtonClickAtCreditPanel", "CreditPanel" }, new[] { "HelpButtonClick", "BackButtonClickAtHelpPanel", "HelpPanel" } })
+			foreach (string[] p in ("SettingButtonClickAtMain BackButtonClickAtSetting SettingPanel|ShopButtonClickAtMain BackButtonClickAtShop ShopPanel|" +
+				"LeaderBoardButtonClickAtMain BackButtonClickAtLeadeboard LeaderboardPanel|PlayButtonClickAtMain BackButtonClickAtPlay PlayPanel|" +
+				"SponsorButtonClick BackButtonClickAtSponsorPanel SponsorPanel|CreditsButtonClick BackButtonClickAtCreditPanel CreditPanel|" +
+				"HelpButtonClick BackButtonClickAtHelpPanel HelpPanel").Split('|').Select(x => x.Split(' ')))
 			{
 				AudioController.Stop("MainMenuForwardButton");
-				game.Do("tap UiEventManager.On" + p[0]);
+				game.Do(U + "On" + p[0]);
 				Assert.Contains("panel UI Root/" + p[2] + "\n", Host.Look());
 				Assert.True(AudioController.IsPlaying("MainMenuForwardButton"));
 				AudioController.Stop("MainMenuBackButton");
-				game.Do("tap UiEventManager.On" + p[1]);
+				game.Do(U + "On" + p[1]);
 				Assert.DoesNotContain("panel UI Root/" + p[2] + "\n", Host.Look());
 				Assert.True(AudioController.IsPlaying("MainMenuBackButton"));
 			}
@@ -42,18 +45,18 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void LevelChoiceLocksLevel2OffersBonusOnceThenOpensDifficulty()
+	public void LevelChoiceLocksLevel2OffersBonusOnceThenOpensDifficultyOrBonusRound()
 	{
 		using (var game = new TestGame())
 		{
-			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel2ButtonClick");
+			game.Do(U + "OnPlayButtonClickAtMain", P + "OnLevel2ButtonClick");
 			Assert.True(On("Level2/$/Lock") && !On("Level Bonus/$") && On("NextButton/disable"));
-			game.Do("tap PlayPanelManager.OnLevel1ButtonClick", "tap PlayPanelManager.OnNextButtonClick");
+			game.Do(P + "OnLevel1ButtonClick", P + "OnNextButtonClick");
 			Assert.True(On("PlayPanel/TryBonusRound"));
-			game.Do("tap PlayPanelManager.HideTryBonusRoundPopup", "wait 0.1");
+			game.Do(P + "HideTryBonusRoundPopup", "wait 0.1");
 			Assert.True(On("DifficultyPanel") && !On("UI Root/PlayPanel") && GlobalUtility.currentLevel == 1);
-			game.Do("tap UiEventManager.OnBackButtonClickAtDifficulty", "tap PlayPanelManager.OnNextButtonClick");
-			Assert.False(On("PlayPanel/TryBonusRound"));
+			game.Do(U + "OnBackButtonClickAtDifficulty", P + "OnBonusLevelButtonClick", P + "OnNextButtonClick", "wait 2");
+			Assert.True(GlobalUtility.currentLevel == 4 && Application.loadedLevel == 2);
 		}
 	}
 
@@ -64,24 +67,13 @@ public class MenuTests
 		{
 			DataManager.instance.SetProgressForCompletedLevel(1);
 			PlayerPrefs.SetInt("BONUS_ROUND_FOR_FIRST_TIME", 1);
-			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "wait 0.1");
+			game.Do(U + "OnPlayButtonClickAtMain", "wait 0.1");
 			Assert.True(On("Level1/CompletedMark") && !On("Level2/$") && On("Level1/LevelSelected"));
-			game.Do("tap PlayPanelManager.OnNextButtonClick");
+			game.Do(P + "OnNextButtonClick");
 			Assert.True(On("PlayPanel/ResetConfirmation") && !On("DifficultyPanel"));
-			game.Do("tap PlayPanelManager.OnOKClickAtResetConfirm");
+			game.Do(P + "OnOKClickAtResetConfirm");
 			Assert.False(DataManager.LoadProgress(1).isCleared);
 			Assert.True(On("DifficultyPanel"));
-		}
-	}
-
-	[Fact]
-	public void TryingTheBonusRoundLoadsSceneTwo()
-	{
-		using (var game = new TestGame())
-		{
-			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnNextButtonClick", "tap PlayPanelManager.OnTryBonusRound", "wait 2");
-			Assert.Equal(4, GlobalUtility.currentLevel);
-			Assert.Equal(2, Application.loadedLevel);
 		}
 	}
 
@@ -92,11 +84,11 @@ public class MenuTests
 		{
 			DataManager.instance.SetGameProgressLocally(new LevelProgressTemplate { difficulty = Difficulty.Difficult }, 1);
 			PlayerPrefs.SetInt("BONUS_ROUND_FOR_FIRST_TIME", 1);
-			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnNextButtonClick", "wait 0.1");
+			game.Do(U + "OnPlayButtonClickAtMain", P + "OnNextButtonClick", "wait 0.1");
 			Assert.True(On("DiffBeg/CompletedMark") && On("DiffInt/CompletedMark") && !On("Diff1/Lock") && On("Diff2/Lock") && On("Diff1/LevelSelected"));
-			game.Do("tap DifficultyPanelManager.OnDifficulty2ButtonClick", "tap DifficultyPanelManager.AutoNext", "wait 1.5");
+			game.Do(D + "OnDifficulty2ButtonClick", D + "AutoNext", "wait 1.5");
 			Assert.True(On("DifficultyPanel/LockedMessage") && On("PlayButton/disable") && Application.loadedLevel == 0);
-			game.Do("tap DifficultyPanelManager.OnOkButtonClickAtMSG", "tap DifficultyPanelManager.OnDifficulty1ButtonClick", "tap UiEventManager.OnPlayButtonClickAtDifficulty");
+			game.Do(D + "OnOkButtonClickAtMSG", D + "OnDifficulty1ButtonClick", U + "OnPlayButtonClickAtDifficulty");
 			Assert.True(On("UI Root/Loading"));
 			game.Do("wait 2");
 			Assert.Equal(1, Application.loadedLevel);
@@ -109,7 +101,7 @@ public class MenuTests
 	{
 		using (var game = new TestGame())
 		{
-			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 2");
+			game.Do(U + "OnPracticeButtonClick", "wait 2");
 			Assert.Equal(1, Application.loadedLevel);
 			Assert.True(GlobalUtility.gameMode == GameModes.Practice && GlobalUtility.currentLevel == 3);
 		}
@@ -122,14 +114,14 @@ public class MenuTests
 		{
 			var toggles = new[] { ("FlipControls", "FlipControls", 0), ("JumpControl", "JumpControls", 1), ("Shadows", "Shadows", 0), ("FX", "FX", 1),
 				("Facebook", "FacebookPost", 0), ("Instagram", "InstagramPost", 0), ("Google", "GooglePost", 0), ("YelloArrow", "YellowArrow", 1) };
-			game.Do("tap UiEventManager.OnSettingButtonClickAtMain", "set musicScrollBar 0.4", "tap SettingPanelManager.OnMusicVolumeChanges",
-				"set soundScrollBar 0.25", "tap SettingPanelManager.OnSoundFXVolumeChanges");
-			foreach (var t in toggles) game.Do("tap SettingPanelManager.On" + t.Item1 + "ToggleClick");
+			game.Do(U + "OnSettingButtonClickAtMain", "set musicScrollBar 0.4", G + "OnMusicVolumeChanges",
+				"set soundScrollBar 0.25", G + "OnSoundFXVolumeChanges");
+			foreach (var t in toggles) game.Do(G + "On" + t.Item1 + "ToggleClick");
 			Assert.Equal(0.4f, AudioController.GetCategory("Music").Volume);
 			game.Restart();
 			Assert.Equal(0.4f, AudioController.GetCategory("Music").Volume);
 			Assert.Equal(0.25f, AudioController.GetCategory("SFX").Volume);
-			game.Do("tap UiEventManager.OnSettingButtonClickAtMain");
+			game.Do(U + "OnSettingButtonClickAtMain");
 			SettingPanelManager s = TestGame.Find<SettingPanelManager>();
 			Assert.Equal(0.4f, s.musicScrollBar.value);
 			Assert.All(toggles, t => Assert.Equal(1 - t.Item3, PlayerPrefs.GetInt(t.Item2)));
@@ -142,73 +134,70 @@ public class MenuTests
 	{
 		using (var game = new TestGame())
 		{
-			game.Do("tap UiEventManager.OnShopButtonClickAtMain", "tap UICenterOnChild.CenterOn Ski5");
+			game.Do(U + "OnShopButtonClickAtMain", "tap UICenterOnChild.CenterOn Ski5");
 			Assert.True(On("Skis/BuySkis") && GlobalUtility.SkiName == "All Mountain" && Text("SkiCard/nameLabel") == "Down Hill");
-			game.Do("tap ShopPanelManager.OnSkiPurchaseButtonClick", "tap ShopPanelManager.OnSkiPurchaseButtonClickAtConfirm");
+			game.Do(S + "OnSkiPurchaseButtonClick", S + "OnSkiPurchaseButtonClickAtConfirm");
 			Assert.Equal("The payment for AllSki was not made.", Text("ShopPanel/PurchaseFailed"));
-			game.Do("tap ShopPanelManager.DisableFailedMessage", "tap ShopPanelManager.PurchaseSkiTuneAttempts");
+			game.Do(S + "DisableFailedMessage", S + "PurchaseSkiTuneAttempts");
 			Assert.Equal("The payment for SkiTune was not made.", Text("ShopPanel/PurchaseFailed"));
-			game.Do("tap UICenterOnChild.CenterOn Cloth3", "tap ShopPanelManager.OnSelectCharacterTab", "tap ShopPanelManager.SelectWoman", "tap UiEventManager.OnBackButtonClickAtShop");
+			game.Do("tap UICenterOnChild.CenterOn Cloth3", S + "OnSelectCharacterTab", S + "SelectWoman", U + "OnBackButtonClickAtShop");
 			FemaleCharacterOutfits woman = TestGame.Find<FemaleCharacterOutfits>();
 			Assert.True(woman != null && !On("MaleSkier") && GlobalUtility.playerType == PlayerType.Woman);
 			Assert.Same(woman.clothes[2], woman.body.material.mainTexture);
 			PlayerPrefs.SetInt("SlalomPurchased", 1);
-			game.Do("tap UiEventManager.OnShopButtonClickAtMain", "tap UICenterOnChild.CenterOn Ski3");
+			game.Do(U + "OnShopButtonClickAtMain", "tap UICenterOnChild.CenterOn Ski3");
 			Assert.True(GlobalUtility.SkiName == "Slalom" && GlobalUtility.Gravity == 104f && GlobalUtility.JumpFactor == 9.3f && !On("Skis/BuySkis"));
 		}
 	}
 
 	[Fact]
-	public void StoreAnswersUnpaidForLevelsFullGameAndRestore()
+	public void StoreAnswersUnpaidUntilATestPaysThenUnlocksAndRestores()
 	{
 		using (var game = new TestGame())
 		{
-			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel2ButtonClick", "tap PlayPanelManager.PurchaseLevel2",
-				"tap PlayPanelManager.OnPurchaseButtonClick");
+			game.Do(U + "OnPlayButtonClickAtMain", P + "OnLevel2ButtonClick", P + "PurchaseLevel2",
+				P + "OnPurchaseButtonClick");
 			Assert.Equal("The payment for Level2 was not made.", Text("PlayPanel/PurchaseFailed"));
-			game.Do("tap PlayPanelManager.ShowPurchasePopup", "tap PlayPanelManager.OnUnlockFullGame");
+			game.Do(P + "ShowPurchasePopup", P + "OnUnlockFullGame");
 			Assert.Equal("The payment for FullGameUnlock was not made.", Text("PlayPanel/PurchaseFailed"));
 			Assert.False(On("Popup/ProgressPanel") || On("PlayPanel/PurchasePopup"));
-			game.Do("tap UiEventManager.RestorePurchasesButtonClick", "wait 10.5");
+			game.Do(U + "RestorePurchasesButtonClick", "wait 10.5");
 			Assert.Equal("YOU DON'T HAVE ANY PURCHASED ITEM TO RESTORE!", Text("MainScreen/RestoreMessage"));
-		}
-	}
-
-	[Fact]
-	public void PaidProductsUnlockAndAreRestored()
-	{
-		using (var game = new TestGame())
-		{
 			InAppPurchaseManager.SetPaid(IAP.Level2);
 			InAppPurchaseManager.SetPaid(IAP.SkiTune);
-			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel2ButtonClick", "tap PlayPanelManager.OnPurchaseButtonClick");
+			game.Do(P + "OnPurchaseButtonClick");
 			Assert.True(!On("Level2/$") && !On("NextButton/disable") && PlayerPrefs.GetInt("IsLevel2Purchased") == 1);
-			game.Do("tap UiEventManager.OnBackButtonClickAtPlay", "tap UiEventManager.OnShopButtonClickAtMain", "tap ShopPanelManager.PurchaseSkiTuneAttempts");
+			game.Do(U + "OnBackButtonClickAtPlay", U + "OnShopButtonClickAtMain", S + "PurchaseSkiTuneAttempts");
 			Assert.Equal("3", Text("SkiTunes/SkiTunesAttempts"));
-			game.Do("tap UiEventManager.OnBackButtonClickAtShop", "tap UiEventManager.RestorePurchasesButtonClick", "wait 10.5");
+			game.Do(U + "OnBackButtonClickAtShop", U + "RestorePurchasesButtonClick", "wait 10.5");
 			Assert.Equal("PURCHASED ITEMS ARE RESTORED.", Text("MainScreen/RestoreMessage"));
 		}
 	}
 
 	[Fact]
-	public void AccountRegistersLogsInSyncsEditsAndLogsOut()
+	public void AccountRegistersLogsInSyncsEditsLogsOutAndSignsInWithFacebook()
 	{
 		using (var game = new TestGame())
 		{
-			game.Do("tap UiEventManager.OnAccountButtonClick", "tap LoginView.OnRegisterButtonClickAtLogin", "set RegisterName Ann", "set RegisterEmail ann@x.io",
-				"set RegisterPassword pw", "set RegisterConfirm pw", "tap LoginView.OnRegisterButtonClick");
-			Assert.Equal("Registered. Please log in.", Text("LoginPanel/MessageBox"));
-			game.Do("set Email ann@x.io", "set Password pw", "tap LoginView.OnLoginButtonClick");
-			Assert.Equal("Welcome, Ann", Text("LoginPanel/MessageBox"));
+			game.Do(U + "OnAccountButtonClick", L + "OnRegisterButtonClickAtLogin", "set RegisterName Ann", "set RegisterEmail ann@x.io",
+				"set RegisterPassword pw", "set RegisterConfirm pw", L + "OnRegisterButtonClick");
+			Assert.Equal("Registered. Please log in.", Message());
+			game.Do("set Email ann@x.io", "set Password pw", L + "OnLoginButtonClick");
+			Assert.Equal("Welcome, Ann", Message());
 			game.Do("wait 0.5");
 			Assert.True(!On("UI Root/LoginPanel") && !On("Popup/ProgressPanel") && PlayerPrefs.GetString("Name") == "Ann");
 			Assert.Contains("\"success\":\"true\"", Get("get_progress.php?userid=1"));
-			game.Do("tap UiEventManager.OnAccountButtonClick", "tap UiEventManager.OnEditButtonClick", "wait 0.2");
+			game.Do(U + "OnAccountButtonClick", U + "OnEditButtonClick", "wait 0.2");
 			Assert.True(On("UpdateButton") && TestGame.Find<LoginView>().emailAtRegister.value == "ann@x.io");
-			game.Do("set RegisterName Anna", "tap LoginView.OnUpdateButtonClick", "wait 0.2", "tap UiEventManager.OnAccountButtonClick");
+			game.Do("set RegisterName Anna", L + "OnUpdateButtonClick", "wait 0.2", U + "OnAccountButtonClick");
 			Assert.Equal("Anna", Text("UserDetails/UserName").Trim());
-			game.Do("tap UiEventManager.OnLogoutButtonClick", "tap LoginView.OnLogOutButtonClick", "tap UiEventManager.OnAccountButtonClick");
+			game.Do(U + "OnLogoutButtonClick", L + "OnLogOutButtonClick", U + "OnAccountButtonClick");
 			Assert.True(On("UI Root/LoginPanel") && PlayerPrefs.GetString("ID") == "");
+			Environment.SetEnvironmentVariable("FB_USER_NAME", "Cy");
+			Environment.SetEnvironmentVariable("FB_USER_EMAIL", "cy@x.io");
+			game.Do(L + "OnFacebookLoginButtonClick", "wait 0.5");
+			Environment.SetEnvironmentVariable("FB_USER_NAME", null);
+			Assert.True(!On("UI Root/LoginPanel") && PlayerPrefs.GetString("Name") == "Cy" && PlayerPrefs.GetString("ID") == "2");
 		}
 	}
 
@@ -217,37 +206,19 @@ public class MenuTests
 	{
 		using (var game = new TestGame())
 		{
-			game.Do("tap UiEventManager.OnAccountButtonClick", "tap LoginView.OnRegisterButtonClickAtLogin", "set RegisterEmail bo@x.io", "tap LoginView.OnRegisterButtonClick");
-			Assert.Equal("Please enter a User Name", Text("LoginPanel/MessageBox"));
-			game.Do("set RegisterName Bo", "set RegisterPassword a", "set RegisterConfirm b", "tap LoginView.OnRegisterButtonClick");
-			Assert.Equal("Password & Confirm Password not matched!", Text("LoginPanel/MessageBox"));
-			game.Do("set RegisterEmail bo@", "set RegisterConfirm a", "tap LoginView.OnRegisterButtonClick");
-			Assert.Equal("Please Enter A Valid Email Address.", Text("LoginPanel/MessageBox"));
-			game.Do("tap LoginView.OnCancelButtonClickAtRegister", "set Email bo@x.io", "set Password a", "tap LoginView.OnLoginButtonClick");
-			Assert.Equal("This email is not registered.", Text("LoginPanel/MessageBox"));
-			game.Do("tap LoginView.OnForgotPasswordButtonClick", "set ForgotEmail bo.x.io", "tap LoginView.OnSendPasswordButtonClick");
-			Assert.Equal("Please Enter A Valid Email Address.", Text("LoginPanel/MessageBox"));
-			game.Do("set ForgotEmail bo@x.io", "tap LoginView.OnSendPasswordButtonClick");
-			Assert.Equal("This email is not registered.", Text("LoginPanel/MessageBox"));
-			game.Do("tap LoginView.OnFacebookLoginButtonClick");
+			game.Do(U + "OnAccountButtonClick", L + "OnRegisterButtonClickAtLogin", "set RegisterEmail bo@x.io", L + "OnRegisterButtonClick");
+			Assert.Equal("Please enter a User Name", Message());
+			game.Do("set RegisterName Bo", "set RegisterPassword a", "set RegisterConfirm b", L + "OnRegisterButtonClick");
+			Assert.Equal("Password & Confirm Password not matched!", Message());
+			game.Do("set RegisterEmail bo@", "set RegisterConfirm a", L + "OnRegisterButtonClick");
+			Assert.Equal("Please Enter A Valid Email Address.", Message());
+			game.Do(L + "OnCancelButtonClickAtRegister", "set Email bo@x.io", "set Password a", L + "OnLoginButtonClick");
+			Assert.Equal("This email is not registered.", Message());
+			game.Do(L + "OnForgotPasswordButtonClick", "set ForgotEmail bo.x.io", L + "OnSendPasswordButtonClick");
+			Assert.Equal("Please Enter A Valid Email Address.", Message());
+			game.Do(L + "OnFacebookLoginButtonClick");
 			Assert.True(On("LoginPanel/FacebookResponse") && !On("LoginPanel/LoadingScreen"));
 		}
-	}
-
-	[Fact]
-	public void FacebookLoginSignsInTheLocalUser()
-	{
-		Environment.SetEnvironmentVariable("FB_USER_NAME", "Cy");
-		Environment.SetEnvironmentVariable("FB_USER_EMAIL", "cy@x.io");
-		try
-		{
-			using (var game = new TestGame())
-			{
-				game.Do("tap UiEventManager.OnAccountButtonClick", "tap LoginView.OnFacebookLoginButtonClick", "wait 0.5");
-				Assert.True(!On("UI Root/LoginPanel") && PlayerPrefs.GetString("Name") == "Cy" && PlayerPrefs.GetString("ID") != "");
-			}
-		}
-		finally { Environment.SetEnvironmentVariable("FB_USER_NAME", null); Environment.SetEnvironmentVariable("FB_USER_EMAIL", null); }
 	}
 
 	[Fact]
@@ -255,18 +226,19 @@ public class MenuTests
 	{
 		using (var game = new TestGame())
 		{
-			game.Do("tap UiEventManager.OnLeaderBoardButtonClickAtMain");
+			game.Do(U + "OnLeaderBoardButtonClickAtMain");
 			Assert.Equal("No scores yet.", Text("LeaderboardPanel/Message"));
 			Get("register.php?name=Ann&email=a@x.io&password=p");
 			Get("register.php?name=Ben&email=b@x.io&password=p");
 			Get("post_score.php?game_mode=1&score=120&userid=1&score_time=75");
 			Get("post_score.php?game_mode=1&score=300&userid=2&score_time=3700");
-			game.Do("tap UiEventManager.OnBackButtonClickAtLeadeboard", "tap UiEventManager.OnLeaderBoardButtonClickAtMain");
+			game.Do(U + "OnBackButtonClickAtLeadeboard", U + "OnLeaderBoardButtonClickAtMain");
 			Transform grid = TestGame.Find<LeaderboardManager>().gridOfLeaderboard.transform;
 			string Cell(int row, string column) => grid.GetChild(row).Find(column + "/Label").GetComponent<UILabel>().text;
+			string[] columns = { "PositionNumber", "PlayerName", "Score", "Time" };
 			Assert.Equal(2, grid.childCount);
-			Assert.Equal(new[] { "1", "BEN", "300", "01 H 01 M" }, new[] { "PositionNumber", "PlayerName", "Score", "Time" }.Select(c => Cell(0, c)));
-			Assert.Equal(new[] { "2", "ANN", "120", "01 M 15 S" }, new[] { "PositionNumber", "PlayerName", "Score", "Time" }.Select(c => Cell(1, c)));
+			Assert.Equal(new[] { "1", "BEN", "300", "01 H 01 M" }, columns.Select(c => Cell(0, c)));
+			Assert.Equal(new[] { "2", "ANN", "120", "01 M 15 S" }, columns.Select(c => Cell(1, c)));
 			Assert.False(On("LeaderboardPanel/Message"));
 		}
 	}

@@ -12,7 +12,7 @@ public class SlopeJobsScratch
 			var sb = new System.Text.StringBuilder();
 			foreach (string line in File.ReadAllLines("/tmp/jobsdev/cmds.txt"))
 			{
-				if (line.StartsWith("#")) { var code = line.Substring(1); if (code == "cs") { Engine.Load(1); } continue; }
+				if (line.StartsWith("#")) { var code = line.Substring(1); if (code == "cs") { Engine.Load(1); } if (code == "v1") GlobalUtility.videoNumber = 1; if (code == "st") sb.AppendLine("video " + GlobalUtility.videoNumber + " need " + GlobalUtility.needToShowTutorialVideo + " tier " + GameManager.Instance.CurrentTier + " lvl " + GameManager.Instance.CurrentLevel + " d " + GlobalUtility.difficulty + " fail " + InGameView.landingFailureCount + " bonus " + GlobalUtility.isBonusLevel); continue; }
 				if (line.StartsWith("trace "))
 				{
 					int n = int.Parse(line.Substring(6));

@@ -1,0 +1,226 @@
+using UnityEngine;
+using Xunit;
+
+// Practice, pause menu, tier choice, HUD and debug panel, wind, opening cinematic, replay and tutorial videos,
+// played from the menu through the slope scene as the example builds it.
+public class SlopeJobsTests
+{
+	static string Look() => Host.Look();
+	static bool On(string name) => Host.FindAny(name)?.activeInHierarchy == true;
+	static HuckItCharacterControllerNew Skier => HuckItCharacterControllerNew.instance;
+
+	static void BeginnerRun(TestGame g) => g.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnNextButtonClick", "wait 0.1", "tap UiEventManager.OnPlayButtonClickAtDifficulty", "wait 2");
+
+	static void LogIn(TestGame g) => g.Do("tap UiEventManager.OnAccountButtonClick", "tap LoginView.OnRegisterButtonClickAtLogin", "set RegisterName Ann", "set RegisterEmail ann@x.io",
+		"set RegisterPassword pw", "set RegisterConfirm pw", "tap LoginView.OnRegisterButtonClick", "set Email ann@x.io", "set Password pw", "tap LoginView.OnLoginButtonClick", "wait 0.5");
+
+	static void UntilReadyToJump()
+	{
+		for (int i = 0; i < 300 && !Skier.IsReadyForJump; i++) Engine.Frame();
+	}
+
+	[Fact]
+	public void PracticeShowsEachTutorialHintAndLandsInThePracticeZone()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 6");
+			Assert.Contains("practiceMenu: PRACTICE", Look());
+			Assert.Contains("tiltInstruction: TILT TO TURN", Look());
+			Assert.Contains("skipTutorialButtonPractice: SKIP TUTORIAL", Look());
+			game.Do("tap InGameView.HideTutorialInstructions", "wait 0.8");
+			Assert.Contains("jumpInstruction: JUMP NOW!", Look());
+			game.Do("tap InGameView.Jump", "wait 1");
+			Assert.Contains("joystickInstruction: USE THE JOYSTICK", Look());
+			game.Do("tap InGameView.HideVideo", "tap InGameView.HideTutorialInstructions", "wait 4");
+			Assert.Equal(LandingPad.LandingZone.Practice, GameManager.Instance.currentLandingZone);
+			Assert.Contains("banner: NICE LANDING!", Look());
+			Assert.True(GlobalUtility.videoNumber == 1 && !Skier.CanLiveTutorialBeingShow);
+			game.Do("wait 10");
+			Assert.True(Skier.transform.position.z > -200 && GameManager.Instance.gameMode == GameModes.Practice);
+			Assert.DoesNotContain("Instruction:", Look());
+		}
+	}
+
+	[Fact]
+	public void SkippedTutorialStaysOffAfterARestart()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 3", "tap InGameView.OnSkipTutorialButtonCliked", "wait 4");
+			Assert.DoesNotContain("SKIP TUTORIAL", Look());
+			Assert.True(!Skier._isLiveTutorialPlaying && Skier.transform.position.z > -200 && GlobalUtility.isTutorialSkipped);
+			game.Restart();
+			BeginnerRun(game);
+			game.Do("wait 36", "tap InGameView.OnTouchToStart", "wait 4");
+			Assert.False(On("skipTutorialButton") || Skier._isLiveTutorialPlaying);
+		}
+	}
+
+	[Fact]
+	public void PauseMenuResumesOpensPanelsPostsSharesStartsOverAndLeaves()
+	{
+		System.Environment.SetEnvironmentVariable("FB_USER_NAME", "Ann");
+		System.Environment.SetEnvironmentVariable("FB_USER_EMAIL", "ann@x.io");
+		using (var game = new TestGame())
+		{
+			LogIn(game);
+			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 4", "tap InGameView.OnPause");
+			Assert.True(On("pausePanel") && Time.timeScale == 0);
+			game.Do("tap PausePanelManager.OnResumeButtonClick", "wait 1");
+			Assert.True(!On("pausePanel") && Time.timeScale == 1);
+			game.Do("tap InGameView.OnPause", "tap PausePanelManager.OnSettingButtonClick");
+			Assert.True(On("SettingPanel") && !On("pausePanel"));
+			game.Do("tap PausePanelManager.OnBackButtonClickAtSettingPanel", "tap PausePanelManager.OnShopButtonClick");
+			Assert.True(On("ShopPanel") && Look().Contains("SkiCard/nameLabel: All Mountain"));
+			game.Do("tap PausePanelManager.OnBackButtonClickAtShopPanel", "tap PausePanelManager.PostScoreOnAPI", "wait 0.2");
+			Assert.True(On("pausePanel") && !On("ShopPanel"));
+			Assert.Contains("PostScoreMessage: Score posted.", Look());
+			Assert.Contains("Facebook post by Ann", game.Do("tap PausePanelManager.OnShareGameButtonClick"));
+			game.Do("tap PausePanelManager.OnStartOverButtonClick");
+			Assert.Contains("ConfirmOnStartOver/Label: START THIS LEVEL OVER?", Look());
+			game.Do("tap PausePanelManager.OnYesButtonClickAtConfirmOnStartOver", "wait 1");
+			Assert.True(!On("pausePanel") && GlobalUtility.currentLevel == 1 && GlobalUtility.needToShowTutorialVideo);
+			game.Do("tap InGameView.OnPause", "tap PausePanelManager.OnMainMenuButtonClick", "tap PausePanelManager.OnCancelButtonClickAtConfirm");
+			Assert.True(!On("ConfirmOnExit") && Application.loadedLevel == 1);
+			game.Do("tap PausePanelManager.OnMainMenuButtonClick", "tap PausePanelManager.OnOKButtonClickAtConfirm", "wait 1");
+			Assert.Contains("MAIN MENU", Look());
+		}
+		System.Environment.SetEnvironmentVariable("FB_USER_NAME", null);
+		System.Environment.SetEnvironmentVariable("FB_USER_EMAIL", null);
+	}
+
+	[Fact]
+	public void PostScoreAsksForLoginAndReportsALostServer()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 4", "tap InGameView.OnPause", "tap PausePanelManager.PostScoreOnAPI");
+			Assert.True(On("LoginPanel"));
+			PlayerPrefs.SetString("ID", "1");
+			game.host.server.Stop();
+			game.Do("tap PausePanelManager.PostScoreOnAPI", "wait 0.2");
+			Assert.Contains("PostScoreMessage: Please check your internet connection.", Look());
+		}
+	}
+
+	[Fact]
+	public void ChosenTierReloadsTheSlopeAtThatTier()
+	{
+		using (var game = new TestGame())
+		{
+			BeginnerRun(game);
+			game.Do("tap TierSelection.OnCurrentTierButtonClick");
+			Assert.Contains("tierSelectionPopup/Title: CHOOSE A TIER", Look());
+			game.Do("tap TierSelection.OnTier3ButtonClick", "wait 2");
+			Assert.True(GameManager.Instance.CurrentTier == 3 && GlobalUtility.currentTier == 3 && !On("tierSelectionPopup"));
+			Assert.Contains("tier3Button/selected: SELECTED", Look());
+			Assert.DoesNotContain("tier1Button/selected", Look());
+		}
+	}
+
+	[Fact]
+	public void HudTuningButtonsSlidersAndDebugPanel()
+	{
+		using (var game = new TestGame())
+		{
+			BeginnerRun(game);
+			game.Do("tap InGameView.OnGravityPlus", "tap InGameView.OnJumpMinus", "tap InGameView.OnWindPlus", "tap InGameView.OnPlus", "tap InGameView.OnCameraSliderChange",
+				"set joyStickSensitivitySlider 0.5", "tap InGameView.OnJoyStickSensitivitySliderChange", "set sensitivitySlider 0.6", "tap InGameView.OnAccSensitivitySliderChange");
+			string look = Look();
+			Assert.True(look.Contains("gravityLabel: 86%") && look.Contains("jumpFactorLabel: 88%") && look.Contains("windFactorLabel2: 1 mph"), look);
+			Assert.Equal(0.447f, InGameView.camSliderValue, 3);
+			Assert.True(GlobalUtility.JoystickSensitivity == 0.5f && Mathf.Approximately(Skier.joystickScaleSpeed, 1.55f) && Mathf.Approximately(InGameView.accSensitivityValue, 60f));
+			game.Do("tap DebugView.OnDebug", "tap DebugView.OnFPS", "wait 1", "tap DebugView.OnJumpOnOffButtonClick");
+			look = Look();
+			Assert.True(look.Contains("fpsButtonLabel: FPS Off") && look.Contains("fpsLabel: 30.00") && look.Contains("jumpButtonLable: Jump On"), look);
+			game.Do("tap DebugView.OnLevelChange", "wait 1");
+			look = Look();
+			Assert.True(GameManager.Instance.CurrentLevel == 2 && look.Contains("fpsButtonLabel: FPS Off") && look.Contains("fpsLabel: 3") && look.Contains("jumpButtonLable: Jump On"), look);
+		}
+	}
+
+	[Fact]
+	public void WindBlowsByDifficultyTurnsTheSockAndPushesTheSkierInTheAir()
+	{
+		using (var game = new TestGame())
+		{
+			BeginnerRun(game);
+			Assert.False(On("innerWindSock"));
+			game.Do("tap DebugView.OnLevelChange", "wait 2");
+			Assert.True(On("innerWindSock") && GameManager.windDirection.x == 0);
+			float last = 0;
+			foreach (float limit in new[] { 0.25f, 0.5f, 0f, 0.25f })
+			{
+				game.Do("tap DebugView.OnSkybox");
+				float x = GameManager.windDirection.x;
+				Assert.True(Mathf.Abs(x) <= limit && (limit == 0 || x != 0 && x != last), "wind " + x);
+				if (x != 0) last = x;
+			}
+			Assert.Contains("windFactorLabel2: " + Mathf.RoundToInt(Mathf.Abs(last) * 100) + " mph", Look());
+			Assert.Equal(last < 0 ? 180f : 0f, Host.FindAny("innerWindSock").transform.localEulerAngles.y, 1);
+			game.Do("wait 2", "tap InGameView.OnTouchToStart");
+			UntilReadyToJump();
+			game.Do("tap InGameView.Jump", "wait 0.5");
+			Assert.True(Skier.transform.position.x * last > 0, "drift " + Skier.transform.position.x);
+		}
+	}
+
+	[Fact]
+	public void OpeningCinematicPlaysOnceOnTheFirstBeginnerRunNotInPractice()
+	{
+		using (var game = new TestGame())
+		{
+			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 2");
+			Assert.True(TestGame.Find<StartCinematics>() == null && !GlobalUtility.isCinematicPlayed);
+			game.Do("tap InGameView.OnPause", "tap PausePanelManager.OnMainMenuButtonClickDirect", "wait 1");
+			BeginnerRun(game);
+			StartCinematics cinematic = TestGame.Find<StartCinematics>();
+			game.Do("tap InGameView.OnTouchToStart", "wait 1");
+			Assert.True(cinematic != null && cinematic.cinematicCamera.depth == 5 && Skier.transform.position.z == -255);
+			game.Do("wait 35");
+			Assert.True(cinematic == null && GlobalUtility.isCinematicPlayed && RenderSettings.fogEndDistance == 550);
+			game.Do("tap InGameView.OnTouchToStart", "wait 1", "tap InGameView.Reset", "wait 2");
+			Assert.True(TestGame.Find<StartCinematics>() == null && Skier.transform.position.z == -255);
+		}
+	}
+
+	[Fact]
+	public void RunIsRecordedPausedWithTheGameAndReplayedAfterTheReset()
+	{
+		using (var game = new TestGame())
+		{
+			LogIn(game);
+			BeginnerRun(game);
+			Assert.False(On("replayButton"));
+			game.Do("wait 36", "tap InGameView.OnTouchToStart", "tap InGameView.OnPause");
+			Assert.True(Everyplay.IsPaused());
+			game.Do("tap PausePanelManager.OnResumeButtonClick", "wait 1");
+			Assert.False(Everyplay.IsPaused());
+			game.Do("tap InGameView.Reset", "wait 2");
+			Assert.Contains("replayButton: REPLAY", Look());
+			Assert.Contains("Playing last recording (Level=1, Game Mode=CliffJump, score=0)", game.Do("tap InGameView.ShowReplayScreen"));
+		}
+	}
+
+	[Fact]
+	public void DueTutorialVideoPlaysItsClipThenContinuesToTheSlope()
+	{
+		using (var game = new TestGame())
+		{
+			GlobalUtility.videoNumber = 1;
+			BeginnerRun(game);
+			game.Do("wait 36", "tap TierSelection.OnTier2ButtonClick", "wait 2");
+			Assert.Equal(4, Application.loadedLevel);
+			VideoManager video = TestGame.Find<VideoManager>();
+			Assert.True(video.videoTitle.text == "Trick Tutorial - Watch & Learn" && video.flipsVideoAnimator.GetBool("1"));
+			Assert.True(GlobalUtility.videoNumber == 2 && !GlobalUtility.needToShowTutorialVideo && !On("tapToProceedButtonForVideo"));
+			game.Do("wait 5");
+			Assert.Contains("tapToProceedButtonForVideo: TAP TO CONTINUE", Look());
+			game.Do("tap VideoManager.OnClickContinue", "wait 1");
+			Assert.True(Application.loadedLevel == 1 && GameManager.Instance.CurrentTier == 2);
+			game.Do("wait 1");
+			Assert.Equal(1, Application.loadedLevel);
+		}
+	}
+}
