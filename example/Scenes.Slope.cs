@@ -1,7 +1,7 @@
 // Scene 1, the slope: a snow slope ending at a cliff with the jump trigger before the edge, the landing zones,
 // race checkpoint and practice zone on the flat snow below, trees, the skier, its camera and the HUD.
 using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -11,11 +11,11 @@ public static partial class Scenes
 		if (DataManager.instance == null) SlopeManagers();
 		Transform world = Make("World").transform;
 		Box("Slope", world, "SnowTerrain", new Vector3(0, 60, -205), new Vector3(80, 2, 117.1f), false, 20);
-		Box("Flat", world, "SnowTerrain", new Vector3(0, 25, -125), new Vector3(300, 2, 350), false);
+		Box("Flat", world, "SnowTerrain", new Vector3(0, 25, -100), new Vector3(300, 2, 400), false);
 		Box("DirectionTrigger", world, null, new Vector3(0, 45, -162), new Vector3(24, 12, 80), true).gameObject.AddComponent<DirectionTrigger>().transform.rotation = Quaternion.Euler(0, 90, 0);
 		LandingPad[] pads = new LandingPad[3];
 		for (int i = 0; i < 3; i++) pads[i] = Pad("D" + (i + 1), world, LandingPad.LandingZone.D1 + i, new Vector3(new[] { 0, -15, 15 }[i], 25, -110), new Vector3(10, 6, 36));
-		LandingPad race = Pad("RaceCheckPoint", world, LandingPad.LandingZone.Race, new Vector3(0, 25, -30), new Vector3(200, 10, 4));
+		LandingPad race = Pad("RaceCheckPoint", world, LandingPad.LandingZone.Race, new Vector3(0, 25, 30), new Vector3(200, 10, 140));
 		race.GetComponent<BoxCollider>().enabled = false;
 		LandingPad practice = Pad("PracticeZone", world, LandingPad.LandingZone.Practice, new Vector3(0, 25, -110), new Vector3(10, 6, 36));
 		TreeManager trees = Add<TreeManager>("TreeManager", world);
@@ -23,8 +23,8 @@ public static partial class Scenes
 		trees.level2Trees = Make("Level2Trees", trees.transform);
 		trees.level2Trees.SetActive(false);
 		trees.raceTrees = Make("RaceTrees", trees.transform);
-		for (int i = 0; i < 4; i++)
-			foreach (int x in new[] { -24, 24 }) Box("Tree", trees.level1Trees.transform, "Trees", new Vector3(x, 72 - i * 7.3f, -235 + i * 20), new Vector3(3, 16, 3), false);
+		for (int z = -235; z < -160; z += 20)
+			foreach (int x in new[] { -24, 24 }) Box("Tree", trees.level1Trees.transform, "Trees", new Vector3(x, 74 - (205 + z) * 0.364f, z), new Vector3(3, 16, 3), false);
 
 		HuckItCamera cam = Add<HuckItCamera>("Main Camera");
 		cam.gameObject.AddComponent<Camera>();
@@ -105,6 +105,8 @@ public static partial class Scenes
 			"tierMessage", "postScoreMessage", "tapToProceedButtonForVideo", "skipTutorialButton", "skipTutorialButtonPractice", "practiceMenu", "helpButton",
 			"aimInstruction", "startInstruction", "tiltInstruction", "joystickInstruction", "jumpInstruction", "redWax", "raceModeMsg", "cliffModeMsg",
 			"diffMessage", "playObject", "statisticsRightArrow", "postScoreOnAPIinTierMsg", "postFeedOnFBinTierMsg");
+		Label("msg", view.failureMessage.transform, "HAVING TROUBLE? TRY THE BONUS ROUND OR WATCH THE TUTORIAL");
+		Label("title", view.videoModel.transform, "JOYSTICK TUTORIAL - WATCH & LEARN");
 		ui.gameObject.AddComponent<UIManager>().inGameView = view;
 		ui.GetComponent<UIRoot>().manualHeight = 720;
 		Add<VCAnalogJoystickBase>("stick", ui).vcName = "stick";
@@ -127,15 +129,16 @@ public static partial class Scenes
 			GameObject ragdoll = Make(s + "Ragdoll", skier.transform);
 			Make("Bip001 Pelvis", Make("Bip001", ragdoll.transform).transform, null, typeof(Rigidbody));
 			ragdoll.SetActive(false);
-			ParticleSystem[] Fx(string n, int c) { var a = new ParticleSystem[c]; for (int i = 0; i < c; i++) a[i] = Make(s + n + i, body, null, typeof(ParticleSystem)).GetComponent<ParticleSystem>(); return a; }
-			typeof(HuckItCharacterControllerNew).GetField("innerHuckItCharacter" + (female ? "Female" : "")).SetValue(hc, body);
-			typeof(HuckItCharacterControllerNew).GetField("huckItCharacterRagdoll" + (female ? "Female" : "")).SetValue(hc, ragdoll);
-			typeof(HuckItCharacterControllerNew).GetField("initialCamPosition" + (female ? "Female" : "")).SetValue(hc, Make("CamPosition", body).transform);
-			typeof(HuckItCharacterControllerNew).GetField("leftFoot" + (female ? "Female" : "")).SetValue(hc, Make("LeftFoot", body).transform);
-			typeof(HuckItCharacterControllerNew).GetField("rightFoot" + (female ? "Female" : "")).SetValue(hc, Make("RightFoot", body).transform);
-			typeof(HuckItCharacterControllerNew).GetField("skiParticles" + (female ? "Female" : "")).SetValue(hc, Fx("Spray", 2));
-			typeof(HuckItCharacterControllerNew).GetField("snowFlowers" + (female ? "Female" : "")).SetValue(hc, Fx("Flowers", 2));
-			typeof(HuckItCharacterControllerNew).GetField("landSnowFlowers" + (female ? "Female" : "")).SetValue(hc, Fx("LandFlowers", 2));
+			ParticleSystem[] Fx(string n) => new[] { 0, 1 }.Select(i => Make(s + n + i, body, null, typeof(ParticleSystem)).GetComponent<ParticleSystem>()).ToArray();
+			void Set(string field, object value) => typeof(HuckItCharacterControllerNew).GetField(field + (female ? "Female" : "")).SetValue(hc, value);
+			Set("innerHuckItCharacter", body);
+			Set("huckItCharacterRagdoll", ragdoll);
+			Set("initialCamPosition", Make("CamPosition", body).transform);
+			Set("leftFoot", Make("LeftFoot", body).transform);
+			Set("rightFoot", Make("RightFoot", body).transform);
+			Set("skiParticles", Fx("Spray"));
+			Set("snowFlowers", Fx("Flowers"));
+			Set("landSnowFlowers", Fx("LandFlowers"));
 		}
 		hc.localRotationBasePoint = Make("RotationBase", skier.transform).transform;
 		hc.crashParticlePrefab = Make("CrashParticles", null, null, typeof(ParticleSystem));
@@ -147,7 +150,7 @@ public static partial class Scenes
 		debug.skyboxMaterials = Blank<Material>(3);
 		debug.levelsTransforms = new[] { Make("Level1Start", world).transform, Make("Level2Start", world).transform, Make("RaceStart", world).transform };
 		foreach (Transform s in debug.levelsTransforms) s.position = skier.transform.position;
-		debug.snowParticles = new[] { Make("Snow1", world, null, typeof(ParticleSystem)).GetComponent<ParticleSystem>(), Make("Snow2", world, null, typeof(ParticleSystem)).GetComponent<ParticleSystem>() };
+		debug.snowParticles = new[] { "Snow1", "Snow2" }.Select(n => Make(n, world, null, typeof(ParticleSystem)).GetComponent<ParticleSystem>()).ToArray();
 		debug.jumpButtonInGameView = view.jumpButton;
 		debug.boostButtonInGameView = view.boostButton;
 		foreach (GameObject g in new[] { view.jumpButton, view.boostButton, debug.joyStickInGameView = view.stuntJoystick }) if (!g.GetComponent<UIAnchor>()) g.AddComponent<UIAnchor>();
@@ -158,10 +161,10 @@ public static partial class Scenes
 		SlopeJobs(view, debug);
 	}
 
-	/// <summary>The persistent managers the menu's prefab brings, for a slope loaded without the menu.</summary>
+	/// <summary>The persistent managers the menu's prefab brings (same components), for a slope loaded without the menu.</summary>
 	static void SlopeManagers()
 	{
-		GameObject m = Make("Managers", null, null, typeof(SoundManager), typeof(DataManager), typeof(AdMobMangerNew));
+		GameObject m = Make("Managers", null, null, typeof(AudioController), typeof(SoundManager), typeof(DataManager), typeof(AdvertiseView), typeof(CustomAdView), typeof(AdMobMangerNew), typeof(InAppPurchaseManager));
 		Object.DontDestroyOnLoad(m);
 	}
 
@@ -186,6 +189,6 @@ public static partial class Scenes
 
 	static void Off(object component, params string[] fields)
 	{
-		foreach (string f in fields) if (((Component)component).GetType().GetField(f).GetValue(component) is Object o && o) (o as GameObject ?? ((Component)o).gameObject).SetActive(false);
+		foreach (string f in fields) if (component.GetType().GetField(f).GetValue(component) is Object o && o) (o as GameObject ?? ((Component)o).gameObject).SetActive(false);
 	}
 }

@@ -194,7 +194,7 @@ public class InGameView : BaseView {
             helpButton.SetActive(true);
         }
 
-        if (GlobalUtility.difficulty > Difficulty.Beginner)
+        if (GlobalUtility.difficulty >= Difficulty.Beginner)
         {
              if(GlobalUtility.gameMode == GameModes.CliffJump)
             {

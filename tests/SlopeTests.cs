@@ -1,31 +1,163 @@
-using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
+/// <summary>The slope (scene 1): the menu to a scored landing, the cliff-jump run, crash and reset, race mode, and the rules they rest on.</summary>
 public class SlopeTests
 {
+	static HuckItCharacterControllerNew Skier => HuckItCharacterControllerNew.instance;
+	static bool On(string path) => Host.Look().Contains(path);
+
+	// Skis on until the skier passes z (the jump trigger spans z -174..-150, the edge is at -150).
+	static void Until(float z) { for (int i = 0; i < 900 && Skier.transform.position.z < z; i++) Engine.Frame(); }
+
+	// The slope loaded as a later run of this level loads it (the opening cinematic already seen), the live tutorial skipped.
+	static void Slope(TestGame game, Difficulty difficulty = Difficulty.Beginner, int tier = 1, int level = 1, int wax = 0)
+	{
+		DataManager.instance.SetGameProgressLocally(new LevelProgressTemplate { difficulty = difficulty, completedTier = tier, redWaxCount = wax }, level);
+		GlobalUtility.currentLevel = level;
+		GlobalUtility.isGameProgressLoaded = false;
+		GlobalUtility.isCinematicPlayed = true;
+		PlayerPrefs.SetInt("LiveTutorialPlay", 0);
+		Engine.Load(1);
+		game.Do("wait 1.5", "tap InGameView.OnTouchToStart");
+	}
+
 	[Fact]
-	public void Dev()
+	public void MenuToAJumpLandingInAZoneShowsItsPointsOnTheResultsPanel()
 	{
 		using (var game = new TestGame())
 		{
-			var sb = new System.Text.StringBuilder(); sb.AppendLine("lvl " + GlobalUtility.currentLevel + " marks " + (HuckItCharacterControllerNew.skiMarks == null));
-			foreach (string line in File.ReadAllLines("/tmp/slopedev/cmds.txt"))
+			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel1ButtonClick", "tap PlayPanelManager.OnNextButtonClick",
+				"tap PlayPanelManager.HideTryBonusRoundPopup", "wait 0.1", "tap UiEventManager.OnPlayButtonClickAtDifficulty", "wait 2",
+				"tap InGameView.OnTouchToStart", "wait 33", "tap InGameView.OnSkipTutorialButtonCliked", "wait 2");
+			game.Do(Enumerable.Repeat("tilt 0.5 0", 6).Concat(new[] { "tilt 0 0", "wait 3.8", "tap InGameView.Jump", "wait 9" }).ToArray());
+			Assert.Equal(LandingPad.LandingZone.D3, GameManager.Instance.currentLandingZone);
+			Assert.True(On("gameStatePanel/levelScoreLabel: 100") && On("gameStatePanel/scoreTextLable: 100") && On("InGameView/totalPoints: 00000100"));
+		}
+	}
+
+	[Fact]
+	public void CliffJumpBySpaceLandsInD1ScoresSavesAndItsDiamondLoadsTheBonusRound()
+	{
+		using (var game = new TestGame())
+		{
+			Slope(game);
+			Assert.False(On("touchToStart/msg"));
+			Until(-165);
+			game.Do("key Space", "wait 9");
+			Assert.True(Skier.isLongJumpCommited && !Skier.isCrashed && GameManager.Instance.IsD1Complete);
+			Assert.True(On("jumpTimer/banner: NICE LANDING!") && On("gameStatePanel/levelScoreLabel: 5") && On("totalPoints: 00000005"));
+			Assert.Equal(5, DataManager.LoadProgress(1).score);
+			Assert.True(DataManager.LoadProgress(1).isD1Completed);
+			game.Do("tap InGameView.OnNextTierButtonCick", "wait 3");
+			Assert.Equal(2, Application.loadedLevel);
+		}
+	}
+
+	[Fact]
+	public void TreeAndBadLandingsCrashTheSkierResetReloadsAndTheThirdBringsTheTutorialVideo()
+	{
+		using (var game = new TestGame())
+		{
+			Slope(game);
+			game.Do("wait 1", "tilt 0.7 0", "wait 0.3", "tilt 0 0", "wait 3");
+			Assert.True(Skier.isCrashed && Skier.huckItCharacterRagdoll.activeSelf && On("touchToReset/msg: TOUCH TO RESET"));
+			game.Do("tap InGameView.Reset", "wait 1");
+			Assert.True(!Skier.isCrashed && InGameView.failureCount == 1);
+			for (int run = 1; run <= 3; run++)
 			{
-				if (line == "load1") { Engine.Load(1); sb.AppendLine("> load1"); continue; }
-				if (line.StartsWith("frames ")) { Engine.Run(int.Parse(line.Substring(7)) / 30f); continue; }
-				if (line.StartsWith("pos")) { var s = HuckItCharacterControllerNew.instance; sb.AppendLine("pos " + s.transform.position + " fwd " + s.innerHuckItCharacter.forward + " zone " + GameManager.Instance.currentLandingZone + " crashed " + s.isCrashed + " t " + Time.time + " ts " + Time.timeScale + " g " + s.controller.isGrounded + " v " + s.controller.velocity.magnitude + " eul " + s.innerHuckItCharacter.eulerAngles + " trick " + GameManager.Instance.trickDetails + " x" + GameManager.Instance.inAirMovementPoints); continue; }
-				if (line.StartsWith("until ")) { float z = float.Parse(line.Substring(6)); for (int i = 0; i < 900 && HuckItCharacterControllerNew.instance.transform.position.z < z; i++) Engine.Frame(); sb.AppendLine("until " + z + " t " + Time.time); continue; }
-				if (line.StartsWith("trace "))
-				{
-					int n = int.Parse(line.Substring(6));
-					for (int i = 0; i < n; i++) { Engine.Frame(); var s = HuckItCharacterControllerNew.instance; if (s) sb.AppendLine("  " + s.transform.position + " z " + GameManager.Instance.currentLandingZone + " g " + s.controller.isGrounded + " c " + s.isCrashed + " ts " + Time.timeScale); }
-					continue;
-				}
-				sb.AppendLine("> " + line).AppendLine(game.host.Execute(line));
+				game.Do("tap InGameView.OnTouchToStart");
+				Until(-160);
+				game.Do("tilt 0 -0.5", "tilt 0 -0.9", "stick 0.01 1", "wait 1.5", "stick 0 0", "tilt 0 0", "wait 2");
+				Assert.True(Skier.isCrashed && Skier.isLongJumpCommited);
+				game.Do("tap InGameView.Reset", "wait 1");
 			}
-			File.WriteAllText("/tmp/slopedev/out.txt", sb.ToString() + "\nERRORS:\n" + string.Join("\n", Engine.Errors));
-			Engine.Errors.Clear();
+			Assert.Equal(3, InGameView.landingFailureCount);
+			Assert.True(On("videoModel/title: JOYSTICK TUTORIAL") && !On("touchToStart/msg"));
+		}
+	}
+
+	[Fact]
+	public void RaceFromTheBonusRoundBoostsWithRedWaxEndsAtTheCheckpointWithTheTimeScoreAndMovesToTheNextTier()
+	{
+		using (var game = new TestGame())
+		{
+			GlobalUtility.gameMode = GameModes.Race;
+			Slope(game, wax: 2);
+			game.Do("wait 1.5", "tap InGameView.OnBoostButtonClick");
+			Assert.True(Skier.isBoosted && GlobalUtility.redWaxCount == 1 && On("redWaxCount: 1"));
+			Until(-160);
+			game.Do("tap InGameView.Jump", "wait 12");
+			Assert.Equal(LandingPad.LandingZone.Race, GameManager.Instance.currentLandingZone);
+			int time = (int)InGameView.instance.skiCliffTime;
+			Assert.Equal(100 - time + 5, GameManager.Instance.currentPoints);
+			Assert.True(On("timeTextLabel: 100 Sec - " + time + " Sec = " + (100 - time)) && On("tierNameLabel: Race mode"));
+			game.Do("wait 3");
+			Assert.True(GameManager.Instance.CurrentTier == 2 && GlobalUtility.gameMode == GameModes.CliffJump);
+		}
+	}
+
+	[Fact]
+	public void AHelicopterByTheStickSetsTheTrickTextAndMultiplier()
+	{
+		using (var game = new TestGame())
+		{
+			Slope(game);
+			Until(-160);
+			game.Do("tap InGameView.Jump", "stick 1 0");
+			Skier.transform.position += Vector3.up * 150;   // big air: this cliff's airtime is too short for a whole spin at the stick's rate
+			game.Do("wait 4");
+			Assert.Equal("RIGHT HELICOPTER (X2)", GameManager.Instance.trickDetails);
+			Assert.Equal(2, GameManager.Instance.inAirMovementPoints);
+		}
+	}
+
+	[Fact]
+	public void LevelsPathScoresWeatherTimesZoneBonusPlusZonePoints()
+	{
+		using (var game = new TestGame())
+		{
+			Slope(game, Difficulty.Difficult, 3, 2);
+			game.Do("wait 2");
+			game.Do(Enumerable.Repeat("tilt -0.5 0", 6).Concat(new[] { "tilt 0 0" }).ToArray());
+			Until(-165);
+			game.Do("tap InGameView.Jump", "wait 9");
+			Assert.Equal(LandingPad.LandingZone.D2, GameManager.Instance.currentLandingZone);
+			Assert.Equal(1 * 25 + 50, GameManager.Instance.currentPoints);
+			Assert.Equal(75, GlobalUtility.level2Score);
+		}
+	}
+
+	[Fact]
+	public void LevelDetailsShowOneCircleZoneForBeginnerAndTwoSquareZonesForIntermediate()
+	{
+		using (var game = new TestGame())
+		{
+			foreach (Difficulty d in new[] { Difficulty.Beginner, Difficulty.Intermediate })
+			{
+				Slope(game, d);
+				Transform zones = InGameView.instance.levelDetails.transform.GetChild(0).GetChild(3);
+				bool Shown(string p) => zones.Find(p).gameObject.activeSelf;
+				Assert.True(d == Difficulty.Beginner
+					? !Shown("Zone 1/Diamond") && Shown("Zone 1/Circle") && !Shown("Zone 2") && !Shown("Zone 3")
+					: Shown("Zone 1/Square") && Shown("Zone 2/Square") && !Shown("Zone 1/Diamond") && !Shown("Zone 3"));
+			}
+		}
+	}
+
+	[Fact]
+	public void RaceAfterTheLastTierOfTheLastLevelReturnsToTheMenuAndStaysThere()
+	{
+		using (var game = new TestGame())
+		{
+			GlobalUtility.gameMode = GameModes.Race;
+			Slope(game, Difficulty.MostDifficult, 3, 2);
+			game.Do("wait 16");
+			Assert.Equal(LandingPad.LandingZone.Race, GameManager.Instance.currentLandingZone);
+			game.Do("wait 8");
+			Assert.Equal(0, Application.loadedLevel);
+			Assert.True(DataManager.LoadProgress(2).isCleared);
 		}
 	}
 }
