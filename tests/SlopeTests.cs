@@ -31,7 +31,7 @@ public class SlopeTests
 			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel1ButtonClick", "tap PlayPanelManager.OnNextButtonClick",
 				"tap PlayPanelManager.HideTryBonusRoundPopup", "wait 0.1", "tap UiEventManager.OnPlayButtonClickAtDifficulty", "wait 2",
 				"tap InGameView.OnTouchToStart", "wait 33", "tap InGameView.OnSkipTutorialButtonCliked", "wait 2");
-			game.Do(Enumerable.Repeat("tilt 0.5 0", 6).Concat(new[] { "tilt 0 0", "wait 3.8", "tap InGameView.Jump", "wait 9" }).ToArray());
+			game.Do(Enumerable.Repeat("tilt 0.5 0", 5).Concat(new[] { "tilt 0 0", "wait 3.8", "tap InGameView.Jump", "wait 9" }).ToArray());
 			Assert.Equal(LandingPad.LandingZone.D3, GameManager.Instance.currentLandingZone);
 			Assert.True(On("gameStatePanel/levelScoreLabel: 100") && On("gameStatePanel/scoreTextLable: 100") && On("InGameView/totalPoints: 00000100"));
 		}

@@ -100,7 +100,7 @@ namespace UnityEngine
 
 		internal static void LoadPending()
 		{
-			if (pendingLevel < 0 || (pendingLoad != null && !pendingLoad.allowSceneActivation)) return;
+			if (pendingLevel < 0 || (pendingLoad != null && (!pendingLoad.allowSceneActivation || Time.frameCount < pendingLoad.readyFrame))) return;
 			int level = pendingLevel;
 			pendingLevel = -1;
 			foreach (GameObject g in objects.ToList()) if (g.transform.parent == null && !g.keep && !g.destroyed) DestroyNow(g);

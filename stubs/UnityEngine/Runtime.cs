@@ -89,7 +89,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(int index)
 		{
 			Engine.pendingLevel = index;
-			return Engine.pendingLoad = new AsyncOperation();
+			return Engine.pendingLoad = new AsyncOperation { progress = 0.9f };
 		}
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
@@ -116,6 +116,8 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation = true;
+		// A scene loaded in the background is ready a frame after it was asked for.
+		internal int readyFrame = Time.frameCount + 1;
 	}
 
 	public static class Resources
