@@ -49,6 +49,15 @@ public static partial class Scenes
 		return l;
 	}
 
+	/// <summary>A hidden panel with its title.</summary>
+	public static GameObject Panel(string name, Transform parent, string title)
+	{
+		GameObject g = Make(name, parent, null, typeof(UIPanel));
+		Label("Title", g.transform, title);
+		g.SetActive(false);
+		return g;
+	}
+
 	/// <summary>
 	/// Fills the unset fields of a component that hold plain engine or widget objects with a child of that
 	/// name (blank art for textures, materials and sprites); fields of the game's own scripts are wired by hand.

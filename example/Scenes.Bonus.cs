@@ -110,14 +110,6 @@ public static partial class Scenes
 			return b;
 		}
 
-		static GameObject Panel(string name, Transform parent, string title)
-		{
-			GameObject p = Make(name, parent, null, typeof(UIPanel));
-			Label("Title", p.transform, title);
-			p.SetActive(false);
-			return p;
-		}
-
 		static Transform Piece(string name, string tag, bool trigger)
 		{
 			GameObject g = Engine.Prefab(Make(name, null, tag, typeof(SpriteRenderer), typeof(BoxCollider2D)));

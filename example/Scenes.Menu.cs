@@ -28,14 +28,6 @@ public static partial class Scenes
 		return g;
 	}
 
-	static GameObject Panel(string name, Transform parent, string title)
-	{
-		GameObject g = Make(name, parent, null, typeof(UIPanel));
-		Label("Title", g.transform, title);
-		g.SetActive(false);
-		return g;
-	}
-
 	/// <summary>A button with its caption and the named marker children (a "$/Lock" pair for "$").</summary>
 	static GameObject Button(string name, Transform parent, string text, params string[] kids)
 	{

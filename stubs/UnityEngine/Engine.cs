@@ -36,7 +36,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects) foreach (Component c in g.components) c.destroyed = true;
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); Errors.Clear();
 			pendingLevel = -1; pendingLoad = null; building = 0;
-			Time.Reset(); Input.Reset(); Physics2D.Reset(); Application.loadedLevel = -1; Application.levelCount = 0; Random.Reset();
+			Time.Reset(); Input.Reset(); Physics2D.Reset(); Application.loadedLevel = -1; Random.Reset();
 			PlayerPrefs.Reload();
 		}
 

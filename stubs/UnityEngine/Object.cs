@@ -24,7 +24,6 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
 		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => name;
-		public int GetInstanceID() => base.GetHashCode();
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
 		public static Object Instantiate(Object original) => Engine.Clone(original, null);
@@ -78,7 +77,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && !destroyed && (_transform.parent == null ? !prefab : _transform.parent.gameObject.activeInHierarchy);
-		public bool isStatic;
 
 		public void SetActive(bool value)
 		{
@@ -125,7 +123,6 @@ namespace UnityEngine
 			foreach (Transform c in g.transform.children.ToArray()) Collect(c.gameObject, found, includeInactive);
 		}
 		public bool CompareTag(string t) => tag == t;
-		public void SendMessage(string method, object arg = null) { Engine.Send(this, method, arg == null ? new object[0] : new[] { arg }); }
 
 		public static GameObject Find(string name)
 		{
@@ -160,7 +157,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
 		public bool CompareTag(string t) => _gameObject.tag == t;
-		public void SendMessage(string method, object arg = null) { _gameObject.SendMessage(method, arg); }
 	}
 
 	public class Behaviour : Component
@@ -193,7 +189,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
@@ -210,10 +205,6 @@ namespace UnityEngine
 
 		public void Invoke(string method, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, at = Time.time + time, repeat = -1 }); }
 		public void InvokeRepeating(string method, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, at = Time.time + time, repeat = repeatRate }); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string method) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == method); }
-		public bool IsInvoking(string method) => Engine.invokes.Any(i => i.owner == this && i.method == method);
-		public bool IsInvoking() => Engine.invokes.Any(i => i.owner == this);
 	}
 
 	public enum Space { World, Self }
@@ -306,8 +297,5 @@ namespace UnityEngine
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 target) { if ((target - position).sqrMagnitude > 0) rotation = Quaternion.LookRotation(target - position); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 	}
 }

@@ -72,7 +72,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public Vector3 point, normal, moveDirection;
-		public float moveLength;
 		public CharacterController controller;
 		public GameObject gameObject => collider.gameObject;
 		public Transform transform => collider.transform;
@@ -80,7 +79,7 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
-		public float height = 2f, radius = 0.5f, stepOffset = 0.3f, slopeLimit = 45f;
+		public float height = 2f, radius = 0.5f, stepOffset = 0.3f;
 		public Vector3 center = Vector3.zero;
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
@@ -119,7 +118,7 @@ namespace UnityEngine
 
 		void Hit(RaycastHit hit, Vector3 motion)
 		{
-			Engine.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = hit.collider, point = hit.point, normal = hit.normal, moveDirection = motion.normalized, moveLength = motion.magnitude, controller = this });
+			Engine.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = hit.collider, point = hit.point, normal = hit.normal, moveDirection = motion.normalized, controller = this });
 		}
 
 		void UpdateTriggers()
@@ -139,7 +138,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, force;
-		public bool isKinematic, useGravity = true;
 		public void AddForce(Vector3 f, ForceMode mode) { force += f; if (mode == ForceMode.Impulse || mode == ForceMode.VelocityChange) velocity += f; }
 	}
 
@@ -184,7 +182,7 @@ namespace UnityEngine
 
 	public class Collision2D
 	{
-		public Collider2D collider, otherCollider;
+		public Collider2D collider;
 		public GameObject gameObject => collider.gameObject;
 		public Transform transform => collider.transform;
 	}
@@ -217,8 +215,8 @@ namespace UnityEngine
 		static void Send(BoxCollider2D a, BoxCollider2D b, string message)
 		{
 			bool trigger = message.StartsWith("OnTrigger");
-			Engine.Send(a.gameObject, message, trigger ? (object)b : new Collision2D { collider = b, otherCollider = a });
-			Engine.Send(b.gameObject, message, trigger ? (object)a : new Collision2D { collider = a, otherCollider = b });
+			Engine.Send(a.gameObject, message, trigger ? (object)b : new Collision2D { collider = b });
+			Engine.Send(b.gameObject, message, trigger ? (object)a : new Collision2D { collider = a });
 		}
 
 		internal static void Reset() { touching.Clear(); }

@@ -14,20 +14,18 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1f;
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
 		internal static void Advance(float step)
 		{
-			unscaledDeltaTime = step;
 			deltaTime = step * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += step;
 			frameCount++;
 		}
-		internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0; fixedDeltaTime = 0.02f; frameCount = 0; }
+		internal static void Reset() { timeScale = 1f; deltaTime = time = realtimeSinceStartup = 0; fixedDeltaTime = 0.02f; frameCount = 0; }
 	}
 
 	public enum KeyCode { None, Space, Escape, Return, LeftArrow, RightArrow, UpArrow, DownArrow, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
@@ -72,8 +70,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float v) { Set(key, v); }
 		public static void SetString(string key, string v) { Set(key, v); }
 		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public enum RuntimePlatform { OSXEditor, WindowsEditor, LinuxPlayer, IPhonePlayer, Android }
@@ -81,10 +77,8 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int loadedLevel { get; internal set; } = -1;
-		public static int levelCount { get; internal set; }
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static int targetFrameRate = -1;
-		public static bool isLoadingLevel => Engine.pendingLevel >= 0;
 		public static void LoadLevel(int index) { Engine.pendingLevel = index; Engine.pendingLoad = null; }
 		public static AsyncOperation LoadLevelAsync(int index)
 		{
@@ -100,7 +94,6 @@ namespace UnityEngine
 		/// <summary>Where log lines go; the host prints them.</summary>
 		public static Action<string> logger = Console.WriteLine;
 		public static void Log(object message) { logger?.Invoke(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log("Warning: " + message); }
 		public static void LogError(object message) { Log("Error: " + message); }
 	}
 

@@ -24,7 +24,7 @@ namespace UnityEngine
 	}
 
 	public enum LightShadows { No, Hard, Soft }
-	public class Light : Behaviour { public LightShadows shadows; public float intensity = 1f; public Color color = Color.white; }
+	public class Light : Behaviour { public LightShadows shadows; }
 
 	public class Texture : Object { public int width, height; }
 	public class Texture2D : Texture
@@ -50,7 +50,6 @@ namespace UnityEngine
 		public Material material { get { return materials[0]; } set { materials[0] = value; } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 	public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
 
 	// Holds the parameters the scripts set; triggers stay set until read by a test or the host.
@@ -59,10 +58,8 @@ namespace UnityEngine
 		public float speed = 1f;
 		public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
 		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float f ? f : 0f; }
 	}
@@ -78,7 +75,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool enableEmission = true, playOnAwake = true;
+		public bool enableEmission = true;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
@@ -91,7 +88,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool mute, loop;
+		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
