@@ -52,6 +52,8 @@ public static partial class Scenes
 		GameObject managers = Make("Managers", null, null, typeof(AudioController), typeof(SoundManager), typeof(DataManager),
 			typeof(AdvertiseView), typeof(CustomAdView), typeof(AdMobMangerNew), typeof(InAppPurchaseManager));
 		ui.managerPrefab = Engine.Prefab(managers);
+		Make("AssetSweeper", null, null, typeof(AssetSweeper));
+		Wire(Make("SnowDrift", root, null, typeof(OffsetAnimation)).GetComponent<OffsetAnimation>());
 
 		// The skier on show, each model dressed by its outfits script.
 		Transform skier = Make("Skier").transform;
