@@ -1,4 +1,4 @@
-// Scene 1, the slope: a snow slope ending at a cliff with the jump trigger before the edge, the landing zones,
+// Scene 1, the slope: a snow slope ending at a 110 m cliff (edge y 40, flat snow y -70) with the jump trigger before the edge, the landing zones,
 // race checkpoint and practice zone on the flat snow below, trees, the skier, its camera and the HUD.
 using System.Collections.Generic;
 using System.Linq;
@@ -11,13 +11,13 @@ public static partial class Scenes
 		if (DataManager.instance == null) SlopeManagers();
 		Transform world = Make("World").transform;
 		Box("Slope", world, "SnowTerrain", new Vector3(0, 60, -205), new Vector3(80, 2, 117.1f), false, 20);
-		Box("Flat", world, "SnowTerrain", new Vector3(0, 25, -100), new Vector3(300, 2, 400), false);
+		Box("Flat", world, "SnowTerrain", new Vector3(0, -70, -100), new Vector3(300, 2, 400), false);
 		Box("DirectionTrigger", world, null, new Vector3(0, 45, -162), new Vector3(24, 12, 80), true).gameObject.AddComponent<DirectionTrigger>().transform.rotation = Quaternion.Euler(0, 90, 0);
 		LandingPad[] pads = new LandingPad[3];
-		for (int i = 0; i < 3; i++) pads[i] = Pad("D" + (i + 1), world, LandingPad.LandingZone.D1 + i, new Vector3(new[] { 0, -15, 15 }[i], 25, -110), new Vector3(10, 6, 36));
-		LandingPad race = Pad("RaceCheckPoint", world, LandingPad.LandingZone.Race, new Vector3(0, 25, 30), new Vector3(200, 10, 140));
+		for (int i = 0; i < 3; i++) pads[i] = Pad("D" + (i + 1), world, LandingPad.LandingZone.D1 + i, new Vector3(new[] { 0, -24, 24 }[i], -70, -75), new Vector3(10, 6, 36));
+		LandingPad race = Pad("RaceCheckPoint", world, LandingPad.LandingZone.Race, new Vector3(0, -70, 100), new Vector3(200, 10, 140));
 		race.GetComponent<BoxCollider>().enabled = false;
-		LandingPad practice = Pad("PracticeZone", world, LandingPad.LandingZone.Practice, new Vector3(0, 25, -110), new Vector3(10, 6, 36));
+		LandingPad practice = Pad("PracticeZone", world, LandingPad.LandingZone.Practice, new Vector3(0, -70, -75), new Vector3(10, 6, 36));
 		TreeManager trees = Add<TreeManager>("TreeManager", world);
 		trees.level1Trees = Make("Level1Trees", trees.transform);
 		trees.level2Trees = Make("Level2Trees", trees.transform);
@@ -37,6 +37,8 @@ public static partial class Scenes
 		tiers.tierSelectionPopup.SetActive(false);
 		GameObject loading = Make("LoadingScreen", ui, null, typeof(UIPanel));
 		loading.SetActive(false);
+		Wire(Add<FakeLoader>("FakeLoader", ui)).gameObject.AddComponent<UIPanel>();
+		Make("NetGlow", world, null, typeof(MeshRenderer), typeof(NetGlowMovement)).GetComponent<NetGlowMovement>().aniamtionCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 
 		GameManager gm = Add<GameManager>("GameManager");
 		gm.environmentPrefab = Engine.Prefab(Make("Environment"));

@@ -32,11 +32,11 @@ public class SlopeJobsTests
 			Assert.Contains("jumpInstruction: JUMP NOW!", Look());
 			game.Do("tap InGameView.Jump", "wait 1");
 			Assert.Contains("joystickInstruction: USE THE JOYSTICK", Look());
-			game.Do("tap InGameView.HideVideo", "tap InGameView.HideTutorialInstructions", "wait 4");
+			game.Do("tap InGameView.HideVideo", "tap InGameView.HideTutorialInstructions", "stick 0.01 0", "wait 5");
 			Assert.Equal(LandingPad.LandingZone.Practice, GameManager.Instance.currentLandingZone);
 			Assert.Contains("banner: NICE LANDING!", Look());
 			Assert.True(GlobalUtility.videoNumber == 1 && !Skier.CanLiveTutorialBeingShow);
-			game.Do("wait 10");
+			game.Do("wait 11");
 			Assert.True(Skier.transform.position.z > -200 && GameManager.Instance.gameMode == GameModes.Practice);
 			Assert.DoesNotContain("Instruction:", Look());
 		}

@@ -31,7 +31,7 @@ public class SlopeTests
 			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel1ButtonClick", "tap PlayPanelManager.OnNextButtonClick",
 				"tap PlayPanelManager.HideTryBonusRoundPopup", "wait 0.1", "tap UiEventManager.OnPlayButtonClickAtDifficulty", "wait 2",
 				"tap InGameView.OnTouchToStart", "wait 33", "tap InGameView.OnSkipTutorialButtonCliked", "wait 2");
-			game.Do(Enumerable.Repeat("tilt 0.5 0", 5).Concat(new[] { "tilt 0 0", "wait 3.8", "tap InGameView.Jump", "wait 9" }).ToArray());
+			game.Do(Enumerable.Repeat("tilt 0.5 0", 5).Concat(new[] { "tilt 0 0", "wait 1.8", "tap InGameView.Jump", "stick 0.01 0", "wait 9" }).ToArray());
 			Assert.Equal(LandingPad.LandingZone.D3, GameManager.Instance.currentLandingZone);
 			Assert.True(On("gameStatePanel/levelScoreLabel: 100") && On("gameStatePanel/scoreTextLable: 100") && On("InGameView/totalPoints: 00000100"));
 		}
@@ -45,7 +45,7 @@ public class SlopeTests
 			Slope(game);
 			Assert.False(On("touchToStart/msg"));
 			Until(-165);
-			game.Do("key Space", "wait 9");
+			game.Do("key Space", "stick 0.01 0", "wait 9");
 			Assert.True(Skier.isLongJumpCommited && !Skier.isCrashed && GameManager.Instance.IsD1Complete);
 			Assert.True(On("jumpTimer/banner: NICE LANDING!") && On("gameStatePanel/levelScoreLabel: 5") && On("totalPoints: 00000005"));
 			Assert.Equal(5, DataManager.LoadProgress(1).score);
@@ -69,7 +69,7 @@ public class SlopeTests
 			{
 				game.Do("tap InGameView.OnTouchToStart");
 				Until(-160);
-				game.Do("tilt 0 -0.5", "tilt 0 -0.9", "stick 0.01 1", "wait 1.5", "stick 0 0", "tilt 0 0", "wait 2");
+				game.Do("tilt 0 -0.5", "tilt 0 -0.9", "stick 0.01 1", "wait 2", "stick 0 0", "tilt 0 0", "wait 2");
 				Assert.True(Skier.isCrashed && Skier.isLongJumpCommited);
 				game.Do("tap InGameView.Reset", "wait 1");
 			}
@@ -88,7 +88,7 @@ public class SlopeTests
 			game.Do("wait 1.5", "tap InGameView.OnBoostButtonClick");
 			Assert.True(Skier.isBoosted && GlobalUtility.redWaxCount == 1 && On("redWaxCount: 1"));
 			Until(-160);
-			game.Do("tap InGameView.Jump", "wait 12");
+			game.Do("tap InGameView.Jump", "stick 0.01 0", "wait 12");
 			Assert.Equal(LandingPad.LandingZone.Race, GameManager.Instance.currentLandingZone);
 			int time = (int)InGameView.instance.skiCliffTime;
 			Assert.Equal(100 - time + 5, GameManager.Instance.currentPoints);
@@ -104,11 +104,11 @@ public class SlopeTests
 		using (var game = new TestGame())
 		{
 			Slope(game);
+			game.Do("set joyStickSensitivitySlider 1", "tap InGameView.OnJoyStickSensitivitySliderChange");
 			Until(-160);
-			game.Do("tap InGameView.Jump", "stick 1 0");
-			Skier.transform.position += Vector3.up * 150;   // big air: this cliff's airtime is too short for a whole spin at the stick's rate
-			game.Do("wait 4");
-			Assert.Equal("RIGHT HELICOPTER (X2)", GameManager.Instance.trickDetails);
+			// At the slider's top rate a whole spin takes 2.7 s of the 3 s flight; let go past 360° to land within 60° of the takeoff heading.
+			game.Do("tap InGameView.Jump", "stick 1 0", "wait 2.7", "stick 0.01 0", "wait 9");
+			Assert.True(On("gameStatePanel/trickLabel: RIGHT HELICOPTER (X2)") && On("gameStatePanel/levelScoreLabel: 10"));
 			Assert.Equal(2, GameManager.Instance.inAirMovementPoints);
 		}
 	}
@@ -122,7 +122,7 @@ public class SlopeTests
 			game.Do("wait 2");
 			game.Do(Enumerable.Repeat("tilt -0.5 0", 6).Concat(new[] { "tilt 0 0" }).ToArray());
 			Until(-165);
-			game.Do("tap InGameView.Jump", "wait 9");
+			game.Do("tap InGameView.Jump", "stick 0.01 0", "wait 9");
 			Assert.Equal(LandingPad.LandingZone.D2, GameManager.Instance.currentLandingZone);
 			Assert.Equal(1 * 25 + 50, GameManager.Instance.currentPoints);
 			Assert.Equal(75, GlobalUtility.level2Score);
@@ -153,7 +153,7 @@ public class SlopeTests
 		{
 			GlobalUtility.gameMode = GameModes.Race;
 			Slope(game, Difficulty.MostDifficult, 3, 2);
-			game.Do("wait 16");
+			game.Do("stick 0.01 0", "wait 16");
 			Assert.Equal(LandingPad.LandingZone.Race, GameManager.Instance.currentLandingZone);
 			game.Do("wait 8");
 			Assert.Equal(0, Application.loadedLevel);
