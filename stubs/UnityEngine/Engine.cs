@@ -113,6 +113,7 @@ namespace UnityEngine
 		}
 
 		internal static List<GameObject> Live() => objects.Where(g => !g.destroyed && !g.prefab && !g.transform.root.gameObject.prefab).ToList();
+		internal static IEnumerable<Component> ActiveComponents() => Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed);
 		static List<MonoBehaviour> Behaviours() => Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 
 		static MethodInfo Find(Type t, string name, int args)
@@ -150,29 +151,27 @@ namespace UnityEngine
 
 		internal static void Wake(Component c)
 		{
-			if (building > 0 || !(c is Behaviour b)) return;
-			if (!b.awoken) { b.awoken = true; Call(b, "Awake"); }
-			if (b.enabled && b.gameObject.activeInHierarchy && !b.destroyed) Call(b, "OnEnable");
+			if (building == 0 && c is Behaviour b) Wake(b, false);
+		}
+
+		// Awake once, then OnEnable; a behaviour that is already awake gets OnEnable only when it is reactivated.
+		static void Wake(Behaviour b, bool reactivated)
+		{
+			if (b.destroyed || !b.gameObject.activeInHierarchy) return;
+			bool fresh = !b.awoken;
+			if (fresh) { b.awoken = true; Call(b, "Awake"); }
+			if ((fresh || reactivated) && b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
 		}
 
 		static void WakeOne(GameObject g)
 		{
-			foreach (Behaviour b in g.components.OfType<Behaviour>().ToList())
-			{
-				if (b.destroyed || !g.activeInHierarchy) continue;
-				if (!b.awoken) { b.awoken = true; Call(b, "Awake"); if (b.enabled && g.activeInHierarchy) Call(b, "OnEnable"); }
-			}
+			foreach (Behaviour b in g.components.OfType<Behaviour>().ToList()) Wake(b, false);
 		}
 
 		internal static void Activate(GameObject g)
 		{
 			if (building > 0 || !g.activeInHierarchy) return;
-			foreach (Behaviour b in g.components.OfType<Behaviour>().ToList())
-			{
-				if (b.destroyed || !g.activeInHierarchy) continue;
-				if (!b.awoken) { b.awoken = true; Call(b, "Awake"); }
-				if (b.enabled && g.activeInHierarchy) Call(b, "OnEnable");
-			}
+			foreach (Behaviour b in g.components.OfType<Behaviour>().ToList()) Wake(b, true);
 			foreach (Transform c in g.transform.children.ToList()) if (c.gameObject.active) Activate(c.gameObject);
 		}
 

@@ -51,7 +51,7 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type t)
 		{
 			if (t == typeof(GameObject)) return Engine.Live().Where(g => g.activeInHierarchy).ToArray();
-			return Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => t.IsInstanceOfType(c) && c).ToArray();
+			return Engine.ActiveComponents().Where(t.IsInstanceOfType).ToArray();
 		}
 	}
 

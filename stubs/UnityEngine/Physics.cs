@@ -143,7 +143,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		internal static IEnumerable<Collider> Colliders() => Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed);
+		internal static IEnumerable<Collider> Colliders() => Engine.ActiveComponents().OfType<Collider>().Where(c => c.enabled);
 
 		internal static bool Cast(Vector3 origin, Vector3 dir, float max, out RaycastHit hit, CharacterController self, int mask = ~0)
 		{
@@ -193,7 +193,7 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
-			List<BoxCollider2D> all = Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider2D>()).Where(c => c.enabled).ToList();
+			List<BoxCollider2D> all = Engine.ActiveComponents().OfType<BoxCollider2D>().Where(c => c.enabled).ToList();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
