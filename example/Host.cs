@@ -40,7 +40,7 @@ public class Host : IDisposable
 		{
 			switch (words[0])
 			{
-				case "tap": result = Tap(args[0], words[1].Contains(' ') ? words[1].Substring(words[1].IndexOf(' ') + 1) : null); Engine.Frame(); break;
+				case "tap": result = Tap(words[1]); Engine.Frame(); break;
 				case "tilt": Input.acceleration = new Vector3(Number(args[0]), Number(args[1]), -1f); Engine.Frame(); break;
 				case "stick":
 					foreach (VCAnalogJoystickBase stick in Object.FindObjectsOfType<VCAnalogJoystickBase>()) { stick.AxisX = Number(args[0]); stick.AxisY = Number(args[1]); }
@@ -69,29 +69,37 @@ public class Host : IDisposable
 
 	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-	/// <summary>Calls a public handler of the live component, as a wired button does.</summary>
-	string Tap(string target, string arg)
+	/// <summary>
+	/// Touches the shown object, its collider enabled, that the scene wires to the handler "Type.Method [arg]", and runs
+	/// every handler of that event, each on the component of its type above the object, else the live one, else an
+	/// inactive one, as a button's event calls its target wherever it sits. Anything else is refused.
+	/// </summary>
+	string Tap(string handler)
 	{
-		int dot = target.LastIndexOf('.');
-		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
-		// The live one, the one holding the named argument first (a list centring on its item); else an inactive
-		// one, as a button's event calls its target wherever it sits.
-		MonoBehaviour[] all = Scenes.All().SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(b => b.GetType().Name == typeName).ToArray();
-		GameObject near = arg == null ? null : FindAny(arg);
-		MonoBehaviour component = all.Where(b => b.isActiveAndEnabled).OrderBy(b => near != null && near.transform.IsChildOf(b.transform) ? 0 : 1).FirstOrDefault() ?? all.FirstOrDefault();
-		if (component == null) return "no live " + typeName;
-		MethodInfo m = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-		if (m == null) return "no handler " + target;
-		object[] values = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
-		Engine.Call(component, method, values);
+		TouchEvents touched = Object.FindObjectsOfType<TouchEvents>().FirstOrDefault(t => t.events.Any(e => e.Contains(handler)) && Touchable(t));
+		if (touched == null) return "refused: no shown button, slider or touch area calls " + handler;
+		foreach (string call in touched.events.First(e => e.Contains(handler)))
+		{
+			string[] words = call.Split(new[] { ' ' }, 2);
+			int dot = words[0].LastIndexOf('.');
+			string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
+			MonoBehaviour[] all = Scenes.All().SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(b => b.GetType().Name == typeName).ToArray();
+			MonoBehaviour component = all.FirstOrDefault(b => touched.transform.IsChildOf(b.transform)) ?? all.FirstOrDefault(b => b.isActiveAndEnabled) ?? all.FirstOrDefault();
+			if (!component) continue;
+			MethodInfo m = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).First(x => x.Name == method && x.GetParameters().Length == words.Length - 1);
+			Engine.Call(component, method, words.Length == 1 ? new object[0] : new[] { Convert(words[1], m.GetParameters()[0].ParameterType, touched.gameObject) });
+		}
 		return "";
 	}
 
-	static object Convert(string arg, Type t)
+	static bool Touchable(TouchEvents t) => t.GetComponent<Collider>() is Collider c && c.enabled;
+
+	// An object argument is the touched object when it bears that name, else the live one of that name.
+	static object Convert(string arg, Type t, GameObject touched)
 	{
-		if (t == typeof(GameObject)) return FindAny(arg);
-		if (t == typeof(Transform)) return FindAny(arg)?.transform;
+		GameObject named = touched.name == arg ? touched : FindAny(arg);
+		if (t == typeof(GameObject)) return named;
+		if (t == typeof(Transform)) return named?.transform;
 		if (t.IsEnum) return Enum.Parse(t, arg, true);
 		if (t == typeof(float)) return Number(arg);
 		return System.Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
@@ -102,7 +110,7 @@ public class Host : IDisposable
 		Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name)
 		?? Scenes.All().FirstOrDefault(g => g.name == name);
 
-	/// <summary>The loaded scene, the active panels and the text of every visible label.</summary>
+	/// <summary>The loaded scene, the active panels, the text of every visible label and what a touch can reach.</summary>
 	public static string Look()
 	{
 		StringBuilder s = new StringBuilder("scene " + Application.loadedLevel + "\n");
@@ -110,6 +118,8 @@ public class Host : IDisposable
 			s.Append("panel ").AppendLine(Scenes.Path(panel.transform));
 		foreach (UILabel label in Object.FindObjectsOfType<UILabel>().Where(l => l.enabled && !string.IsNullOrEmpty(l.text)))
 			s.Append("  ").Append(Scenes.Path(label.transform)).Append(": ").AppendLine(label.text.Replace("\n", " "));
+		foreach (TouchEvents t in Object.FindObjectsOfType<TouchEvents>().Where(Touchable))
+			foreach (string[] e in t.events) s.Append("  tap ").Append(string.Join(" + ", e)).Append(" (").Append(Scenes.Path(t.transform)).AppendLine(")");
 		return s.ToString();
 	}
 }

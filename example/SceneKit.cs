@@ -79,6 +79,29 @@ public static partial class Scenes
 		return component;
 	}
 
+	/// <summary>
+	/// Wires one event of g (a button, slider or touch area: its click, or its press and its release as two events)
+	/// to handlers "Type.Method [arg]", as a scene file does; g gets the collider that a touch needs.
+	/// </summary>
+	public static GameObject Events(GameObject g, params string[] handlers)
+	{
+		if (g.GetComponent<Collider>() == null) g.AddComponent<BoxCollider>();
+		(g.GetComponent<TouchEvents>() ?? g.AddComponent<TouchEvents>()).events.Add(handlers);
+		return g;
+	}
+
+	/// <summary>One button under parent for each handler of the component type, named after the handler.</summary>
+	public static void Buttons(Transform parent, string type, string handlers)
+	{
+		foreach (string h in handlers.Split(' ')) Events(Make(h, parent, null, typeof(UIButton)), type + "." + h);
+	}
+
 	/// <summary>Blank placeholder art.</summary>
 	public static T[] Blank<T>(int count) where T : Object, new() => Enumerable.Range(0, count).Select(i => new T { name = typeof(T).Name + i }).ToArray();
+}
+
+/// <summary>The events of a button, slider or touch area, each the handlers that it calls in order, as a scene file holds them.</summary>
+public class TouchEvents : MonoBehaviour
+{
+	public readonly List<string[]> events = new List<string[]>();
 }

@@ -33,13 +33,15 @@ public static partial class Scenes
 
 		foreach (string n in new[] { "blueWaxCountLable", "redWaxCountLable", "yellowWaxCountLable", "greenWaxCountLable", "timeValue", "waxPointsCount", "pointPopupLabel" })
 			typeof(PlayerMovement).GetField(n).SetValue(pm, Label(n, hud));
-		pm.pauseButton = Button("PauseButton", hud, "II", true);
+		pm.pointPopupLabel.gameObject.SetActive(false);
+		pm.pauseButton = Button("PauseButton", hud, "II", true, "PlayerMovement.OnPause");
 		pm.pauseObject = Make("PauseIcon", pm.pauseButton.transform);
 		pm.playObject = Inactive(Make("PlayIcon", pm.pauseButton.transform));
 		pm.pauseMessage = Inactive(Label("PauseMessage", hud, "PAUSED").gameObject);
-		pm.jumpButton = Button("JumpButton", hud, "JUMP", true).transform;
-		pm.leftPressedSprite = Inactive(Make("LeftPressed", Button("LeftButton", hud, "<", true).transform));
-		pm.rightPressedSprite = Inactive(Make("RightPressed", Button("RightButton", hud, ">", true).transform));
+		pm.jumpButton = Button("JumpButton", hud, "JUMP", true, "PlayerMovement.OnJump").transform;
+		// The arrows' press and release are two events: tap the press handler, then the release one.
+		pm.leftPressedSprite = Inactive(Make("LeftPressed", Events(Button("LeftButton", hud, "<", true, "PlayerMovement.OnLeftPress"), "PlayerMovement.OnLeftRelease").transform));
+		pm.rightPressedSprite = Inactive(Make("RightPressed", Events(Button("RightButton", hud, ">", true, "PlayerMovement.OnRightPress"), "PlayerMovement.OnRightRelease").transform));
 		pm.powerTimerParent = Make("PowerTimer", hud);
 		pm.powerTimerParentLabel = Label("Label", pm.powerTimerParent.transform);
 		pm.powerTimerParentLabel.color = new Color(1, 1, 1, 0);
@@ -48,30 +50,34 @@ public static partial class Scenes
 		pm.multiplierBoxAnimation.enabled = false;
 		pm.lifeSprite = Add<UITexture>("LifeSprite", hud);
 
-		// Help, pause and the two confirmations; each button's click is the handler named in its comment.
+		// Help, pause and the two confirmations.
 		pm.questionPanel = Panel("HelpPanel", ui.transform, "Steer with left and right, jump over the rocks. Blue wax: an extra life. Green: double points for 10 s. Red: a turbo for race mode. Yellow: more speed.");
-		Button("CloseButton", pm.questionPanel.transform, "OK", true);                  // PlayerMovement.HideQuestionPanel + BonusGameManager.HideHelpPanel
-		Button("HelpButton", hud, "?", true);                                           // PlayerMovement.OnQuestionButtonClick
+		Button("CloseButton", pm.questionPanel.transform, "OK", true, "PlayerMovement.HideQuestionPanel", "BonusGameManager.HideHelpPanel");
+		Button("HelpButton", hud, "?", true, "PlayerMovement.OnQuestionButtonClick");
 		pm.pausePanel = Panel("PausePanel", ui.transform, "Paused");
-		foreach (string b in new[] { "Resume", "Reset", "MainMenu" })                  // OnPause, ResetGame, OnMainMenuButtonClick
-			Button(b + "Button", pm.pausePanel.transform, b.ToUpper(), true);
-		pm.confirmationPanel = Panel("QuitConfirm", ui.transform, "Quit to the main menu?"); // Yes: BackToMainLevel, No: OnQuitCancelButtonClick
-		pm.confirmResetPanel = Panel("ResetConfirm", ui.transform, "Start over? The level's progress will be reset."); // Yes: OnConfirmReset, No: OnDeclineReset
-		foreach (GameObject p in new[] { pm.confirmationPanel, pm.confirmResetPanel }) { Button("YesButton", p.transform, "YES", true); Button("NoButton", p.transform, "NO", true); }
+		foreach (var (b, handler) in new[] { ("Resume", "OnPause"), ("Reset", "ResetGame"), ("MainMenu", "OnMainMenuButtonClick") })
+			Button(b + "Button", pm.pausePanel.transform, b.ToUpper(), true, "PlayerMovement." + handler);
+		pm.confirmationPanel = Panel("QuitConfirm", ui.transform, "Quit to the main menu?");
+		pm.confirmResetPanel = Panel("ResetConfirm", ui.transform, "Start over? The level's progress will be reset.");
+		foreach (var (p, yes, no) in new[] { (pm.confirmationPanel, "BackToMainLevel", "OnQuitCancelButtonClick"), (pm.confirmResetPanel, "OnConfirmReset", "OnDeclineReset") })
+		{
+			Button("YesButton", p.transform, "YES", true, "PlayerMovement." + yes);
+			Button("NoButton", p.transform, "NO", true, "PlayerMovement." + no);
+		}
 
 		// The end of the round: the summary counts the wax and the time up, then offers next (restart at level 4).
 		pm.summary = Panel("Summary", ui.transform, "Bonus round");
 		GameStateView gsv = pm.summary.AddComponent<GameStateView>();
 		gsv.isBonusLevel = true;
 		gsv.playerMovement = pm;
-		gsv.nextButton = gsv.restartButton = Button("NextButton", pm.summary.transform, "NEXT", false);   // PlayerMovement.LoadNewLevel
-		gsv.shareButton = Button("ShareButton", pm.summary.transform, "REPLAY", false);                     // PlayerMovement.ShowLastRecordedVideo
+		gsv.nextButton = gsv.restartButton = Button("NextButton", pm.summary.transform, "NEXT", false, "PlayerMovement.LoadNewLevel");
+		gsv.shareButton = Button("ShareButton", pm.summary.transform, "REPLAY", false, "PlayerMovement.ShowLastRecordedVideo");
 		Wire(gsv);
 		pm.totalScoreInSummary = Label("TotalScore", pm.summary.transform);
 		pm.bonusScoreInSummary = Label("BonusScore", pm.summary.transform);
 		pm.racemodeMsgInSummary = Label("RaceModeMsg", pm.summary.transform, "Your red wax is a turbo in race mode!").gameObject;
-		pm.restartButton = Button("RestartButton", pm.summary.transform, "RESTART", false);               // PlayerMovement.RestartLevel
-		pm.mainMenuButton = Button("MainMenuButton", pm.summary.transform, "MAIN MENU", false);           // PlayerMovement.OnMainMenuButtonClick
+		pm.restartButton = Button("RestartButton", pm.summary.transform, "RESTART", false, "PlayerMovement.RestartLevel");
+		pm.mainMenuButton = Button("MainMenuButton", pm.summary.transform, "MAIN MENU", false, "PlayerMovement.OnMainMenuButtonClick");
 
 		LoaderView loader = Inactive(Make("Loading", ui.transform, null, typeof(UIPanel))).AddComponent<LoaderView>();
 		loader.loadingTitle = Label("Title", loader.transform);
@@ -91,7 +97,7 @@ public static partial class Scenes
 		bgm.navigationInstructions = Panel("NavigationInstructions", ui.transform, "Tap left or right to steer, jump to fly over the rocks");
 		bgm.tweenPos = new[] { "LeftArrow", "RightArrow" }.Select(n => Add<TweenPosition>(n, bgm.navigationInstructions.transform)).ToArray();
 		bgm.tweenScale = new[] { Add<TweenScale>("JumpHint", bgm.navigationInstructions.transform) };
-		Button("CloseButton", bgm.navigationInstructions.transform, "GOT IT", true);  // BonusGameManager.CloseNavigationInstruction
+		Button("CloseButton", bgm.navigationInstructions.transform, "GOT IT", true, "BonusGameManager.CloseNavigationInstruction");
 
 		// The track: rows come up from below the screen; rocks are solid, wax is a trigger.
 		Make("BonusRound", null, null, typeof(SpawnPool));
@@ -99,12 +105,19 @@ public static partial class Scenes
 		track.transform.position = new Vector3(0, -7, 0);
 		track.obstacle = Piece("Rock", "Obstacle", false);
 		track.waxes = new[] { "BlueWax", "GreenWax", "RedWax", "YellowWax" }.Select(t => Piece(t, t, true)).ToArray();
+		// The track's edges beside the outer lanes: solid, so steering off the track crashes as a rock does.
+		foreach (int side in new[] { -1, 1 })
+		{
+			BoxCollider2D edge = Make(side < 0 ? "LeftEdge" : "RightEdge", null, null, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+			edge.transform.position = new Vector3(side * 3.6f, 0, 0);
+			edge.size = new Vector2(1, 20);
+		}
 
 		static T Inactive<T>(T o) where T : Object { (o as GameObject ?? (o as Component).gameObject).SetActive(false); return o; }
 
-		static GameObject Button(string name, Transform parent, string text, bool active)
+		static GameObject Button(string name, Transform parent, string text, bool active, params string[] handlers)
 		{
-			GameObject b = Make(name, parent, null, typeof(UIButton), typeof(BoxCollider));
+			GameObject b = Events(Make(name, parent, null, typeof(UIButton), typeof(BoxCollider)), handlers);
 			Label("Label", b.transform, text);
 			b.SetActive(active);
 			return b;

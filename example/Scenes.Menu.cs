@@ -46,7 +46,9 @@ public static partial class Scenes
 		UiEventManager ui = root.gameObject.AddComponent<UiEventManager>();
 		GameObject main = Make("MainScreen", root, null, typeof(UIPanel));
 		Label("Title", main.transform, "MAIN MENU");
-		ui.restoreMessage = Popup("RestoreMessage", main.transform, "", false);
+		ui.restoreMessage = Events(Popup("RestoreMessage", main.transform, "", false), "UiEventManager.HideRestoreMessage");
+		Buttons(main.transform, "UiEventManager", "OnPlayButtonClickAtMain OnPracticeButtonClick OnSettingButtonClickAtMain OnShopButtonClickAtMain " +
+			"OnLeaderBoardButtonClickAtMain OnAccountButtonClick OnSponsorButtonClick OnCreditsButtonClick OnHelpButtonClick RestorePurchasesButtonClick");
 
 		// The manager prefab, made persistent by UiEventManager on the first menu load.
 		GameObject managers = Make("Managers", null, null, typeof(AudioController), typeof(SoundManager), typeof(DataManager),
@@ -74,13 +76,21 @@ public static partial class Scenes
 		play.level2Button = Button("Level2", grid, "LEVEL 2", "LevelSelected", "CompletedMark", "$");
 		play.bonusLevelButton = Button("Level Bonus", grid, "BONUS ROUND", "LevelSelected", "CompletedMark", "$");
 		(play.grid, play.gridCenterChild) = (grid.GetComponent<UIGrid>(), grid.GetComponent<UICenterOnChild>());
-		play.nextButton = Button("NextButton", play.transform, "NEXT", "disable");
+		foreach (var (b, handler) in new[] { (play.level1Button, "OnLevel1ButtonClick"), (play.level2Button, "OnLevel2ButtonClick"), (play.bonusLevelButton, "OnBonusLevelButtonClick"),
+			(play.level2Button.transform.Find("$").gameObject, "PurchaseLevel2"), (play.bonusLevelButton.transform.Find("$").gameObject, "PurchaseBonusLevel") })
+			Events(b, "PlayPanelManager." + handler);
+		play.nextButton = Events(Button("NextButton", play.transform, "NEXT", "disable"), "PlayPanelManager.OnNextButtonClick");
+		Buttons(play.transform, "UiEventManager", "OnBackButtonClickAtPlay");
 		play.purchaseLevel = Popup("PurchaseLevel", play.transform, "BUY THIS LEVEL?");
 		play.costOfLevel = Label("Cost", play.purchaseLevel.transform, "$0.99");
 		play.purchaseFailedMessage = Popup("PurchaseFailed", play.transform, "", false);
 		play.resetConfirmation = Popup("ResetConfirmation", play.transform, "LEVEL CLEARED. RESET ITS PROGRESS AND PLAY AGAIN?");
 		play.errorConnection = Popup("ErrorConnection", play.transform, "NO CONNECTION TO THE STORE");
 		play.tryBonusRoundPopup = Popup("TryBonusRound", play.transform, "TRY THE BONUS ROUND?");
+		Buttons(play.purchaseLevel.transform, "PlayPanelManager", "OnPurchaseButtonClick CancellingPurchaseLevel");
+		Buttons(play.resetConfirmation.transform, "PlayPanelManager", "OnOKClickAtResetConfirm OnCancelButtonCliclAtResetConfirm");
+		Buttons(play.errorConnection.transform, "PlayPanelManager", "DisableConnectionError");
+		Buttons(play.tryBonusRoundPopup.transform, "PlayPanelManager", "OnTryBonusRound HideTryBonusRoundPopup");
 
 		// Difficulty choice.
 		DifficultyPanelManager diff = Panel("DifficultyPanel", root, "CHOOSE A DIFFICULTY").AddComponent<DifficultyPanelManager>();
@@ -93,8 +103,14 @@ public static partial class Scenes
 		diff.difficulty2Button = Button("Diff2", grid, "DIAMOND 2", kids);
 		diff.difficulty3Button = Button("Diff3", grid, "DIAMOND 3", kids);
 		(diff.grid, diff.gridCenterChild) = (grid.GetComponent<UIGrid>(), grid.GetComponent<UICenterOnChild>());
-		diff.playButton = Button("PlayButton", diff.transform, "PLAY", "disable");
+		foreach (var (b, handler) in new[] { (diff.difficultyBegButton, "Beginner"), (diff.difficultyIntButton, "Intermediate"), (diff.difficulty1Button, "1"),
+			(diff.difficulty2Button, "2"), (diff.difficulty3Button, "3") })
+			Events(b, "DifficultyPanelManager.OnDifficulty" + handler + "ButtonClick");
+		diff.playButton = Events(Button("PlayButton", diff.transform, "PLAY", "disable"), "UiEventManager.OnPlayButtonClickAtDifficulty");
+		Buttons(diff.transform, "UiEventManager", "OnBackButtonClickAtDifficulty");
 		diff.msg = Popup("LockedMessage", diff.transform, "THIS DIFFICULTY IS LOCKED: CLEAR THE ONE BEFORE IT FIRST.");
+		Buttons(diff.msg.transform, "DifficultyPanelManager", "OnOkButtonClickAtMSG");
+		diff.purchaseFailedMessage = Popup("PurchaseFailed", diff.transform, "", false);
 
 		// The full-game offer both panels carry.
 		foreach (GameObject p in new[] { play.gameObject, diff.gameObject })
@@ -102,6 +118,9 @@ public static partial class Scenes
 			GameObject offer = Popup("PurchasePopup", p.transform, "");
 			UILabel price = offer.GetComponentInChildren<UILabel>(true);
 			GameObject unlock = Button("UnlockFullGame", p.transform, "UNLOCK FULL GAME");
+			string type = p.GetComponent<PlayPanelManager>() ? "PlayPanelManager" : "DifficultyPanelManager";
+			Events(unlock, type + ".ShowPurchasePopup");
+			Buttons(offer.transform, type, "OnUnlockFullGame HidePurchasePopup");
 			GameObject check = Popup("CheckConnection", p.transform, "CHECK YOUR INTERNET CONNECTION");
 			if (p == play.gameObject) (play.purchasePopup, play.price, play.unlockFullGameButton, play.checkInterConnectionObj) = (offer, price, unlock, check);
 			else (diff.purchasePopup, diff.price, diff.unlockFullGameButton, diff.checkInterConnectionObj) = (offer, price, unlock, check);
@@ -109,10 +128,8 @@ public static partial class Scenes
 		Wire(play);
 		Wire(diff);
 
-		// Settings: toggles and volume sliders named after their fields.
-		Wire(Panel("SettingPanel", root, "SETTINGS").AddComponent<SettingPanelManager>());
-
-		Shop(root);
+		Settings(root, "UiEventManager.OnBackButtonClickAtSetting");
+		Shop(root, "UiEventManager.OnBackButtonClickAtShop");
 
 		// Leaderboard with its row prefab.
 		LeaderboardManager board = Panel("LeaderboardPanel", root, "LEADERBOARD").AddComponent<LeaderboardManager>();
@@ -124,6 +141,7 @@ public static partial class Scenes
 		board.nameValue = Label("Value", board.name.transform);
 		board.msg = Popup("Message", board.transform, "", false);
 		board.noOfRecordsWantToRetrieve = 50;
+		Buttons(board.transform, "UiEventManager", "OnBackButtonClickAtLeadeboard");
 		Wire(board);
 
 		// Account: login, register/edit and forgot-password sections, and the signed-in user's details.
@@ -136,17 +154,25 @@ public static partial class Scenes
 		(login.usernameAtRegister, login.emailAtRegister) = (Add<UIInput>("RegisterName", r), Add<UIInput>("RegisterEmail", r));
 		(login.passwordAtRegister, login.confirmPassAtRegister) = (Add<UIInput>("RegisterPassword", r), Add<UIInput>("RegisterConfirm", r));
 		login.subscriptionToggle = Add<UIToggle>("Subscription", r);
-		login.registerButton = Button("RegisterButton", r, "REGISTER");
-		login.updateButton = Button("UpdateButton", r, "UPDATE");
+		Events(login.subscriptionToggle.gameObject, "LoginView.OnSubscriptionToggleClick");
+		login.registerButton = Events(Button("RegisterButton", r, "REGISTER"), "LoginView.OnRegisterButtonClick");
+		login.updateButton = Events(Button("UpdateButton", r, "UPDATE"), "LoginView.OnUpdateButtonClick");
+		Buttons(r, "LoginView", "OnCancelButtonClickAtRegister");
+		Buttons(login.login.transform, "LoginView", "OnLoginButtonClick OnRegisterButtonClickAtLogin OnForgotPasswordButtonClick OnFacebookLoginButtonClick");
 		login.forgotPassword = Panel("ForgotPassword", t, "FORGOT PASSWORD");
 		login.emailAtForgotPassword = Add<UIInput>("ForgotEmail", login.forgotPassword.transform);
-		login.messageBox = Popup("MessageBox", t, "", false);
+		Buttons(login.forgotPassword.transform, "LoginView", "OnSendPasswordButtonClick OnCancelButtonClickAtForgotPass");
+		login.messageBox = Events(Popup("MessageBox", t, "", false), "LoginView.DisableMessageBox");
 		login.loadingScreen = Popup("LoadingScreen", t, "PLEASE WAIT...");
 		login.panelResponse = Popup("FacebookResponse", t, "FACEBOOK LOGIN DID NOT COMPLETE");
+		Buttons(login.panelResponse.transform, "LoginView", "OnCloseResponsePanel");
+		Buttons(t, "UiEventManager", "OnBackButtonClickAtLoginPanel");
 		(login.loginPanel, login.mainScreenPanel) = (login.gameObject, main);
 		ui.loginPanel = login.gameObject;
 		ui.userDetails = Panel("UserDetails", root, "YOUR ACCOUNT");
 		ui.userName = Label("UserName", ui.userDetails.transform);
+		Buttons(ui.userDetails.transform, "UiEventManager", "OnEditButtonClick UserDetailsDisable");
+		Events(Make("LogoutButton", ui.userDetails.transform), "UiEventManager.OnLogoutButtonClick", "LoginView.OnLogOutButtonClick");
 
 		// Loading screen shown while the next scene loads.
 		LoaderView loader = Panel("Loading", root, "LOADING").AddComponent<LoaderView>();
@@ -172,11 +198,23 @@ public static partial class Scenes
 		ui.sponsorPanel = Panel("SponsorPanel", root, "OUR SPONSORS");
 		ui.creditPanel = Panel("CreditPanel", root, "CREDITS");
 		ui.helpPanel = Panel("HelpPanel", root, "HOW TO PLAY: TILT TO STEER, TAP TO JUMP, LAND IN THE ZONES");
+		foreach (string p in new[] { "Sponsor", "Credit", "Help" }) Buttons(root.Find(p + "Panel"), "UiEventManager", "OnBackButtonClickAt" + p + "Panel");
 		Wire(ui);
 	}
 
-	/// <summary>The shop: ski list with its card, ski tunes, outfits for man and woman, character choice.</summary>
-	static void Shop(Transform root)
+	/// <summary>Settings: toggles and volume sliders named after their fields, and the back button's handler.</summary>
+	static void Settings(Transform root, string back)
+	{
+		SettingPanelManager s = Wire(Panel("SettingPanel", root, "SETTINGS").AddComponent<SettingPanelManager>());
+		foreach (var (c, handler) in new (Component, string)[] { (s.flipControlsToggle, "FlipControlsToggleClick"), (s.jumpControlToggle, "JumpControlToggleClick"),
+			(s.shadowsToggle, "ShadowsToggleClick"), (s.fxToggle, "FXToggleClick"), (s.facebookToggle, "FacebookToggleClick"), (s.instagramToggle, "InstagramToggleClick"),
+			(s.googleToggle, "GoogleToggleClick"), (s.yellowArrowToggle, "YelloArrowToggleClick"), (s.musicScrollBar, "MusicVolumeChanges"), (s.soundScrollBar, "SoundFXVolumeChanges") })
+			Events(c.gameObject, "SettingPanelManager.On" + handler);
+		Events(Make("BackButton", s.transform), back);
+	}
+
+	/// <summary>The shop: ski list with its card, ski tunes, outfits for man and woman, character choice; back calls the given handler.</summary>
+	static void Shop(Transform root, string back)
 	{
 		ShopPanelManager shop = Panel("ShopPanel", root, "SHOP").AddComponent<ShopPanelManager>();
 		Transform s = shop.transform;
@@ -187,7 +225,7 @@ public static partial class Scenes
 			{
 				Transform x = Make(item + i, list.transform).transform;
 				Label("Label", x, item.ToUpper() + " " + i);
-				x.gameObject.AddComponent<UIButton>();
+				Events(x.gameObject, "UICenterOnChild.CenterOn " + x.name).AddComponent<UIButton>();
 				Make("Bg", x, null, typeof(UISprite));
 				items.Add(x);
 			}
@@ -198,7 +236,8 @@ public static partial class Scenes
 		Wire(Make("SkiCard", skis.transform).AddComponent<UpgradesDescription>());
 		shop.selectedSki = List("SkiList", skis.transform, "Ski", 5, shop.skiesInUI);
 		shop.purchaseButtonAtSkiDiscription = Button("BuySkis", skis.transform, "BUY ALL SKIS");
-		shop.skiCostLabel = Label("SkiCost", shop.purchaseButtonAtSkiDiscription.transform, "$0.99");
+		shop.skiCostLabel = Label("SkiCost", Events(shop.purchaseButtonAtSkiDiscription, "ShopPanelManager.OnSkiPurchaseButtonClick").transform, "$0.99");
+		Buttons(tunes.transform, "ShopPanelManager", "PurchaseSkiTuneAttempts");
 		shop.skiTunesAttemptsValue = Label("SkiTunesAttempts", tunes.transform);
 		shop.skiTunesCostLabel = Label("SkiTunesCost", tunes.transform, "$0.99");
 		tunes.SetActive(false);
@@ -219,16 +258,21 @@ public static partial class Scenes
 		{
 			GameObject c = Make(who, s);
 			Make("Mark", c.transform);
-			Label("Label", Make("Bg", c.transform, null, typeof(UISprite), typeof(UIButton)).transform, who.ToUpper());
+			Label("Label", Events(Make("Bg", c.transform, null, typeof(UISprite), typeof(UIButton)), "ShopPanelManager.Select" + who).transform, who.ToUpper());
 			shop.characterItems.Add(c);
 		}
 		shop.clothingItems = shop.clothsInUI.Select(c => c.gameObject).ToList();
 		(shop.skiTexture, shop.femaleClothes, shop.jackets, shop.pants) = (Tex(5), Tex(3), Tex(3), Tex(3));
-		shop.purchaseFailedMessage = Popup("PurchaseFailed", s, "", false);
+		shop.purchaseFailedMessage = Events(Popup("PurchaseFailed", s, "", false), "ShopPanelManager.DisableFailedMessage");
 		shop.skiPackMessage = Popup("SkiPackMessage", s, "GET EVERY SKI WITH THE SKI PACK!");
 		shop.skiPurchaseConfirmMessage = Popup("SkiPurchaseConfirm", s, "BUY THE SKI PACK?");
 		shop.confirmationOfPlayerChange = Popup("ConfirmPlayerChange", s, "CHANGE SKIER AND RESTART THE RUN?");
 		shop.errorConnection = Popup("ErrorConnection", s, "NO CONNECTION TO THE STORE");
+		Buttons(s, "ShopPanelManager", "OnSelectCharacterTab OnSelectClothingTab OnSelectUpgradesTab OnLeftArrowClick OnRightArrowClick");
+		Buttons(shop.skiPurchaseConfirmMessage.transform, "ShopPanelManager", "OnSkiPurchaseButtonClickAtConfirm OnCancelButtonClickAtSkiPurchaseConfirm");
+		Buttons(shop.confirmationOfPlayerChange.transform, "ShopPanelManager", "OnOkButtonClickAtConfirmPlayerChange OnCancelButtonClickAtConfirmPlayerChange");
+		Buttons(shop.errorConnection.transform, "ShopPanelManager", "DisableErrorConnection");
+		Events(Make("BackButton", s), back);
 		Wire(shop);
 	}
 }

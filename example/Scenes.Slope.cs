@@ -14,7 +14,12 @@ public static partial class Scenes
 		Box("Flat", world, "SnowTerrain", new Vector3(0, -70, -100), new Vector3(300, 2, 400), false);
 		Box("DirectionTrigger", world, null, new Vector3(0, 45, -162), new Vector3(24, 12, 80), true).gameObject.AddComponent<DirectionTrigger>().transform.rotation = Quaternion.Euler(0, 90, 0);
 		LandingPad[] pads = new LandingPad[3];
-		for (int i = 0; i < 3; i++) pads[i] = Pad("D" + (i + 1), world, LandingPad.LandingZone.D1 + i, new Vector3(new[] { 0, -24, 24 }[i], -70, -75), new Vector3(10, 6, 36));
+		// The pads are off until GameManager switches on those of the current difficulty and tier.
+		for (int i = 0; i < 3; i++)
+		{
+			pads[i] = Pad("D" + (i + 1), world, LandingPad.LandingZone.D1 + i, new Vector3(new[] { 0, -24, 24 }[i], -70, -75), new Vector3(10, 6, 36));
+			pads[i].gameObject.SetActive(false);
+		}
 		LandingPad race = Pad("RaceCheckPoint", world, LandingPad.LandingZone.Race, new Vector3(0, -70, 100), new Vector3(200, 10, 140));
 		race.GetComponent<BoxCollider>().enabled = false;
 		LandingPad practice = Pad("PracticeZone", world, LandingPad.LandingZone.Practice, new Vector3(0, -70, -75), new Vector3(10, 6, 36));
@@ -33,7 +38,12 @@ public static partial class Scenes
 		Transform ui = Make("UI Root", null, null, typeof(UIRoot)).transform;
 		ui.position = new Vector3(0, -1000, 0);
 		TierSelection tiers = Wire(Add<TierSelection>("TierSelection", ui));
-		foreach (GameObject b in new[] { tiers.tier1Button, tiers.tier2Button, tiers.tier3Button }) Make("selected", b.transform).SetActive(false);
+		foreach (var (b, n) in new[] { (tiers.tier1Button, 1), (tiers.tier2Button, 2), (tiers.tier3Button, 3) })
+		{
+			Make("selected", b.transform).SetActive(false);
+			Events(b, "TierSelection.OnTier" + n + "ButtonClick").transform.SetParent(tiers.tierSelectionPopup.transform, false);
+		}
+		Buttons(tiers.transform, "TierSelection", "OnCurrentTierButtonClick");
 		tiers.tierSelectionPopup.SetActive(false);
 		GameObject loading = Make("LoadingScreen", ui, null, typeof(UIPanel));
 		loading.SetActive(false);
@@ -109,6 +119,18 @@ public static partial class Scenes
 			"diffMessage", "playObject", "statisticsRightArrow", "postScoreOnAPIinTierMsg", "postFeedOnFBinTierMsg");
 		Label("msg", view.failureMessage.transform, "HAVING TROUBLE? TRY THE BONUS ROUND OR WATCH THE TUTORIAL");
 		Label("title", view.videoModel.transform, "JOYSTICK TUTORIAL - WATCH & LEARN");
+		Buttons(t, "InGameView", "OnPause");
+		foreach (var (g, handler) in new[] { (view.touchToStart, "OnTouchToStart"), (view.touchToReset, "Reset"), (view.jumpButton, "Jump"), (view.boostButton, "OnBoostButtonClick"),
+			(view.skipTutorialButton, "OnSkipTutorialButtonCliked"), (view.skipTutorialButtonPractice, "OnSkipTutorialButtonCliked"), (view.tapToProceedButton, "HideTutorialInstructions"),
+			(view.tapToProceedButtonForVideo, "HideVideo"), (view.replayButton, "ShowReplayScreen"), (view.helpButton, "OnHelpButtonClick"),
+			(view.statisticsLeftArrow, "StatisticsArrowRotationToggle"), (view.statisticsRightArrow, "StatisticsArrowRotationToggle"), (view.postScoreOnAPIinTierMsg, "PostScoreOnAPI"),
+			(view.postFeedOnFBinTierMsg, "OnPostFeedOnFBButtonClick"), (results.nextButton, "OnNextTierButtonCick"), (results.nextButtonRacemode, "OnNextTierButtonCickRacemode"),
+			(results.restartButton, "Reset"), (results.shareButton, "ShowReplayScreen") })
+			Events(g, "InGameView." + handler);
+		Buttons(view.failureMessage.transform, "InGameView", "PlayVideoTutorialForLandingFailure OnPlayBonusRound HideFailureMessage");
+		Buttons(view.TryBonusRoundPopup.transform, "InGameView", "OnPlayBonusRound OnEnhancePerformaceButtonClick");
+		Buttons(view.questionPanel.transform, "InGameView", "OnCloseButtonClickAtTutorial");
+		Buttons(view.videoModel.transform, "InGameView", "HideVideo");
 		ui.gameObject.AddComponent<UIManager>().inGameView = view;
 		ui.GetComponent<UIRoot>().manualHeight = 720;
 		Add<VCAnalogJoystickBase>("stick", ui).vcName = "stick";

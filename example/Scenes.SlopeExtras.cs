@@ -15,16 +15,24 @@ public static partial class Scenes
 		PausePanelManager pause = view.pausePanel.GetComponent<PausePanelManager>();
 		Transform p = pause.transform;
 		Label("Title", p, "PAUSED");
-		Wire(Panel("SettingPanel", ui, "SETTINGS").AddComponent<SettingPanelManager>());
-		Shop(ui);
+		Settings(ui, "PausePanelManager.OnBackButtonClickAtSettingPanel");
+		Shop(ui, "PausePanelManager.OnBackButtonClickAtShopPanel");
 		(pause.settingPanel, pause.shopPanel) = (ui.Find("SettingPanel").gameObject, ui.Find("ShopPanel").gameObject);
 		pause.loginPanel = view.loginPanel = Panel("LoginPanel", ui, "LOG IN FROM THE MAIN MENU TO POST SCORES, SHARE AND WATCH REPLAYS");
 		pause.confirmOnExit = Popup("ConfirmOnExit", p, "LEAVE THIS RUN FOR THE MAIN MENU?");
 		pause.confirmOnStartOver = Popup("ConfirmOnStartOver", p, "START THIS LEVEL OVER? ITS PROGRESS WILL BE LOST.");
 		pause.errorConnection = Popup("ErrorConnection", p, "CHECK YOUR INTERNET CONNECTION");
-		pause.postScoreMessage = Popup("PostScoreMessage", p, "", false);
+		pause.postScoreMessage = Events(Popup("PostScoreMessage", p, "", false), "PausePanelManager.DisablePostScoreMessage");
+		Buttons(p, "PausePanelManager", "OnResumeButtonClick OnMainMenuButtonClick OnMainMenuButtonClickDirect OnSettingButtonClick OnShopButtonClick OnStartOverButtonClick " +
+			"OnShareGameButtonClick PostScoreOnAPI OnSponsorsButtonClick OnCreditsButtonClick OnLeaderboardButtonClick OnHelpButtonClick");
+		Buttons(pause.confirmOnExit.transform, "PausePanelManager", "OnOKButtonClickAtConfirm OnCancelButtonClickAtConfirm");
+		Buttons(pause.confirmOnStartOver.transform, "PausePanelManager", "OnYesButtonClickAtConfirmOnStartOver OnNoButtonClickAtConfirmOnStartOver");
 		foreach (string n in new[] { "sponsorsPanel", "helpPanel", "leaderboardPanel", "creditsPanel" })
-			typeof(PausePanelManager).GetField(n).SetValue(pause, Panel(n, ui, n.Replace("Panel", "").ToUpper()));
+		{
+			GameObject panel = Panel(n, ui, n.Replace("Panel", "").ToUpper());
+			typeof(PausePanelManager).GetField(n).SetValue(pause, panel);
+			Buttons(panel.transform, "PausePanelManager", "OnBackButtonClickAt" + char.ToUpper(n[0]) + n.Substring(1).Replace("Panel", ""));
+		}
 
 		TierSelection tiers = ui.Find("TierSelection").GetComponent<TierSelection>();
 		Label("Title", tiers.tierSelectionPopup.transform, "CHOOSE A TIER");
@@ -36,14 +44,31 @@ public static partial class Scenes
 			(view.practiceMenu, "PRACTICE"), (view.replayButton, "REPLAY"), (view.tapToProceedButtonForVideo, "TAP TO CONTINUE"), (Object.FindObjectOfType<WindSock>().windLabel, "WIND") })
 			g.AddComponent<UILabel>().text = text;
 
-		foreach (var (l, text) in new[] { (debug.fpsButtonLabel, "FPS On"), (debug.timerButtonLabel, "Timer On"), (debug.lightButtonLabel, "Light Off"),
-			(debug.cordButtonLabel, "Cord On"), (debug.flyButtonLabel, "Fly On"), (debug.gravityButtonLabel, "Gravity Off"), (debug.jumpFactorButtonLabel, "Jump factor Off"),
-			(debug.accSensitivityButtonLabel, "AccSensitivity Off"), (debug.joyStickSliderButtonLabel, "JoyStick Slider On"), (debug.windControllerLabel, "Wind Controller On"),
-			(debug.windOnOffLable, "Wind Off"), (debug.jumpButtonLable, "Jump Off"), (debug.levelSelectionLabel, ""), (debug.skyboxLabel, ""), (debug.shadowLabel, "") })
+		// The debug panel's buttons are their captions; the HUD's tuning sliders and buttons sit in the views the panel opens.
+		foreach (var (l, text, handler) in new[] { (debug.fpsButtonLabel, "FPS On", "OnFPS"), (debug.timerButtonLabel, "Timer On", "OnTimer"), (debug.lightButtonLabel, "Light Off", "OnLight"),
+			(debug.cordButtonLabel, "Cord On", "OnCord"), (debug.flyButtonLabel, "Fly On", "OnFlyView"), (debug.gravityButtonLabel, "Gravity Off", "OnGravityView"),
+			(debug.jumpFactorButtonLabel, "Jump factor Off", "OnJumpFactorView"), (debug.accSensitivityButtonLabel, "AccSensitivity Off", "OnAccSensitivity"),
+			(debug.joyStickSliderButtonLabel, "JoyStick Slider On", "OnJoyStickSlider"), (debug.windControllerLabel, "Wind Controller On", "OnWindController"),
+			(debug.windOnOffLable, "Wind Off", "OnWindOnOffButtonClick"), (debug.jumpButtonLable, "Jump Off", "OnJumpOnOffButtonClick"), (debug.levelSelectionLabel, "", "OnLevelChange"),
+			(debug.skyboxLabel, "", "OnSkybox"), (debug.shadowLabel, "", "OnShadow") })
 		{
 			l.text = text;
 			l.transform.SetParent(debug.debugObject.transform, false);
+			Events(l.gameObject, "DebugView." + handler);
 		}
+		Buttons(debug.transform, "DebugView", "OnDebug");
+		Buttons(debug.debugObject.transform, "DebugView", "OnBonusLevel ResetToDefault OnFlipControlButtonClick");
+		debug.windController.transform.SetParent(debug.windFactorView.transform, false);
+		Events(debug.windController.gameObject, "DebugView.OnWindDirectionChange");
+		foreach (var (slider, parent, handler, buttons) in new[] { (view.cameraSlider, debug.camSlider, "OnCameraSliderChange", "OnPlus OnMinus"),
+			(view.sensitivitySlider, debug.accSensitivityObject, "OnAccSensitivitySliderChange", "OnSensitivityPlus OnSensitivityMinus"),
+			(view.joyStickSensitivitySlider, debug.joyStickSensitivityObject, "OnJoyStickSensitivitySliderChange", null),
+			(null, debug.gravityView, null, "OnGravityPlus OnGravityMinus"), (null, debug.jumpfactorView, null, "OnJumpPlus OnJumpMinus"), (null, debug.windFactorView, null, "OnWindPlus OnWindMinus") })
+		{
+			if (slider) Events(slider.gameObject, "InGameView." + handler).transform.SetParent(parent.transform, false);
+			if (buttons != null) Buttons(parent.transform, "InGameView", buttons);
+		}
+		debug.joyStickSensitivityObject.SetActive(false);
 		foreach (GameObject g in new[] { debug.fpsLabel.gameObject, debug.timerLabel.gameObject, debug.cordLabel.gameObject, debug.flyPanel, debug.windFactorView })
 			g.SetActive(false);
 	}

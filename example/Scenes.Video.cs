@@ -11,7 +11,7 @@ public static partial class Scenes
 		video.canvas = Make("canvas", video.transform, null, typeof(UIPanel));
 		video.videoTitle = Add<UnityEngine.UI.Text>("videoTitle", video.canvas.transform);
 		video.tapToProceedButtonForVideo = Label("tapToProceedButtonForVideo", video.canvas.transform, "TAP TO CONTINUE").gameObject;
-		video.tapToProceedButtonForVideo.SetActive(false);
+		Events(video.tapToProceedButtonForVideo, "VideoManager.OnClickContinue").SetActive(false);
 		video.flipsVideoAnimator = Add<Animator>("videoObj", video.canvas.transform, false);
 		video.videoObj = video.flipsVideoAnimator.gameObject;
 		video.loadingScreen = Label("loadingScreen", video.transform, "LOADING...").gameObject;

@@ -21,6 +21,7 @@ public class DifficultyPanelManager : MonoBehaviour
 	public UILabel price;
 	public GameObject unlockFullGameButton;
 	public GameObject checkInterConnectionObj;
+	public GameObject purchaseFailedMessage;
 
 	#endregion
 
@@ -256,6 +257,11 @@ public class DifficultyPanelManager : MonoBehaviour
 			playButton.transform.FindChild("disable").gameObject.SetActive(true);
 			SoundManager.instance.LockedSFXPlay();
 		}
+		else
+		{
+			playButton.GetComponent<BoxCollider>().enabled = true;
+			playButton.transform.FindChild("disable").gameObject.SetActive(false);
+		}
 		selectedDifficulty = DifficultyLevel.diamond2;
 		HighlightSelectedDifficultyButton();
 		ShowImageOfSelectedDifficulty();
@@ -276,6 +282,11 @@ public class DifficultyPanelManager : MonoBehaviour
 			playButton.GetComponent<BoxCollider>().enabled = false;
 			playButton.transform.FindChild("disable").gameObject.SetActive(true);
 			SoundManager.instance.LockedSFXPlay();
+		}
+		else
+		{
+			playButton.GetComponent<BoxCollider>().enabled = true;
+			playButton.transform.FindChild("disable").gameObject.SetActive(false);
 		}
 		selectedDifficulty = DifficultyLevel.diamond3;
 		HighlightSelectedDifficultyButton();
@@ -301,6 +312,11 @@ public class DifficultyPanelManager : MonoBehaviour
 			playButton.GetComponent<BoxCollider> ().enabled = false;
 			playButton.transform.FindChild ("disable").gameObject.SetActive (true);
 			SoundManager.instance.LockedSFXPlay();
+		}
+		else
+		{
+			playButton.GetComponent<BoxCollider>().enabled = true;
+			playButton.transform.FindChild("disable").gameObject.SetActive(false);
 		}
 		selectedDifficulty = DifficultyLevel.intermediate;
 		HighlightSelectedDifficultyButton();
@@ -451,6 +467,11 @@ public class DifficultyPanelManager : MonoBehaviour
 				playButton.transform.FindChild("disable").gameObject.SetActive(true);
 				SoundManager.instance.LockedSFXPlay();
 			}
+			else
+			{
+				playButton.GetComponent<BoxCollider>().enabled = true;
+				playButton.transform.FindChild("disable").gameObject.SetActive(false);
+			}
 			selectedDifficulty = DifficultyLevel.diamond2;
 			HighlightSelectedDifficultyButton();
 			ShowImageOfSelectedDifficulty();
@@ -469,6 +490,11 @@ public class DifficultyPanelManager : MonoBehaviour
 				playButton.transform.FindChild("disable").gameObject.SetActive(true);
 				SoundManager.instance.LockedSFXPlay();
 			}
+			else
+			{
+				playButton.GetComponent<BoxCollider>().enabled = true;
+				playButton.transform.FindChild("disable").gameObject.SetActive(false);
+			}
 			
 			selectedDifficulty = DifficultyLevel.diamond3;
 			HighlightSelectedDifficultyButton();
@@ -481,6 +507,11 @@ public class DifficultyPanelManager : MonoBehaviour
 				playButton.GetComponent<BoxCollider>().enabled = false;
 				playButton.transform.FindChild("disable").gameObject.SetActive(true);
 				SoundManager.instance.LockedSFXPlay();
+			}
+			else
+			{
+				playButton.GetComponent<BoxCollider>().enabled = true;
+				playButton.transform.FindChild("disable").gameObject.SetActive(false);
 			}
 			
 			selectedDifficulty = DifficultyLevel.intermediate;
@@ -562,9 +593,12 @@ public class DifficultyPanelManager : MonoBehaviour
 	{
 		if(Application.loadedLevel == 0)
 		{
+			HidePurchasePopup();
 			try {
 				if(this.gameObject.activeSelf)
 				{
+					purchaseFailedMessage.GetComponent<UILabel>().text = error;
+					purchaseFailedMessage.SetActive(true);
 				}
 			}catch {}
 		}

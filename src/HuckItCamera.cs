@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// Follows its target from behind and above, facing the target's heading. In the air and on the
+// Follows its target from behind and above, facing the target's heading, farther or nearer as the
+// camera slider (InGameView.camSliderValue) stands above or below its default. In the air and on the
 // ragdoll the heading is frozen, so flips and spins do not swing the camera.
 public class HuckItCamera : MonoBehaviour {
 
@@ -8,6 +9,7 @@ public class HuckItCamera : MonoBehaviour {
 
 	public bool start;
 	public Vector3 offset = new Vector3 (0f, 2f, -6f);
+	public float defaultSliderValue = 0.4372549f;
 	public float followSpeed = 5f;
 	public float raceLandFollowSpeed = 1.5f;
 	public float shakeAmount = 0.05f;
@@ -73,7 +75,7 @@ public class HuckItCamera : MonoBehaviour {
 			if (forward.sqrMagnitude > 0.01f)
 				heading = forward.normalized;
 		}
-		Vector3 wanted = target.position + Quaternion.LookRotation (heading, Vector3.up) * offset;
+		Vector3 wanted = target.position + Quaternion.LookRotation (heading, Vector3.up) * offset * (1f + InGameView.camSliderValue - defaultSliderValue);
 		transform.position = Vector3.Lerp (transform.position, wanted, currentFollowSpeed * Time.deltaTime);
 		Vector3 look = target.position - transform.position;
 		if (look.sqrMagnitude > 0.0001f)

@@ -594,6 +594,15 @@ public class PlayerMovement : MonoBehaviour {
     #region Points
     void PopupPoints(string points)
 	{
+		pointPopupLabel.text = points;
+		pointPopupLabel.gameObject.SetActive (true);
+		CancelInvoke ("HidePopupPoints");
+		Invoke ("HidePopupPoints", 1f);
+	}
+
+	void HidePopupPoints()
+	{
+		pointPopupLabel.gameObject.SetActive (false);
 	}
 
 	/// <summary>

@@ -8,7 +8,10 @@ public class BonusTests
 	static PlayerMovement Enter(TestGame game, int level = 4)
 	{
 		if (level == 4)
-			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnBonusLevelButtonClick", "tap PlayPanelManager.OnNextButtonClick", "tap PlayPanelManager.OnTryBonusRound", "wait 2.5");
+		{
+			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnBonusLevelButtonClick", "tap PlayPanelManager.OnNextButtonClick");
+			game.Do(Active("TryBonusRound") ? "tap PlayPanelManager.OnTryBonusRound" : "wait 0", "wait 2.5");
+		}
 		else
 		{
 			// As a tier's last diamond leaves the run (GameManager.LoadBonusLevel).
@@ -45,7 +48,7 @@ public class BonusTests
 			float speed = TrackMovement.instance.speed;
 			game.Do("wait 0.5");
 			Assert.True(Active("HelpPanel"));
-			game.Do("tap PlayerMovement.HideQuestionPanel", "tap BonusGameManager.HideHelpPanel");
+			game.Do("tap BonusGameManager.HideHelpPanel");
 			Assert.False(Active("HelpPanel"));
 			Assert.True(Active("NavigationInstructions"));
 			game.Do("tap BonusGameManager.CloseNavigationInstruction", "tap PlayerMovement.OnLeftPress", "wait 0.2");
@@ -60,6 +63,8 @@ public class BonusTests
 			game.Do("wait 1");
 			Assert.True(pm.playerCollider.enabled && pm.TimeScore >= 2 && TrackMovement.instance.speed > speed);
 			Assert.Equal("00:0" + pm.TimeScore, Host.FindAny("timeValue").GetComponent<UILabel>().text);
+			game.Do("tap PlayerMovement.OnLeftPress", "wait 1");
+			Assert.True(PlayerMovement.isGameOver && pm.transform.position.x < -2.5f, "off the track at " + pm.transform.position.x);
 		}
 	}
 
@@ -74,6 +79,7 @@ public class BonusTests
 			Assert.False(pm.canDie);
 			Assert.True(pm.players[PlayerMovement.currentPlayer].playerInstanceSprite.activeSelf);
 			Assert.False(PoolManager.Pools["BonusRound"].IsSpawned(blue));
+			Assert.Contains("pointPopupLabel: 20 points & 1 extra life!", Host.Look());
 			Put(game, "GreenWax");
 			Assert.Equal("9", pm.powerTimer.text);
 			Put(game, "RedWax");
@@ -84,6 +90,7 @@ public class BonusTests
 			Assert.Equal("0110", pm.waxPointsCount.text);
 			game.Do("wait 10");
 			Assert.Equal("0", pm.powerTimer.text);
+			Assert.DoesNotContain("pointPopupLabel", Host.Look());
 			Put(game, "RedWax");
 			Assert.Equal("0135", pm.waxPointsCount.text);
 			Assert.Equal("002", pm.redWaxCountLable.text);
@@ -144,7 +151,7 @@ public class BonusTests
 		using (var game = new TestGame())
 		{
 			Enter(game);
-			game.Do("wait 0.6", "tap PlayerMovement.HideQuestionPanel", "tap BonusGameManager.HideHelpPanel", "tap BonusGameManager.CloseNavigationInstruction");
+			game.Do("wait 0.6", "tap BonusGameManager.HideHelpPanel", "tap BonusGameManager.CloseNavigationInstruction");
 			game.Do("tap PlayerMovement.OnPause");
 			Assert.True(Active("PausePanel") && Time.timeScale == 0);
 			game.Do("tap PlayerMovement.ResetGame");
@@ -162,9 +169,11 @@ public class BonusTests
 			Assert.True(Active("RestartButton") && Active("MainMenuButton"));
 			game.Do("tap PlayerMovement.OnMainMenuButtonClick");
 			Assert.True(Active("QuitConfirm"));
-			game.Do("tap PlayerMovement.ResetGame", "tap PlayerMovement.OnConfirmReset", "wait 0.1");
-			Assert.Equal(2, Application.loadedLevel);
-			Assert.False(Active("Summary"));
+			game.Do("tap PlayerMovement.OnQuitCancelButtonClick", "tap PlayerMovement.RestartLevel", "wait 2");
+			Assert.True(Application.loadedLevel == 2 && !Active("Summary") && !PlayerMovement.isGameOver);
+			PlayerMovement round = TestGame.Find<PlayerMovement>();
+			game.Do("tap PlayerMovement.OnPause", "tap PlayerMovement.ResetGame", "tap PlayerMovement.OnConfirmReset", "wait 0.1");
+			Assert.True(Application.loadedLevel == 2 && TestGame.Find<PlayerMovement>() != round);
 		}
 	}
 
@@ -174,7 +183,7 @@ public class BonusTests
 		using (var game = new TestGame())
 		{
 			Enter(game);
-			game.Do("tap PlayerMovement.OnMainMenuButtonClick", "tap PlayerMovement.BackToMainLevel", "wait 2");
+			game.Do("tap PlayerMovement.OnPause", "tap PlayerMovement.OnMainMenuButtonClick", "tap PlayerMovement.BackToMainLevel", "wait 2");
 			Assert.Equal(0, Application.loadedLevel);
 			PlayerMovement pm = Enter(game);
 			game.Do("tap PlayerMovement.OnLeftPress", "wait 0.2");

@@ -51,6 +51,7 @@ public class MenuTests
 		{
 			game.Do(U + "OnPlayButtonClickAtMain", P + "OnLevel2ButtonClick");
 			Assert.True(On("Level2/$/Lock") && !On("Level Bonus/$") && On("NextButton/disable"));
+			Assert.StartsWith("refused", game.Try(P + "OnNextButtonClick"));
 			game.Do(P + "OnLevel1ButtonClick", P + "OnNextButtonClick");
 			Assert.True(On("PlayPanel/TryBonusRound"));
 			game.Do(P + "HideTryBonusRoundPopup", "wait 0.1");
@@ -86,9 +87,12 @@ public class MenuTests
 			PlayerPrefs.SetInt("BONUS_ROUND_FOR_FIRST_TIME", 1);
 			game.Do(U + "OnPlayButtonClickAtMain", P + "OnNextButtonClick", "wait 0.1");
 			Assert.True(On("DiffBeg/CompletedMark") && On("DiffInt/CompletedMark") && !On("Diff1/Lock") && On("Diff2/Lock") && On("Diff1/LevelSelected"));
-			game.Do(D + "OnDifficulty2ButtonClick", D + "AutoNext", "wait 1.5");
-			Assert.True(On("DifficultyPanel/LockedMessage") && On("PlayButton/disable") && Application.loadedLevel == 0);
-			game.Do(D + "OnOkButtonClickAtMSG", D + "OnDifficulty1ButtonClick", U + "OnPlayButtonClickAtDifficulty");
+			game.Do(D + "OnDifficulty2ButtonClick");
+			Assert.True(On("DifficultyPanel/LockedMessage") && On("PlayButton/disable"));
+			Assert.StartsWith("refused", game.Try(U + "OnPlayButtonClickAtDifficulty"));
+			game.Do(D + "OnOkButtonClickAtMSG", D + "OnDifficultyIntermediateButtonClick");
+			Assert.False(On("PlayButton/disable"));
+			game.Do(D + "OnDifficulty1ButtonClick", U + "OnPlayButtonClickAtDifficulty");
 			Assert.True(On("UI Root/Loading"));
 			game.Do("wait 2");
 			Assert.Equal(1, Application.loadedLevel);
@@ -138,14 +142,14 @@ public class MenuTests
 			Assert.True(On("Skis/BuySkis") && GlobalUtility.SkiName == "All Mountain" && Text("SkiCard/nameLabel") == "Down Hill");
 			game.Do(S + "OnSkiPurchaseButtonClick", S + "OnSkiPurchaseButtonClickAtConfirm");
 			Assert.Equal("The payment for AllSki was not made.", Text("ShopPanel/PurchaseFailed"));
-			game.Do(S + "DisableFailedMessage", S + "PurchaseSkiTuneAttempts");
+			game.Do(S + "DisableFailedMessage", S + "OnSelectUpgradesTab", S + "OnRightArrowClick", S + "PurchaseSkiTuneAttempts");
 			Assert.Equal("The payment for SkiTune was not made.", Text("ShopPanel/PurchaseFailed"));
 			game.Do("tap UICenterOnChild.CenterOn Cloth3", S + "OnSelectCharacterTab", S + "SelectWoman", U + "OnBackButtonClickAtShop");
 			FemaleCharacterOutfits woman = TestGame.Find<FemaleCharacterOutfits>();
 			Assert.True(woman != null && !On("MaleSkier") && GlobalUtility.playerType == PlayerType.Woman);
 			Assert.Same(woman.clothes[2], woman.body.material.mainTexture);
 			PlayerPrefs.SetInt("SlalomPurchased", 1);
-			game.Do(U + "OnShopButtonClickAtMain", "tap UICenterOnChild.CenterOn Ski3");
+			game.Do(U + "OnShopButtonClickAtMain", S + "OnSelectUpgradesTab", S + "OnRightArrowClick", "tap UICenterOnChild.CenterOn Ski3");
 			Assert.True(GlobalUtility.SkiName == "Slalom" && GlobalUtility.Gravity == 104f && GlobalUtility.JumpFactor == 9.3f && !On("Skis/BuySkis"));
 		}
 	}
@@ -161,13 +165,19 @@ public class MenuTests
 			game.Do(P + "ShowPurchasePopup", P + "OnUnlockFullGame");
 			Assert.Equal("The payment for FullGameUnlock was not made.", Text("PlayPanel/PurchaseFailed"));
 			Assert.False(On("Popup/ProgressPanel") || On("PlayPanel/PurchasePopup"));
+			game.Do(P + "OnLevel1ButtonClick", P + "OnNextButtonClick", P + "HideTryBonusRoundPopup", "wait 0.1", D + "ShowPurchasePopup", D + "OnUnlockFullGame");
+			Assert.Equal("The payment for FullGameUnlock was not made.", Text("DifficultyPanel/PurchaseFailed"));
+			Assert.True(On("DifficultyPanel/PurchaseFailed") && !On("DifficultyPanel/PurchasePopup"));
+			game.Do(U + "OnBackButtonClickAtDifficulty", U + "OnBackButtonClickAtPlay", U + "OnShopButtonClickAtMain");
+			Assert.StartsWith("refused", game.Try(S + "RestorePurchaseFromShop FullGameUnlock"));
+			game.Do(U + "OnBackButtonClickAtShop", U + "OnPlayButtonClickAtMain", P + "OnLevel2ButtonClick", P + "PurchaseLevel2");
 			game.Do(U + "RestorePurchasesButtonClick", "wait 10.5");
 			Assert.Equal("YOU DON'T HAVE ANY PURCHASED ITEM TO RESTORE!", Text("MainScreen/RestoreMessage"));
 			InAppPurchaseManager.SetPaid(IAP.Level2);
 			InAppPurchaseManager.SetPaid(IAP.SkiTune);
 			game.Do(P + "OnPurchaseButtonClick");
 			Assert.True(!On("Level2/$") && !On("NextButton/disable") && PlayerPrefs.GetInt("IsLevel2Purchased") == 1);
-			game.Do(U + "OnBackButtonClickAtPlay", U + "OnShopButtonClickAtMain", S + "PurchaseSkiTuneAttempts");
+			game.Do(U + "OnBackButtonClickAtPlay", U + "OnShopButtonClickAtMain", S + "OnSelectUpgradesTab", S + "OnRightArrowClick", S + "PurchaseSkiTuneAttempts");
 			Assert.Equal("3", Text("SkiTunes/SkiTunesAttempts"));
 			game.Do(U + "OnBackButtonClickAtShop", U + "RestorePurchasesButtonClick", "wait 10.5");
 			Assert.Equal("PURCHASED ITEMS ARE RESTORED.", Text("MainScreen/RestoreMessage"));
@@ -191,7 +201,7 @@ public class MenuTests
 			Assert.True(On("UpdateButton") && TestGame.Find<LoginView>().emailAtRegister.value == "ann@x.io");
 			game.Do("set RegisterName Anna", L + "OnUpdateButtonClick", "wait 0.2", U + "OnAccountButtonClick");
 			Assert.Equal("Anna", Text("UserDetails/UserName").Trim());
-			game.Do(U + "OnLogoutButtonClick", L + "OnLogOutButtonClick", U + "OnAccountButtonClick");
+			game.Do(U + "OnLogoutButtonClick", U + "OnAccountButtonClick");
 			Assert.True(On("UI Root/LoginPanel") && PlayerPrefs.GetString("ID") == "");
 			Environment.SetEnvironmentVariable("FB_USER_NAME", "Cy");
 			Environment.SetEnvironmentVariable("FB_USER_EMAIL", "cy@x.io");
@@ -216,7 +226,7 @@ public class MenuTests
 			Assert.Equal("This email is not registered.", Message());
 			game.Do(L + "OnForgotPasswordButtonClick", "set ForgotEmail bo.x.io", L + "OnSendPasswordButtonClick");
 			Assert.Equal("Please Enter A Valid Email Address.", Message());
-			game.Do(L + "OnFacebookLoginButtonClick");
+			game.Do(L + "OnCancelButtonClickAtForgotPass", L + "OnFacebookLoginButtonClick");
 			Assert.True(On("LoginPanel/FacebookResponse") && !On("LoginPanel/LoadingScreen"));
 		}
 	}

@@ -9,10 +9,17 @@ public class SlopeJobsTests
 	static bool On(string name) => Host.FindAny(name)?.activeInHierarchy == true;
 	static HuckItCharacterControllerNew Skier => HuckItCharacterControllerNew.instance;
 
-	static void BeginnerRun(TestGame g) => g.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnNextButtonClick", "wait 0.1", "tap UiEventManager.OnPlayButtonClickAtDifficulty", "wait 2");
+	static void BeginnerRun(TestGame g) => g.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnNextButtonClick", "tap PlayPanelManager.HideTryBonusRoundPopup", "wait 0.1",
+		"tap UiEventManager.OnPlayButtonClickAtDifficulty", "wait 2");
 
 	static void LogIn(TestGame g) => g.Do("tap UiEventManager.OnAccountButtonClick", "tap LoginView.OnRegisterButtonClickAtLogin", "set RegisterName Ann", "set RegisterEmail ann@x.io",
 		"set RegisterPassword pw", "set RegisterConfirm pw", "tap LoginView.OnRegisterButtonClick", "set Email ann@x.io", "set Password pw", "tap LoginView.OnLoginButtonClick", "wait 0.5");
+
+	// The first touch starts the opening cinematic; the touch after it starts the run.
+	static void AfterTheCinematic(TestGame g) => g.Do("tap InGameView.OnTouchToStart", "wait 33", "tap InGameView.OnTouchToStart");
+
+	// Skips the live tutorial and steers the running skier into a tree beside the track; the crash shows touch-to-reset.
+	static void IntoATree(TestGame g) => g.Do("tap InGameView.OnSkipTutorialButtonCliked", "tilt 0.7 0", "wait 0.3", "tilt 0 0", "wait 3");
 
 	static void UntilReadyToJump()
 	{
@@ -52,7 +59,8 @@ public class SlopeJobsTests
 			Assert.True(!Skier._isLiveTutorialPlaying && Skier.transform.position.z > -200 && GlobalUtility.isTutorialSkipped);
 			game.Restart();
 			BeginnerRun(game);
-			game.Do("wait 36", "tap InGameView.OnTouchToStart", "wait 4");
+			AfterTheCinematic(game);
+			game.Do("wait 4");
 			Assert.False(On("skipTutorialButton") || Skier._isLiveTutorialPlaying);
 		}
 	}
@@ -114,6 +122,7 @@ public class SlopeJobsTests
 			Assert.Contains("tierSelectionPopup/Title: CHOOSE A TIER", Look());
 			game.Do("tap TierSelection.OnTier3ButtonClick", "wait 2");
 			Assert.True(GameManager.Instance.CurrentTier == 3 && GlobalUtility.currentTier == 3 && !On("tierSelectionPopup"));
+			game.Do("tap TierSelection.OnCurrentTierButtonClick");
 			Assert.Contains("tier3Button/selected: SELECTED", Look());
 			Assert.DoesNotContain("tier1Button/selected", Look());
 		}
@@ -124,14 +133,21 @@ public class SlopeJobsTests
 	{
 		using (var game = new TestGame())
 		{
+			GlobalUtility.isCinematicPlayed = true;
 			BeginnerRun(game);
-			game.Do("tap InGameView.OnGravityPlus", "tap InGameView.OnJumpMinus", "tap InGameView.OnWindPlus", "tap InGameView.OnPlus", "tap InGameView.OnCameraSliderChange",
-				"set joyStickSensitivitySlider 0.5", "tap InGameView.OnJoyStickSensitivitySliderChange", "set sensitivitySlider 0.6", "tap InGameView.OnAccSensitivitySliderChange");
+			// The camera follows the running skier nearer or farther as the slider stands.
+			game.Do("tap InGameView.OnTouchToStart", "set cameraSlider 0", "tap InGameView.OnCameraSliderChange", "wait 1");
+			float near = (HuckItCamera.Instance.transform.position - Skier.transform.position).magnitude;
+			game.Do("set cameraSlider 1", "tap InGameView.OnCameraSliderChange", "wait 1");
+			Assert.True((HuckItCamera.Instance.transform.position - Skier.transform.position).magnitude > near + 3, "camera " + near);
+			game.Do("set cameraSlider 0.437", "tap DebugView.OnDebug", "tap InGameView.OnGravityPlus", "tap InGameView.OnJumpMinus",
+				"tap DebugView.OnWindController", "tap InGameView.OnWindPlus", "tap InGameView.OnPlus", "tap InGameView.OnCameraSliderChange", "set sensitivitySlider 0.6", "tap InGameView.OnAccSensitivitySliderChange",
+				"tap DebugView.OnJoyStickSlider", "set joyStickSensitivitySlider 0.5", "tap InGameView.OnJoyStickSensitivitySliderChange");
 			string look = Look();
 			Assert.True(look.Contains("gravityLabel: 86%") && look.Contains("jumpFactorLabel: 88%") && look.Contains("windFactorLabel2: 1 mph"), look);
 			Assert.Equal(0.447f, InGameView.camSliderValue, 3);
 			Assert.True(GlobalUtility.JoystickSensitivity == 0.5f && Mathf.Approximately(Skier.joystickScaleSpeed, 1.55f) && Mathf.Approximately(InGameView.accSensitivityValue, 60f));
-			game.Do("tap DebugView.OnDebug", "tap DebugView.OnFPS", "wait 1", "tap DebugView.OnJumpOnOffButtonClick");
+			game.Do("tap DebugView.OnFPS", "wait 1", "tap DebugView.OnJumpOnOffButtonClick");
 			look = Look();
 			Assert.True(look.Contains("fpsButtonLabel: FPS Off") && look.Contains("fpsLabel: 30.00") && look.Contains("jumpButtonLable: Jump On"), look);
 			game.Do("tap DebugView.OnLevelChange", "wait 1");
@@ -147,7 +163,7 @@ public class SlopeJobsTests
 		{
 			BeginnerRun(game);
 			Assert.False(On("innerWindSock"));
-			game.Do("tap DebugView.OnLevelChange", "wait 2");
+			game.Do("tap DebugView.OnDebug", "tap DebugView.OnLevelChange", "wait 2");
 			Assert.True(On("innerWindSock") && GameManager.windDirection.x == 0);
 			float last = 0;
 			foreach (float limit in new[] { 0.25f, 0.5f, 0f, 0.25f })
@@ -159,7 +175,7 @@ public class SlopeJobsTests
 			}
 			Assert.Contains("windFactorLabel2: " + Mathf.RoundToInt(Mathf.Abs(last) * 100) + " mph", Look());
 			Assert.Equal(last < 0 ? 180f : 0f, Host.FindAny("innerWindSock").transform.localEulerAngles.y, 1);
-			game.Do("wait 2", "tap InGameView.OnTouchToStart");
+			game.Do("tap DebugView.OnDebug", "wait 2", "tap InGameView.OnTouchToStart");
 			UntilReadyToJump();
 			game.Do("tap InGameView.Jump", "wait 0.5");
 			Assert.True(Skier.transform.position.x * last > 0, "drift " + Skier.transform.position.x);
@@ -180,7 +196,7 @@ public class SlopeJobsTests
 			Assert.True(cinematic != null && cinematic.cinematicCamera.depth == 5 && Skier.transform.position.z == -255);
 			game.Do("wait 35");
 			Assert.True(cinematic == null && GlobalUtility.isCinematicPlayed && RenderSettings.fogEndDistance == 550);
-			game.Do("tap InGameView.OnTouchToStart", "wait 1", "tap InGameView.Reset", "wait 2");
+			game.Do("tap InGameView.OnPause", "tap PausePanelManager.OnStartOverButtonClick", "tap PausePanelManager.OnYesButtonClickAtConfirmOnStartOver", "wait 2");
 			Assert.True(TestGame.Find<StartCinematics>() == null && Skier.transform.position.z == -255);
 		}
 	}
@@ -193,10 +209,12 @@ public class SlopeJobsTests
 			LogIn(game);
 			BeginnerRun(game);
 			Assert.False(On("replayButton"));
-			game.Do("wait 36", "tap InGameView.OnTouchToStart", "tap InGameView.OnPause");
+			AfterTheCinematic(game);
+			game.Do("tap InGameView.OnPause");
 			Assert.True(Everyplay.IsPaused());
 			game.Do("tap PausePanelManager.OnResumeButtonClick", "wait 1");
 			Assert.False(Everyplay.IsPaused());
+			IntoATree(game);
 			game.Do("tap InGameView.Reset", "wait 2");
 			Assert.Contains("replayButton: REPLAY", Look());
 			Assert.Contains("Playing last recording (Level=1, Game Mode=CliffJump, score=0)", game.Do("tap InGameView.ShowReplayScreen"));
@@ -210,7 +228,7 @@ public class SlopeJobsTests
 		{
 			GlobalUtility.videoNumber = 1;
 			BeginnerRun(game);
-			game.Do("wait 36", "tap TierSelection.OnTier2ButtonClick", "wait 2");
+			game.Do("wait 36", "tap TierSelection.OnCurrentTierButtonClick", "tap TierSelection.OnTier2ButtonClick", "wait 2");
 			Assert.Equal(4, Application.loadedLevel);
 			VideoManager video = TestGame.Find<VideoManager>();
 			Assert.True(video.videoTitle.text == "Trick Tutorial - Watch & Learn" && video.flipsVideoAnimator.GetBool("1"));

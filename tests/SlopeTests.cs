@@ -24,33 +24,20 @@ public class SlopeTests
 	}
 
 	[Fact]
-	public void MenuToAJumpLandingInAZoneShowsItsPointsOnTheResultsPanel()
+	public void MenuToACliffJumpLandingInD1ScoresSavesAndItsDiamondLoadsTheBonusRound()
 	{
 		using (var game = new TestGame())
 		{
 			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel1ButtonClick", "tap PlayPanelManager.OnNextButtonClick",
 				"tap PlayPanelManager.HideTryBonusRoundPopup", "wait 0.1", "tap UiEventManager.OnPlayButtonClickAtDifficulty", "wait 2",
-				"tap InGameView.OnTouchToStart", "wait 33", "tap InGameView.OnSkipTutorialButtonCliked", "wait 2");
-			game.Do(Enumerable.Repeat("tilt 0.5 0", 5).Concat(new[] { "tilt 0 0", "wait 1.8", "tap InGameView.Jump", "stick 0.01 0", "wait 9" }).ToArray());
-			Assert.Equal(LandingPad.LandingZone.D3, GameManager.Instance.currentLandingZone);
-			Assert.True(On("gameStatePanel/levelScoreLabel: 100") && On("gameStatePanel/scoreTextLable: 100") && On("InGameView/totalPoints: 00000100"));
-		}
-	}
-
-	[Fact]
-	public void CliffJumpBySpaceLandsInD1ScoresSavesAndItsDiamondLoadsTheBonusRound()
-	{
-		using (var game = new TestGame())
-		{
-			Slope(game);
-			Assert.False(On("touchToStart/msg"));
+				"tap InGameView.OnTouchToStart", "wait 33", "tap InGameView.OnTouchToStart", "wait 1", "tap InGameView.OnSkipTutorialButtonCliked");
 			Until(-165);
-			game.Do("key Space", "stick 0.01 0", "wait 9");
-			Assert.True(Skier.isLongJumpCommited && !Skier.isCrashed && GameManager.Instance.IsD1Complete);
-			Assert.True(On("jumpTimer/banner: NICE LANDING!") && On("gameStatePanel/levelScoreLabel: 5") && On("totalPoints: 00000005"));
+			game.Do("tap InGameView.Jump", "stick 0.01 0", "wait 9");
+			Assert.True(Skier.isLongJumpCommited && !Skier.isCrashed && GameManager.Instance.currentLandingZone == LandingPad.LandingZone.D1);
+			Assert.True(On("jumpTimer/banner: NICE LANDING!") && On("gameStatePanel/levelScoreLabel: 5") && On("InGameView/totalPoints: 00000005"));
 			Assert.Equal(5, DataManager.LoadProgress(1).score);
 			Assert.True(DataManager.LoadProgress(1).isD1Completed);
-			game.Do("tap InGameView.OnNextTierButtonCick", "wait 3");
+			game.Do("wait 3", "tap InGameView.OnNextTierButtonCick", "wait 3");
 			Assert.Equal(2, Application.loadedLevel);
 		}
 	}
@@ -104,7 +91,7 @@ public class SlopeTests
 		using (var game = new TestGame())
 		{
 			Slope(game);
-			game.Do("set joyStickSensitivitySlider 1", "tap InGameView.OnJoyStickSensitivitySliderChange");
+			game.Do("tap DebugView.OnDebug", "tap DebugView.OnJoyStickSlider", "set joyStickSensitivitySlider 1", "tap InGameView.OnJoyStickSensitivitySliderChange", "tap DebugView.OnDebug");
 			Until(-160);
 			// At the slider's top rate a whole spin takes 2.7 s of the 3 s flight; let go past 360° to land within 60° of the takeoff heading.
 			game.Do("tap InGameView.Jump", "stick 1 0", "wait 2.7", "stick 0.01 0", "wait 9");
@@ -137,6 +124,7 @@ public class SlopeTests
 			foreach (Difficulty d in new[] { Difficulty.Beginner, Difficulty.Intermediate })
 			{
 				Slope(game, d);
+				Assert.Equal(d == Difficulty.Beginner ? "D1" : "D1 D2", string.Join(" ", Object.FindObjectsOfType<LandingPad>().Select(p => p.name).Where(n => n[0] == 'D').OrderBy(n => n)));
 				Transform zones = InGameView.instance.levelDetails.transform.GetChild(0).GetChild(3);
 				bool Shown(string p) => zones.Find(p).gameObject.activeSelf;
 				Assert.True(d == Difficulty.Beginner

@@ -55,7 +55,15 @@ public sealed class TestGame : IDisposable
 		host = new Host();
 	}
 
-	public string Do(params string[] commands) => string.Join("\n", commands.Select(host.Execute));
+	/// <summary>Runs the typed commands; a tap that the scene refuses fails the test (Try types one that may be refused).</summary>
+	public string Do(params string[] commands) => string.Join("\n", commands.Select(c =>
+	{
+		string output = host.Execute(c);
+		Assert.False(output.StartsWith("refused"), c + ": " + output);
+		return output;
+	}));
+
+	public string Try(string command) => host.Execute(command);
 	public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
 	public void Dispose()

@@ -204,6 +204,7 @@ namespace UnityEngine
 		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this && Engine.Stop(c)); }
 
 		public void Invoke(string method, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, at = Time.time + time, repeat = -1 }); }
+		public void CancelInvoke(string method) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == method); }
 		public void InvokeRepeating(string method, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, at = Time.time + time, repeat = repeatRate }); }
 	}
 
