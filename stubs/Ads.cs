@@ -38,14 +38,13 @@ public class AdMobAdView : MonoBehaviour
 public class AdMobMangerNew : MonoBehaviour
 {
 	public static AdMobMangerNew instance;
-	public bool bannerShown, rectBannerShown;
 	public bool isAdAvailable { get { return false; } }
 
 	void Awake() { instance = this; }
 
-	public void ShowBanner() { bannerShown = true; }
-	public void HideBanner() { bannerShown = false; }
-	public void ShowRectBanner() { rectBannerShown = true; }
-	public void HideRectBanner() { rectBannerShown = false; }
+	public void ShowBanner() { }
+	public void HideBanner() { }
+	public void ShowRectBanner() { }
+	public void HideRectBanner() { }
 	public void ShowInterstitial() { }
 }

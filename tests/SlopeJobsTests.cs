@@ -146,7 +146,7 @@ public class SlopeJobsTests
 			string look = Look();
 			Assert.True(look.Contains("gravityLabel: 86%") && look.Contains("jumpFactorLabel: 88%") && look.Contains("windFactorLabel2: 1 mph"), look);
 			Assert.Equal(0.447f, InGameView.camSliderValue, 3);
-			Assert.True(GlobalUtility.JoystickSensitivity == 0.5f && Mathf.Approximately(Skier.joystickScaleSpeed, 1.55f) && Mathf.Approximately(InGameView.accSensitivityValue, 60f));
+			Assert.True(GlobalUtility.JoystickSensitivity == 0.5f && System.Math.Abs(Skier.joystickScaleSpeed - 1.55f) < 1e-5f && System.Math.Abs(InGameView.accSensitivityValue - 60f) < 1e-5f);
 			game.Do("tap DebugView.OnFPS", "wait 1", "tap DebugView.OnJumpOnOffButtonClick");
 			look = Look();
 			Assert.True(look.Contains("fpsButtonLabel: FPS Off") && look.Contains("fpsLabel: 30.00") && look.Contains("jumpButtonLable: Jump On"), look);
@@ -231,7 +231,7 @@ public class SlopeJobsTests
 			game.Do("wait 36", "tap TierSelection.OnCurrentTierButtonClick", "tap TierSelection.OnTier2ButtonClick", "wait 2");
 			Assert.Equal(4, Application.loadedLevel);
 			VideoManager video = TestGame.Find<VideoManager>();
-			Assert.True(video.videoTitle.text == "Trick Tutorial - Watch & Learn" && video.flipsVideoAnimator.GetBool("1"));
+			Assert.True(video.videoTitle.text == "Trick Tutorial - Watch & Learn" && video.flipsVideoAnimator.parameters["1"] is true);
 			Assert.True(GlobalUtility.videoNumber == 2 && !GlobalUtility.needToShowTutorialVideo && !On("tapToProceedButtonForVideo"));
 			game.Do("wait 5");
 			Assert.Contains("tapToProceedButtonForVideo: TAP TO CONTINUE", Look());

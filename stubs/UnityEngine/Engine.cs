@@ -27,7 +27,6 @@ namespace UnityEngine
 		public static readonly List<string> Errors = new List<string>();
 
 		public static void RegisterScene(int index, Action build) { scenes[index] = build; }
-		public static bool HasScene(int index) => scenes.ContainsKey(index);
 
 		/// <summary>Forgets every object and all engine state, as a restart of the player does.</summary>
 		public static void Reset()
@@ -126,7 +125,6 @@ namespace UnityEngine
 			return methods[(t, name, args)] = m;
 		}
 
-		internal static bool Has(object target, string name, int args) => Find(target.GetType(), name, args) != null;
 
 		/// <summary>Calls a method by name, as the engine calls messages; a script's exception is logged.</summary>
 		public static object Call(object target, string name, params object[] args)

@@ -105,7 +105,6 @@ namespace UnityEngine
 		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
-		public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
 		public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
 		public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -150,7 +149,6 @@ namespace UnityEngine
 		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 		public T GetComponent<T>() => _gameObject.GetComponent<T>();
 		public Component GetComponent(Type t) => _gameObject.GetComponent(t);
-		public Component GetComponent(string t) => _gameObject.GetComponent(t);
 		public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
 		public T GetComponentInChildren<T>(bool includeInactive) => _gameObject.GetComponentInChildren<T>(includeInactive);
@@ -198,8 +196,6 @@ namespace UnityEngine
 			object r = Engine.Call(this, method, value == null ? new object[0] : new[] { value });
 			return r is IEnumerator e ? Engine.StartCoroutine(this, e, method) : null;
 		}
-		public void StopCoroutine(IEnumerator routine) { Engine.coroutines.RemoveAll(c => c.owner == this && c.root == routine && Engine.Stop(c)); }
-		public void StopCoroutine(Coroutine routine) { Engine.coroutines.RemoveAll(c => c == routine && Engine.Stop(c)); }
 		public void StopCoroutine(string method) { Engine.coroutines.RemoveAll(c => c.owner == this && c.method == method && Engine.Stop(c)); }
 		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this && Engine.Stop(c)); }
 
@@ -277,7 +273,6 @@ namespace UnityEngine
 
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space space) { position += space == Space.Self ? rotation * t : t; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(Vector3 euler, Space space)
 		{

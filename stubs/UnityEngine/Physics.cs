@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum ForceMode { Impulse, VelocityChange }
+	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Below = 4 }
 
 	public struct LayerMask
 	{
@@ -74,7 +74,6 @@ namespace UnityEngine
 		public Vector3 point, normal, moveDirection;
 		public CharacterController controller;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 	}
 
 	public class CharacterController : Collider
@@ -184,7 +183,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 	}
 
 	public static class Physics2D

@@ -28,7 +28,7 @@ namespace UnityEngine
 		internal static void Reset() { timeScale = 1f; deltaTime = time = realtimeSinceStartup = 0; fixedDeltaTime = 0.02f; frameCount = 0; }
 	}
 
-	public enum KeyCode { None, Space, Escape, Return, LeftArrow, RightArrow, UpArrow, DownArrow, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
+	public enum KeyCode { Space, Escape, Return, C, P, R }
 
 	public static class Input
 	{
@@ -72,7 +72,7 @@ namespace UnityEngine
 		public static bool HasKey(string key) => Values.ContainsKey(key);
 	}
 
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, LinuxPlayer, IPhonePlayer, Android }
+	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
 
 	public static class Application
 	{
@@ -86,7 +86,6 @@ namespace UnityEngine
 			return Engine.pendingLoad = new AsyncOperation { progress = 0.9f };
 		}
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 
 	public static class Debug
@@ -123,7 +122,6 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		public string url, text = "", error;
-		public bool isDone = true;
 		public WWW(string url)
 		{
 			this.url = url;
@@ -150,7 +148,6 @@ namespace UnityEngine
 		static int level = 2;
 		public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		public static int GetQualityLevel() => level;
-		public static void SetQualityLevel(int index) { level = index; }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
 	}
 	public static class RenderSettings
@@ -158,6 +155,5 @@ namespace UnityEngine
 		public static Material skybox;
 		public static Color fogColor;
 		public static float fogStartDistance, fogEndDistance;
-		public static bool fog;
 	}
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float depth, fieldOfView = 60f;
-		public static Camera main => (Camera)FindObjectsOfType(typeof(Camera)).GetValue(0);
 		// A plain perspective mapping: viewport (0..1, 0..1, distance) in front of the camera.
 		public Vector3 WorldToViewportPoint(Vector3 p)
 		{
@@ -23,7 +22,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LightShadows { No, Hard, Soft }
+	public enum LightShadows { No, Soft }
 	public class Light : Behaviour { public LightShadows shadows; }
 
 	public class Texture : Object { public int width, height; }
@@ -37,14 +36,12 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
-		public Color color = Color.white;
 		public Vector2 mainTextureOffset;
 		public void SetTextureOffset(string property, Vector2 offset) { mainTextureOffset = offset; }
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public Material[] materials = { new Material() };
 		public Material material { get { return materials[0]; } set { materials[0] = value; } }
@@ -60,8 +57,6 @@ namespace UnityEngine
 		public void SetTrigger(string name) { parameters[name] = true; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
-		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float f ? f : 0f; }
 	}
 
 	public class Animation : Behaviour
@@ -69,7 +64,6 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public string clip;
 		public bool Play() { isPlaying = true; return true; }
-		public bool Play(string name) { clip = name; return Play(); }
 		public void Stop() { isPlaying = false; }
 	}
 
@@ -79,20 +73,13 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void Clear() { }
 	}
 
 	public class AudioClip : Object { }
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool loop;
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 	}
 
 	public class GUISkin : Object { }
