@@ -58,6 +58,7 @@ public static partial class Scenes
 		}
 		Buttons(debug.transform, "DebugView", "OnDebug");
 		Buttons(debug.debugObject.transform, "DebugView", "OnBonusLevel ResetToDefault OnFlipControlButtonClick");
+		Buttons(debug.flyPanel.transform, "DebugView", "OnFlyView");
 		debug.windController.transform.SetParent(debug.windFactorView.transform, false);
 		Events(debug.windController.gameObject, "DebugView.OnWindDirectionChange");
 		foreach (var (slider, parent, handler, buttons) in new[] { (view.cameraSlider, debug.camSlider, "OnCameraSliderChange", "OnPlus OnMinus"),
