@@ -61,16 +61,13 @@ public static partial class Scenes
 		Buttons(debug.flyPanel.transform, "DebugView", "OnFlyView");
 		debug.windController.transform.SetParent(debug.windFactorView.transform, false);
 		Events(debug.windController.gameObject, "DebugView.OnWindDirectionChange");
-		foreach (var (slider, parent, handler, buttons) in new[] { (view.cameraSlider, debug.camSlider, "OnCameraSliderChange", "OnPlus OnMinus"),
-			(view.sensitivitySlider, debug.accSensitivityObject, "OnAccSensitivitySliderChange", "OnSensitivityPlus OnSensitivityMinus"),
-			(view.joyStickSensitivitySlider, debug.joyStickSensitivityObject, "OnJoyStickSensitivitySliderChange", null),
-			(null, debug.gravityView, null, "OnGravityPlus OnGravityMinus"), (null, debug.jumpfactorView, null, "OnJumpPlus OnJumpMinus"), (null, debug.windFactorView, null, "OnWindPlus OnWindMinus") })
-		{
-			if (slider) Events(slider.gameObject, "InGameView." + handler).transform.SetParent(parent.transform, false);
-			if (buttons != null) Buttons(parent.transform, "InGameView", buttons);
-		}
-		debug.joyStickSensitivityObject.SetActive(false);
-		foreach (GameObject g in new[] { debug.fpsLabel.gameObject, debug.timerLabel.gameObject, debug.cordLabel.gameObject, debug.flyPanel, debug.windFactorView })
+		foreach (var (slider, parent, handler) in new[] { (view.cameraSlider, debug.camSlider, "OnCameraSliderChange"),
+			(view.sensitivitySlider, debug.accSensitivityObject, "OnAccSensitivitySliderChange"), (view.joyStickSensitivitySlider, debug.joyStickSensitivityObject, "OnJoyStickSensitivitySliderChange") })
+			Events(slider.gameObject, "InGameView." + handler).transform.SetParent(parent.transform, false);
+		foreach (var (parent, buttons) in new[] { (debug.camSlider, "OnPlus OnMinus"), (debug.accSensitivityObject, "OnSensitivityPlus OnSensitivityMinus"),
+			(debug.gravityView, "OnGravityPlus OnGravityMinus"), (debug.jumpfactorView, "OnJumpPlus OnJumpMinus"), (debug.windFactorView, "OnWindPlus OnWindMinus") })
+			Buttons(parent.transform, "InGameView", buttons);
+		foreach (GameObject g in new[] { debug.fpsLabel.gameObject, debug.timerLabel.gameObject, debug.cordLabel.gameObject, debug.flyPanel, debug.windFactorView, debug.joyStickSensitivityObject })
 			g.SetActive(false);
 	}
 }

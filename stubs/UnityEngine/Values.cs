@@ -62,7 +62,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public bool isPlaying { get; private set; }
-		public string clip;
 		public bool Play() { isPlaying = true; return true; }
 		public void Stop() { isPlaying = false; }
 	}
@@ -78,8 +77,7 @@ namespace UnityEngine
 	public class AudioClip : Object { }
 	public class AudioSource : Behaviour
 	{
-		public float volume = 1f, pitch = 1f;
-		public bool isPlaying { get; private set; }
+		public float pitch = 1f;
 	}
 
 	public class GUISkin : Object { }
