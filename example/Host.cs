@@ -70,7 +70,7 @@ public class Host : IDisposable
 	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
 	/// <summary>
-	/// Touches the shown object, its collider enabled, that the scene wires to the handler "Type.Method [arg]", and runs
+	/// Touches the shown object, its collider and any UIButton enabled, that the scene wires to the handler "Type.Method [arg]", and runs
 	/// every handler of that event, each on the component of its type above the object, else the live one, else an
 	/// inactive one, as a button's event calls its target wherever it sits. Anything else is refused.
 	/// </summary>
@@ -92,7 +92,7 @@ public class Host : IDisposable
 		return "";
 	}
 
-	static bool Touchable(TouchEvents t) => t.GetComponent<Collider>() is Collider c && c.enabled;
+	static bool Touchable(TouchEvents t) => t.GetComponent<UIButton>() is UIButton b ? b.isEnabled : t.GetComponent<Collider>() is Collider c && c.enabled;
 
 	// An object argument is the touched object when it bears that name, else the live one of that name.
 	static object Convert(string arg, Type t, GameObject touched)

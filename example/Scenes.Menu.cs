@@ -79,7 +79,7 @@ public static partial class Scenes
 		foreach (var (b, handler) in new[] { (play.level1Button, "OnLevel1ButtonClick"), (play.level2Button, "OnLevel2ButtonClick"), (play.bonusLevelButton, "OnBonusLevelButtonClick"),
 			(play.level2Button.transform.Find("$").gameObject, "PurchaseLevel2"), (play.bonusLevelButton.transform.Find("$").gameObject, "PurchaseBonusLevel") })
 			Events(b, "PlayPanelManager." + handler);
-		play.nextButton = Events(Button("NextButton", play.transform, "NEXT", "disable"), "PlayPanelManager.OnNextButtonClick");
+		play.nextButton = Events(Button("NextButton", play.transform, "NEXT", "disable"), "PlayPanelManager.OnNextButtonClick", "PlayPanelManager.OnNextButtonSound");
 		Buttons(play.transform, "UiEventManager", "OnBackButtonClickAtPlay");
 		play.purchaseLevel = Popup("PurchaseLevel", play.transform, "BUY THIS LEVEL?");
 		play.costOfLevel = Label("Cost", play.purchaseLevel.transform, "$0.99");
@@ -106,7 +106,7 @@ public static partial class Scenes
 		foreach (var (b, handler) in new[] { (diff.difficultyBegButton, "Beginner"), (diff.difficultyIntButton, "Intermediate"), (diff.difficulty1Button, "1"),
 			(diff.difficulty2Button, "2"), (diff.difficulty3Button, "3") })
 			Events(b, "DifficultyPanelManager.OnDifficulty" + handler + "ButtonClick");
-		diff.playButton = Events(Button("PlayButton", diff.transform, "PLAY", "disable"), "UiEventManager.OnPlayButtonClickAtDifficulty");
+		diff.playButton = Events(Button("PlayButton", diff.transform, "PLAY", "disable"), "UiEventManager.OnPlayButtonClickAtDifficulty", "DifficultyPanelManager.OnPlayButtonSound");
 		Buttons(diff.transform, "UiEventManager", "OnBackButtonClickAtDifficulty");
 		diff.msg = Popup("LockedMessage", diff.transform, "THIS DIFFICULTY IS LOCKED: CLEAR THE ONE BEFORE IT FIRST.");
 		Buttons(diff.msg.transform, "DifficultyPanelManager", "OnOkButtonClickAtMSG");
@@ -142,32 +142,13 @@ public static partial class Scenes
 		board.msg = Popup("Message", board.transform, "", false);
 		board.noOfRecordsWantToRetrieve = 50;
 		Buttons(board.transform, "UiEventManager", "OnBackButtonClickAtLeadeboard");
+		foreach (var (arrow, press, release) in new[] { ("UpArrow", "OnUpButtonClick", "OnUpButtonRelease"), ("DownArrow", "OnDownButtonClick", "OnBottomButtonRelease") })
+			Events(Events(Make(arrow, board.transform, null, typeof(UIButton)), "LeaderboardManager." + press), "LeaderboardManager." + release);
 		Wire(board);
 
-		// Account: login, register/edit and forgot-password sections, and the signed-in user's details.
-		LoginView login = Panel("LoginPanel", root, "ACCOUNT").AddComponent<LoginView>();
-		Transform t = login.transform;
-		login.login = Panel("Login", t, "LOG IN");
-		(login.usernameAtLogin, login.passwordAtLogin) = (Add<UIInput>("Email", login.login.transform), Add<UIInput>("Password", login.login.transform));
-		login.register = Panel("Register", t, "REGISTER");
-		Transform r = login.register.transform;
-		(login.usernameAtRegister, login.emailAtRegister) = (Add<UIInput>("RegisterName", r), Add<UIInput>("RegisterEmail", r));
-		(login.passwordAtRegister, login.confirmPassAtRegister) = (Add<UIInput>("RegisterPassword", r), Add<UIInput>("RegisterConfirm", r));
-		login.subscriptionToggle = Add<UIToggle>("Subscription", r);
-		Events(login.subscriptionToggle.gameObject, "LoginView.OnSubscriptionToggleClick");
-		login.registerButton = Events(Button("RegisterButton", r, "REGISTER"), "LoginView.OnRegisterButtonClick");
-		login.updateButton = Events(Button("UpdateButton", r, "UPDATE"), "LoginView.OnUpdateButtonClick");
-		Buttons(r, "LoginView", "OnCancelButtonClickAtRegister");
-		Buttons(login.login.transform, "LoginView", "OnLoginButtonClick OnRegisterButtonClickAtLogin OnForgotPasswordButtonClick OnFacebookLoginButtonClick");
-		login.forgotPassword = Panel("ForgotPassword", t, "FORGOT PASSWORD");
-		login.emailAtForgotPassword = Add<UIInput>("ForgotEmail", login.forgotPassword.transform);
-		Buttons(login.forgotPassword.transform, "LoginView", "OnSendPasswordButtonClick OnCancelButtonClickAtForgotPass");
-		login.messageBox = Events(Popup("MessageBox", t, "", false), "LoginView.DisableMessageBox");
-		login.loadingScreen = Popup("LoadingScreen", t, "PLEASE WAIT...");
-		login.panelResponse = Popup("FacebookResponse", t, "FACEBOOK LOGIN DID NOT COMPLETE");
-		Buttons(login.panelResponse.transform, "LoginView", "OnCloseResponsePanel");
-		Buttons(t, "UiEventManager", "OnBackButtonClickAtLoginPanel");
-		(login.loginPanel, login.mainScreenPanel) = (login.gameObject, main);
+		// Account, and the signed-in user's details.
+		LoginView login = Login(root, "UiEventManager.OnBackButtonClickAtLoginPanel");
+		login.mainScreenPanel = main;
 		ui.loginPanel = login.gameObject;
 		ui.userDetails = Panel("UserDetails", root, "YOUR ACCOUNT");
 		ui.userName = Label("UserName", ui.userDetails.transform);
@@ -200,6 +181,35 @@ public static partial class Scenes
 		ui.helpPanel = Panel("HelpPanel", root, "HOW TO PLAY: TILT TO STEER, TAP TO JUMP, LAND IN THE ZONES");
 		foreach (string p in new[] { "Sponsor", "Credit", "Help" }) Buttons(root.Find(p + "Panel"), "UiEventManager", "OnBackButtonClickAt" + p + "Panel");
 		Wire(ui);
+	}
+
+	/// <summary>The account panel: login, register/edit and forgot-password sections; back calls the given handler.</summary>
+	static LoginView Login(Transform root, string back)
+	{
+		LoginView login = Panel("LoginPanel", root, "ACCOUNT").AddComponent<LoginView>();
+		Transform t = login.transform;
+		login.login = Panel("Login", t, "LOG IN");
+		(login.usernameAtLogin, login.passwordAtLogin) = (Add<UIInput>("Email", login.login.transform), Add<UIInput>("Password", login.login.transform));
+		login.register = Panel("Register", t, "REGISTER");
+		Transform r = login.register.transform;
+		(login.usernameAtRegister, login.emailAtRegister) = (Add<UIInput>("RegisterName", r), Add<UIInput>("RegisterEmail", r));
+		(login.passwordAtRegister, login.confirmPassAtRegister) = (Add<UIInput>("RegisterPassword", r), Add<UIInput>("RegisterConfirm", r));
+		login.subscriptionToggle = Add<UIToggle>("Subscription", r);
+		Events(login.subscriptionToggle.gameObject, "LoginView.OnSubscriptionToggleClick");
+		login.registerButton = Events(Button("RegisterButton", r, "REGISTER"), "LoginView.OnRegisterButtonClick");
+		login.updateButton = Events(Button("UpdateButton", r, "UPDATE"), "LoginView.OnUpdateButtonClick");
+		Buttons(r, "LoginView", "OnCancelButtonClickAtRegister");
+		Buttons(login.login.transform, "LoginView", "OnLoginButtonClick OnRegisterButtonClickAtLogin OnForgotPasswordButtonClick OnFacebookLoginButtonClick");
+		login.forgotPassword = Panel("ForgotPassword", t, "FORGOT PASSWORD");
+		login.emailAtForgotPassword = Add<UIInput>("ForgotEmail", login.forgotPassword.transform);
+		Buttons(login.forgotPassword.transform, "LoginView", "OnSendPasswordButtonClick OnCancelButtonClickAtForgotPass");
+		login.messageBox = Events(Popup("MessageBox", t, "", false), "LoginView.DisableMessageBox");
+		login.loadingScreen = Popup("LoadingScreen", t, "PLEASE WAIT...");
+		login.panelResponse = Popup("FacebookResponse", t, "FACEBOOK LOGIN DID NOT COMPLETE");
+		Buttons(login.panelResponse.transform, "LoginView", "OnCloseResponsePanel");
+		Events(Make("BackButton", t), back);
+		login.loginPanel = login.gameObject;
+		return login;
 	}
 
 	/// <summary>Settings: toggles and volume sliders named after their fields, and the back button's handler.</summary>

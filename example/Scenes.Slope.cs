@@ -12,7 +12,8 @@ public static partial class Scenes
 		Transform world = Make("World").transform;
 		Box("Slope", world, "SnowTerrain", new Vector3(0, 60, -205), new Vector3(80, 2, 117.1f), false, 20);
 		Box("Flat", world, "SnowTerrain", new Vector3(0, -70, -100), new Vector3(300, 2, 400), false);
-		Box("DirectionTrigger", world, null, new Vector3(0, 45, -162), new Vector3(24, 12, 80), true).gameObject.AddComponent<DirectionTrigger>().transform.rotation = Quaternion.Euler(0, 90, 0);
+		// The jump zone starts just after the live tutorial's tilt hint, long enough that its jump hint shows before the edge.
+		Box("DirectionTrigger", world, null, new Vector3(0, 38, -177.5f), new Vector3(55, 28, 80), true).gameObject.AddComponent<DirectionTrigger>().transform.rotation = Quaternion.Euler(0, 90, 0);
 		LandingPad[] pads = new LandingPad[3];
 		// The pads are off until GameManager switches on those of the current difficulty and tier.
 		for (int i = 0; i < 3; i++)
@@ -113,11 +114,14 @@ public static partial class Scenes
 		view.postScoreMessage = Label("postScoreMessage", t).gameObject;
 		Wire(view);
 		Off(view, "touchToReset", "countDown", "tutorialInstruction", "jumpButton", "jumpTimer", "boostButton", "failureMessage", "tapToProceedButton",
-			"popupBgPanel", "videoModel", "joystickVideo", "directionHelper", "TryBonusRoundPopup", "loginPanel", "questionPanel", "fakeLoading", "message",
+			"popupBgPanel", "videoModel", "joystickVideo", "directionHelper", "loginPanel", "questionPanel", "fakeLoading", "message",
 			"tierMessage", "postScoreMessage", "tapToProceedButtonForVideo", "skipTutorialButton", "skipTutorialButtonPractice", "practiceMenu", "helpButton",
 			"aimInstruction", "startInstruction", "tiltInstruction", "joystickInstruction", "jumpInstruction", "redWax", "raceModeMsg", "cliffModeMsg",
 			"diffMessage", "playObject", "statisticsRightArrow", "postScoreOnAPIinTierMsg", "postFeedOnFBinTierMsg");
-		Label("msg", view.failureMessage.transform, "HAVING TROUBLE? TRY THE BONUS ROUND OR WATCH THE TUTORIAL");
+		// The failure message shows its popup, and the video its own continue button.
+		view.TryBonusRoundPopup.transform.SetParent(view.failureMessage.transform, false);
+		view.tapToProceedButtonForVideo.transform.SetParent(view.videoModel.transform, false);
+		Label("msg", view.TryBonusRoundPopup.transform, "HAVING TROUBLE? TRY THE BONUS ROUND OR WATCH THE TUTORIAL");
 		Label("title", view.videoModel.transform, "JOYSTICK TUTORIAL - WATCH & LEARN");
 		Buttons(t, "InGameView", "OnPause");
 		foreach (var (g, handler) in new[] { (view.touchToStart, "OnTouchToStart"), (view.touchToReset, "Reset"), (view.jumpButton, "Jump"), (view.boostButton, "OnBoostButtonClick"),
@@ -127,10 +131,9 @@ public static partial class Scenes
 			(view.postFeedOnFBinTierMsg, "OnPostFeedOnFBButtonClick"), (results.nextButton, "OnNextTierButtonCick"), (results.nextButtonRacemode, "OnNextTierButtonCickRacemode"),
 			(results.restartButton, "Reset"), (results.shareButton, "ShowReplayScreen") })
 			Events(g, "InGameView." + handler);
-		Buttons(view.failureMessage.transform, "InGameView", "PlayVideoTutorialForLandingFailure OnPlayBonusRound HideFailureMessage");
-		Buttons(view.TryBonusRoundPopup.transform, "InGameView", "OnPlayBonusRound OnEnhancePerformaceButtonClick");
+		Buttons(view.TryBonusRoundPopup.transform, "InGameView", "PlayVideoTutorialForLandingFailure OnPlayBonusRound OnEnhancePerformaceButtonClick HideFailureMessage");
+		Buttons(view.startInstruction.transform, "InGameView", "OnQuestionHelpButtonClick");
 		Buttons(view.questionPanel.transform, "InGameView", "OnCloseButtonClickAtTutorial");
-		Buttons(view.videoModel.transform, "InGameView", "HideVideo");
 		ui.gameObject.AddComponent<UIManager>().inGameView = view;
 		ui.GetComponent<UIRoot>().manualHeight = 720;
 		Add<VCAnalogJoystickBase>("stick", ui).vcName = "stick";

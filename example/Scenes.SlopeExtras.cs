@@ -1,5 +1,7 @@
 // The slope's pause menu with the settings and shop it opens, the popup view, and the captions of the practice
 // hints, tutorial buttons, replay button, tier choice, wind sock and debug panel, so `look` shows them.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -18,7 +20,15 @@ public static partial class Scenes
 		Settings(ui, "PausePanelManager.OnBackButtonClickAtSettingPanel");
 		Shop(ui, "PausePanelManager.OnBackButtonClickAtShopPanel");
 		(pause.settingPanel, pause.shopPanel) = (ui.Find("SettingPanel").gameObject, ui.Find("ShopPanel").gameObject);
-		pause.loginPanel = view.loginPanel = Panel("LoginPanel", ui, "LOG IN FROM THE MAIN MENU TO POST SCORES, SHARE AND WATCH REPLAYS");
+		pause.loginPanel = view.loginPanel = Login(ui, "LoginView.OnBackButtonClick").gameObject;
+		// Here the shadow, jump-button and flip toggles also apply their choice to the HUD.
+		SettingPanelManager settings = pause.settingPanel.GetComponent<SettingPanelManager>();
+		foreach (var (toggle, handler) in new[] { (settings.shadowsToggle, "OnShadowToggleClickAtSettingPanel"), (settings.jumpControlToggle, "OnJumpToggleClickAtSettingPanel"),
+			(settings.flipControlsToggle, "OnFlipControlToggleClickAtOption") })
+		{
+			List<string[]> events = toggle.GetComponent<TouchEvents>().events;
+			events[0] = events[0].Append("DebugView." + handler).ToArray();
+		}
 		pause.confirmOnExit = Popup("ConfirmOnExit", p, "LEAVE THIS RUN FOR THE MAIN MENU?");
 		pause.confirmOnStartOver = Popup("ConfirmOnStartOver", p, "START THIS LEVEL OVER? ITS PROGRESS WILL BE LOST.");
 		pause.errorConnection = Popup("ErrorConnection", p, "CHECK YOUR INTERNET CONNECTION");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-// Counts down on its label, then starts the run as a tap on touch-to-start does and hides itself.
+// Counts down on its label, then enables the touch that starts the run and hides itself.
 public class CountDown : MonoBehaviour {
 
 	public bool needFullCountDown = true;
@@ -22,9 +22,7 @@ public class CountDown : MonoBehaviour {
 		}
 		label.text = "GO!";
 		yield return new WaitForSeconds (0.5f);
-		// EnableTouchToStart starts the race clock, which OnTouchToStart leaves to it.
 		InGameView.instance.EnableTouchToStart ();
-		InGameView.instance.OnTouchToStart ();
 		gameObject.SetActive (false);
 	}
 }

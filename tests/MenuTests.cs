@@ -52,8 +52,10 @@ public class MenuTests
 			game.Do(U + "OnPlayButtonClickAtMain", P + "OnLevel2ButtonClick");
 			Assert.True(On("Level2/$/Lock") && !On("Level Bonus/$") && On("NextButton/disable"));
 			Assert.StartsWith("refused", game.Try(P + "OnNextButtonClick"));
-			game.Do(P + "OnLevel1ButtonClick", P + "OnNextButtonClick");
-			Assert.True(On("PlayPanel/TryBonusRound"));
+			game.Do(P + "OnLevel1ButtonClick");
+			AudioController.Stop("MainMenuForwardButton");
+			game.Do(P + "OnNextButtonClick");
+			Assert.True(On("PlayPanel/TryBonusRound") && AudioController.IsPlaying("MainMenuForwardButton"));
 			game.Do(P + "HideTryBonusRoundPopup", "wait 0.1");
 			Assert.True(On("DifficultyPanel") && !On("UI Root/PlayPanel") && GlobalUtility.currentLevel == 1);
 			game.Do(U + "OnBackButtonClickAtDifficulty", P + "OnBonusLevelButtonClick", P + "OnNextButtonClick", "wait 2");
@@ -83,20 +85,23 @@ public class MenuTests
 	{
 		using (var game = new TestGame())
 		{
-			DataManager.instance.SetGameProgressLocally(new LevelProgressTemplate { difficulty = Difficulty.Difficult }, 1);
+			DataManager.instance.SetGameProgressLocally(new LevelProgressTemplate { difficulty = Difficulty.Intermediate }, 1);
 			PlayerPrefs.SetInt("BONUS_ROUND_FOR_FIRST_TIME", 1);
 			game.Do(U + "OnPlayButtonClickAtMain", P + "OnNextButtonClick", "wait 0.1");
-			Assert.True(On("DiffBeg/CompletedMark") && On("DiffInt/CompletedMark") && !On("Diff1/Lock") && On("Diff2/Lock") && On("Diff1/LevelSelected"));
-			game.Do(D + "OnDifficulty2ButtonClick");
+			Assert.True(On("DiffBeg/CompletedMark") && !On("DiffInt/Lock") && On("Diff1/Lock") && On("DiffInt/LevelSelected"));
+			// A cleared difficulty's button is switched off and takes no touch.
+			Assert.StartsWith("refused", game.Try(D + "OnDifficultyBeginnerButtonClick"));
+			game.Do(D + "OnDifficulty1ButtonClick");
 			Assert.True(On("DifficultyPanel/LockedMessage") && On("PlayButton/disable"));
 			Assert.StartsWith("refused", game.Try(U + "OnPlayButtonClickAtDifficulty"));
 			game.Do(D + "OnOkButtonClickAtMSG", D + "OnDifficultyIntermediateButtonClick");
 			Assert.False(On("PlayButton/disable"));
-			game.Do(D + "OnDifficulty1ButtonClick", U + "OnPlayButtonClickAtDifficulty");
-			Assert.True(On("UI Root/Loading"));
+			AudioController.Stop("MainMenuForwardButton");
+			game.Do(U + "OnPlayButtonClickAtDifficulty");
+			Assert.True(On("UI Root/Loading") && AudioController.IsPlaying("MainMenuForwardButton"));
 			game.Do("wait 2");
 			Assert.Equal(1, Application.loadedLevel);
-			Assert.Equal(Difficulty.Difficult, GlobalUtility.difficulty);
+			Assert.Equal(Difficulty.Intermediate, GlobalUtility.difficulty);
 		}
 	}
 
@@ -250,6 +255,17 @@ public class MenuTests
 			Assert.Equal(new[] { "1", "BEN", "300", "01 H 01 M" }, columns.Select(c => Cell(0, c)));
 			Assert.Equal(new[] { "2", "ANN", "120", "01 M 15 S" }, columns.Select(c => Cell(1, c)));
 			Assert.False(On("LeaderboardPanel/Message"));
+			// With more rows than a page, holding an arrow moves the list's scroll bar until it is let go.
+			for (int i = 3; i <= 7; i++)
+			{
+				Get("register.php?name=P" + i + "&email=p" + i + "@x.io&password=p");
+				Get("post_score.php?game_mode=1&score=" + i + "&userid=" + i + "&score_time=1");
+			}
+			game.Do(U + "OnBackButtonClickAtLeadeboard", U + "OnLeaderBoardButtonClickAtMain", "tap LeaderboardManager.OnDownButtonClick", "wait 0.1");
+			UIScrollBar bar = TestGame.Find<LeaderboardManager>().sliderOfLeaderboard;
+			Assert.Equal(1f, bar.value);
+			game.Do("tap LeaderboardManager.OnBottomButtonRelease", "tap LeaderboardManager.OnUpButtonClick", "wait 0.1");
+			Assert.Equal(0f, bar.value);
 		}
 	}
 }

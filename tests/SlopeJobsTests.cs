@@ -15,8 +15,8 @@ public class SlopeJobsTests
 	static void LogIn(TestGame g) => g.Do("tap UiEventManager.OnAccountButtonClick", "tap LoginView.OnRegisterButtonClickAtLogin", "set RegisterName Ann", "set RegisterEmail ann@x.io",
 		"set RegisterPassword pw", "set RegisterConfirm pw", "tap LoginView.OnRegisterButtonClick", "set Email ann@x.io", "set Password pw", "tap LoginView.OnLoginButtonClick", "wait 0.5");
 
-	// The first touch starts the opening cinematic; the touch after it starts the run.
-	static void AfterTheCinematic(TestGame g) => g.Do("tap InGameView.OnTouchToStart", "wait 33", "tap InGameView.OnTouchToStart");
+	// The opening cinematic and the countdown after it play by themselves; the touch after them starts the run.
+	static void AfterTheCinematic(TestGame g) => g.Do("wait 36", "tap InGameView.OnTouchToStart");
 
 	// Skips the live tutorial and steers the running skier into a tree beside the track; the crash shows touch-to-reset.
 	static void IntoATree(TestGame g) => g.Do("tap InGameView.OnSkipTutorialButtonCliked", "tilt 0.7 0", "wait 0.3", "tilt 0 0", "wait 3");
@@ -31,19 +31,28 @@ public class SlopeJobsTests
 	{
 		using (var game = new TestGame())
 		{
-			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 6");
+			// The countdown ends on the practice start screen; its "?" opens the help, whose close brings the skier's camera back.
+			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 4");
+			Assert.Contains("startInstruction: TOUCH TO START YOUR PRACTICE RUN", Look());
+			Assert.True(Skier.transform.position.z == -255 && On("characterViewCamera"));
+			game.Do("tap InGameView.OnQuestionHelpButtonClick");
+			Assert.True(On("questionPanel") && !On("characterViewCamera"));
+			game.Do("tap InGameView.OnCloseButtonClickAtTutorial");
+			Assert.True(!On("questionPanel") && On("characterViewCamera"));
+			game.Do("tap InGameView.OnTouchToStart", "wait 4");
 			Assert.Contains("practiceMenu: PRACTICE", Look());
 			Assert.Contains("tiltInstruction: TILT TO TURN", Look());
 			Assert.Contains("skipTutorialButtonPractice: SKIP TUTORIAL", Look());
-			game.Do("tap InGameView.HideTutorialInstructions", "wait 0.8");
+			Assert.DoesNotContain("startInstruction", Look());
+			game.Do("tap InGameView.HideTutorialInstructions", "wait 1.5");
 			Assert.Contains("jumpInstruction: JUMP NOW!", Look());
 			game.Do("tap InGameView.Jump", "wait 1");
 			Assert.Contains("joystickInstruction: USE THE JOYSTICK", Look());
-			game.Do("tap InGameView.HideVideo", "tap InGameView.HideTutorialInstructions", "stick 0.01 0", "wait 5");
+			game.Do("wait 11", "tap InGameView.HideVideo", "tap InGameView.HideTutorialInstructions", "stick 0.01 0", "wait 5");
 			Assert.Equal(LandingPad.LandingZone.Practice, GameManager.Instance.currentLandingZone);
 			Assert.Contains("banner: NICE LANDING!", Look());
 			Assert.True(GlobalUtility.videoNumber == 1 && !Skier.CanLiveTutorialBeingShow);
-			game.Do("wait 11");
+			game.Do("wait 11", "tap InGameView.OnTouchToStart", "wait 4");
 			Assert.True(Skier.transform.position.z > -200 && GameManager.Instance.gameMode == GameModes.Practice);
 			Assert.DoesNotContain("Instruction:", Look());
 		}
@@ -54,7 +63,7 @@ public class SlopeJobsTests
 	{
 		using (var game = new TestGame())
 		{
-			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 3", "tap InGameView.OnSkipTutorialButtonCliked", "wait 4");
+			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 2", "tap InGameView.OnTouchToStart", "tap InGameView.OnSkipTutorialButtonCliked", "wait 4");
 			Assert.DoesNotContain("SKIP TUTORIAL", Look());
 			Assert.True(!Skier._isLiveTutorialPlaying && Skier.transform.position.z > -200 && GlobalUtility.isTutorialSkipped);
 			game.Restart();
@@ -79,6 +88,10 @@ public class SlopeJobsTests
 			Assert.True(!On("pausePanel") && Time.timeScale == 1);
 			game.Do("tap InGameView.OnPause", "tap PausePanelManager.OnSettingButtonClick");
 			Assert.True(On("SettingPanel") && !On("pausePanel"));
+			// The jump, shadow and flip toggles apply at once to the HUD.
+			game.Do("tap SettingPanelManager.OnJumpControlToggleClick", "tap SettingPanelManager.OnShadowsToggleClick", "tap SettingPanelManager.OnFlipControlsToggleClick");
+			DebugView debug = TestGame.Find<DebugView>();
+			Assert.True(debug.jumpButtonLable.text == "Jump On" && debug.shadowLabel.text == "Shadow Off" && debug.jumpButtonInGameView.GetComponent<UIAnchor>().side == UIAnchor.Side.BottomLeft);
 			game.Do("tap PausePanelManager.OnBackButtonClickAtSettingPanel", "tap PausePanelManager.OnShopButtonClick");
 			Assert.True(On("ShopPanel") && Look().Contains("SkiCard/nameLabel: All Mountain"));
 			game.Do("tap PausePanelManager.OnBackButtonClickAtShopPanel", "tap PausePanelManager.PostScoreOnAPI", "wait 0.2");
@@ -99,13 +112,21 @@ public class SlopeJobsTests
 	}
 
 	[Fact]
-	public void PostScoreAsksForLoginAndReportsALostServer()
+	public void PostScoreLogsAGuestInThereAndReportsALostServer()
 	{
 		using (var game = new TestGame())
 		{
+			new WWW(GlobalUtility.GetHostName(false) + "register.php?name=Ann&email=ann@x.io&password=pw");
 			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 4", "tap InGameView.OnPause", "tap PausePanelManager.PostScoreOnAPI");
 			Assert.True(On("LoginPanel"));
-			PlayerPrefs.SetString("ID", "1");
+			game.Do("tap LoginView.OnBackButtonClick");
+			Assert.True(!On("LoginPanel") && On("pausePanel"));
+			game.Do("tap PausePanelManager.PostScoreOnAPI", "set Email ann@x.io", "set Password no", "tap LoginView.OnLoginButtonClick", "wait 0.2");
+			Assert.True(On("LoginPanel") && Look().Contains("MessageBox: Wrong password."));
+			game.Do("set Password pw", "tap LoginView.OnLoginButtonClick", "wait 0.2");
+			Assert.True(!On("LoginPanel") && PlayerPrefs.GetString("ID") == "1");
+			game.Do("tap PausePanelManager.PostScoreOnAPI", "wait 0.2");
+			Assert.Contains("PostScoreMessage: Score posted.", Look());
 			game.host.server.Stop();
 			game.Do("tap PausePanelManager.PostScoreOnAPI", "wait 0.2");
 			Assert.Contains("PostScoreMessage: Please check your internet connection.", Look());
@@ -161,6 +182,7 @@ public class SlopeJobsTests
 	{
 		using (var game = new TestGame())
 		{
+			PlayerPrefs.SetInt("LiveTutorialPlay", 0);
 			BeginnerRun(game);
 			Assert.False(On("innerWindSock"));
 			game.Do("tap DebugView.OnDebug", "tap DebugView.OnLevelChange", "wait 2");

@@ -8,7 +8,7 @@ public class SlopeTests
 	static HuckItCharacterControllerNew Skier => HuckItCharacterControllerNew.instance;
 	static bool On(string path) => Host.Look().Contains(path);
 
-	// Skis on until the skier passes z (the jump trigger spans z -174..-150, the edge is at -150).
+	// Skis on until the skier passes z (the jump trigger spans z -205..-150, the edge is at -150).
 	static void Until(float z) { for (int i = 0; i < 900 && Skier.transform.position.z < z; i++) Engine.Frame(); }
 
 	// The slope loaded as a later run of this level loads it (the opening cinematic already seen), the live tutorial skipped.
@@ -20,7 +20,7 @@ public class SlopeTests
 		GlobalUtility.isCinematicPlayed = true;
 		PlayerPrefs.SetInt("LiveTutorialPlay", 0);
 		Engine.Load(1);
-		game.Do("wait 1.5", "tap InGameView.OnTouchToStart");
+		game.Do("wait 2.6", "tap InGameView.OnTouchToStart");
 	}
 
 	[Fact]
@@ -28,11 +28,14 @@ public class SlopeTests
 	{
 		using (var game = new TestGame())
 		{
+			// The README's session: the opening cinematic and the countdown play by themselves; the touch after them starts the run.
 			game.Do("tap UiEventManager.OnPlayButtonClickAtMain", "tap PlayPanelManager.OnLevel1ButtonClick", "tap PlayPanelManager.OnNextButtonClick",
-				"tap PlayPanelManager.HideTryBonusRoundPopup", "wait 0.1", "tap UiEventManager.OnPlayButtonClickAtDifficulty", "wait 2",
-				"tap InGameView.OnTouchToStart", "wait 33", "tap InGameView.OnTouchToStart", "wait 1", "tap InGameView.OnSkipTutorialButtonCliked");
-			Until(-165);
-			game.Do("tap InGameView.Jump", "stick 0.01 0", "wait 9");
+				"tap PlayPanelManager.HideTryBonusRoundPopup", "wait 0.1", "tap UiEventManager.OnPlayButtonClickAtDifficulty", "wait 36");
+			Assert.True(Skier.transform.position.z == -255 && On("touchToStart/msg: TOUCH TO START") && !On("countDown"));
+			// The live tutorial: the tilt hint, then in the jump zone its jump hint before the edge, the jump, the joystick hint and its video.
+			game.Do("tap InGameView.OnTouchToStart", "wait 3.5", "tap InGameView.HideTutorialInstructions", "wait 1.5");
+			Assert.True(On("tutorialInstruction: Press Jump Button Or Tilt The Device Swiftly Back.") && Skier.transform.position.z < -150);
+			game.Do("tap InGameView.Jump", "wait 12", "tap InGameView.HideVideo", "tap InGameView.HideTutorialInstructions", "stick 0.01 0", "wait 8");
 			Assert.True(Skier.isLongJumpCommited && !Skier.isCrashed && GameManager.Instance.currentLandingZone == LandingPad.LandingZone.D1);
 			Assert.True(On("jumpTimer/banner: NICE LANDING!") && On("gameStatePanel/levelScoreLabel: 5") && On("InGameView/totalPoints: 00000005"));
 			Assert.Equal(5, DataManager.LoadProgress(1).score);
@@ -49,11 +52,18 @@ public class SlopeTests
 		{
 			Slope(game);
 			game.Do("wait 1", "tilt 0.7 0", "wait 0.3", "tilt 0 0", "wait 3");
-			Assert.True(Skier.isCrashed && Skier.huckItCharacterRagdoll.activeSelf && On("touchToReset/msg: TOUCH TO RESET"));
+			Assert.True(Skier.isCrashed && Skier.huckItCharacterRagdoll.activeSelf && On("touchToReset/msg: TOUCH TO RESET") && !On("HAVING TROUBLE?"));
 			game.Do("tap InGameView.Reset", "wait 1");
 			Assert.True(!Skier.isCrashed && InGameView.failureCount == 1);
 			for (int run = 1; run <= 3; run++)
 			{
+				if (run == 3)
+				{
+					// After three failures the failure message shows its popup, and its close hides it.
+					Assert.True(On("TryBonusRoundPopup/msg: HAVING TROUBLE?"));
+					game.Do("tap InGameView.HideFailureMessage");
+					Assert.False(On("HAVING TROUBLE?"));
+				}
 				game.Do("tap InGameView.OnTouchToStart");
 				Until(-160);
 				game.Do("tilt 0 -0.5", "tilt 0 -0.9", "stick 0.01 1", "wait 2", "stick 0 0", "tilt 0 0", "wait 2");
@@ -62,6 +72,14 @@ public class SlopeTests
 			}
 			Assert.Equal(3, InGameView.landingFailureCount);
 			Assert.True(On("videoModel/title: JOYSTICK TUTORIAL") && !On("touchToStart/msg"));
+			// The video holds the run, through the countdown, until its own continue shows after 5 s and then the touch to start.
+			game.Do("wait 3");
+			Assert.True(Skier.transform.position.z == -255 && !On("tapToProceedButtonForVideo"));
+			Assert.StartsWith("refused", game.Try("tap InGameView.HideVideo"));
+			game.Do("wait 1.5", "tap InGameView.HideVideo");
+			Assert.True(!On("videoModel") && !On("TAP TO CONTINUE") && On("touchToStart/msg: TOUCH TO START") && Skier.transform.position.z == -255);
+			game.Do("tap InGameView.OnTouchToStart", "wait 1");
+			Assert.True(Skier.transform.position.z > -255);
 		}
 	}
 
@@ -75,7 +93,11 @@ public class SlopeTests
 			game.Do("wait 1.5", "tap InGameView.OnBoostButtonClick");
 			Assert.True(Skier.isBoosted && GlobalUtility.redWaxCount == 1 && On("redWaxCount: 1"));
 			Until(-160);
-			game.Do("tap InGameView.Jump", "stick 0.01 0", "wait 12");
+			// In the air the game switches the boost button off, and it takes no touch.
+			game.Do("tap InGameView.Jump", "stick 0.01 0", "wait 1");
+			Assert.StartsWith("refused", game.Try("tap InGameView.OnBoostButtonClick"));
+			game.Do("wait 11");
+			Assert.Equal(1, GlobalUtility.redWaxCount);
 			Assert.Equal(LandingPad.LandingZone.Race, GameManager.Instance.currentLandingZone);
 			int time = (int)InGameView.instance.skiCliffTime;
 			Assert.Equal(100 - time + 5, GameManager.Instance.currentPoints);
