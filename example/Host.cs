@@ -14,6 +14,7 @@ public class Host : IDisposable
 {
 	public readonly GameServer server;
 	readonly StringBuilder log = new StringBuilder();
+	readonly List<GameObject> held = new List<GameObject>();
 
 	public Host(int port = 0)
 	{
@@ -47,6 +48,9 @@ public class Host : IDisposable
 					Engine.Frame();
 					break;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0], true)); Engine.Frame(); break;
+				case "press": result = Press(words[1], true); Engine.Frame(); break;
+				case "release": result = Press(words[1], false); Engine.Frame(); break;
+				case "pointer": Input.mousePosition = new Vector3(Number(args[0]), Number(args[1]), 0f); Engine.Frame(); break;
 				case "wait": Engine.Run(Number(args[0])); break;
 				case "set": Set(FindAny(args[0]) ?? throw new ArgumentException(), words[1].Substring(args[0].Length).Trim()); Engine.Frame(); break;
 				case "look": result = Look(); break;
@@ -92,7 +96,20 @@ public class Host : IDisposable
 		return "";
 	}
 
-	static bool Touchable(TouchEvents t) => t.GetComponent<UIButton>() is UIButton b ? b.isEnabled : t.GetComponent<Collider>() is Collider c && c.enabled;
+	/// <summary>
+	/// A touch that goes down on the named object (true) where a tap could reach it, or lifts from the object it went
+	/// down on (false), sent to that object as NGUI's OnPress.
+	/// </summary>
+	string Press(string name, bool down)
+	{
+		GameObject g = down ? FindAny(name) : held.FirstOrDefault(h => h.name == name);
+		if (g == null || (down && !(g.activeInHierarchy && Touchable(g.transform)))) return "refused: no " + (down ? "shown button called " : "touch held on ") + name;
+		if (down) held.Add(g); else held.Remove(g);
+		foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>()) Engine.Call(b, "OnPress", down);
+		return "";
+	}
+
+	static bool Touchable(Component t) => t.GetComponent<UIButton>() is UIButton b ? b.isEnabled : t.GetComponent<Collider>() is Collider c && c.enabled;
 
 	// An object argument is the touched object when it bears that name, else the live one of that name.
 	static object Convert(string arg, Type t, GameObject touched)

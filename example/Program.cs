@@ -8,7 +8,7 @@ public static class Program
 	{
 		using (Host host = new Host())
 		{
-			Console.WriteLine("Game server stand-in at " + host.server.BaseUrl + "; type look, tap Type.Method [arg], tilt x y, stick x y, key Name, wait seconds, set Object value, quit");
+			Console.WriteLine("Game server stand-in at " + host.server.BaseUrl + "; type look, tap Type.Method [arg], tilt x y, stick x y, key Name, press Name, release Name, pointer x y, wait seconds, set Object value, quit");
 			string line;
 			while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
 			{

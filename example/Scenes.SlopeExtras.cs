@@ -69,6 +69,14 @@ public static partial class Scenes
 		Buttons(debug.transform, "DebugView", "OnDebug");
 		Buttons(debug.debugObject.transform, "DebugView", "OnBonusLevel ResetToDefault OnFlipControlButtonClick");
 		Buttons(debug.flyPanel.transform, "DebugView", "OnFlyView");
+		// The fly view's buttons take NGUI's press and release, which DebugView listens to: a held direction moves the camera, the held middle turns it.
+		foreach (var (g, text) in new[] { (debug.upButton, "UP"), (debug.downButton, "DOWN"), (debug.leftButton, "LEFT"), (debug.rightButton, "RIGHT"), (debug.middleButton, "TURN") })
+		{
+			g.transform.SetParent(debug.flyPanel.transform, false);
+			g.AddComponent<BoxCollider>();
+			g.AddComponent<UIButton>();
+			g.AddComponent<UILabel>().text = text;
+		}
 		debug.windController.transform.SetParent(debug.windFactorView.transform, false);
 		Events(debug.windController.gameObject, "DebugView.OnWindDirectionChange");
 		foreach (var (slider, parent, handler) in new[] { (view.cameraSlider, debug.camSlider, "OnCameraSliderChange"),

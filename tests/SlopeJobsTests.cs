@@ -178,6 +178,29 @@ public class SlopeJobsTests
 	}
 
 	[Fact]
+	public void FlyViewButtonsMoveAndTurnTheCameraWhileHeld()
+	{
+		using (var game = new TestGame())
+		{
+			// A fly button takes no touch until Fly On shows its panel; held, it moves the free camera 50 m a second.
+			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 4", "tap DebugView.OnDebug", "tap DebugView.OnCord");
+			Assert.StartsWith("refused", game.Try("press upButton"));
+			Transform cam = HuckItCamera.Instance.transform;
+			Vector3 start = cam.position;
+			game.Do("tap DebugView.OnFlyView", "press upButton", "wait 1", "release upButton", "wait 1");
+			Assert.Contains("cordLabel: [X:0.00] [Y:80.28] [Z:-209.33]", Look());
+			game.Do("press leftButton", "wait 1", "release leftButton");
+			Assert.True(cam.position.x < start.x - 45 && System.Math.Abs(cam.position.z - start.z - 51.7f) < 0.1f, cam.position.ToString());
+			// The held middle button turns the camera by the pointer's drag: 10 px right yaws it 5 degrees a pixel a second, about its own y axis.
+			float yaw = cam.eulerAngles.y;
+			game.Do("press middleButton", "pointer 10 0", "release middleButton");
+			Assert.InRange(cam.eulerAngles.y - yaw, 1.6f, 1.8f);
+			game.Do("tap DebugView.OnFlyView", "wait 3");
+			Assert.True((cam.position - start).magnitude < 0.5f, cam.position.ToString());
+		}
+	}
+
+	[Fact]
 	public void WindBlowsByDifficultyTurnsTheSockAndPushesTheSkierInTheAir()
 	{
 		using (var game = new TestGame())
