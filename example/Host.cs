@@ -105,7 +105,7 @@ public class Host : IDisposable
 		GameObject g = down ? FindAny(name) : held.FirstOrDefault(h => h.name == name);
 		if (g == null || (down && !(g.activeInHierarchy && Touchable(g.transform)))) return "refused: no " + (down ? "shown button called " : "touch held on ") + name;
 		if (down) held.Add(g); else held.Remove(g);
-		foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>()) Engine.Call(b, "OnPress", down);
+		Engine.Send(g, "OnPress", down);
 		return "";
 	}
 

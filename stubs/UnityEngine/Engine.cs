@@ -142,7 +142,8 @@ namespace UnityEngine
 			Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 		}
 
-		internal static void Send(GameObject g, string name, params object[] args)
+		/// <summary>Sends a message to every script on the object, as SendMessage does.</summary>
+		public static void Send(GameObject g, string name, params object[] args)
 		{
 			foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList()) if (!b.destroyed) Call(b, name, args);
 		}
