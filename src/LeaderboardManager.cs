@@ -80,8 +80,8 @@ public class LeaderboardManager : MonoBehaviour {
 				}
 				for (int i = 0; i < jsonObject.Count; i++) {
 					string tempString = jsonObject [i].GetField ("Score Time").str;
-					if (tempString != string.Empty) {
-						int totalSecond = int.Parse (tempString);
+					int totalSecond;
+					if (int.TryParse (tempString, out totalSecond)) {
 						int minute = totalSecond / 60;
 						if (minute < 60) {
 							tempString = minute.ToString ("00")

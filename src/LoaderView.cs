@@ -18,6 +18,7 @@ public class LoaderView : MonoBehaviour {
 			adlink = Singleton < CustomAdView >.Instance.adLink;
 		}
 		
+		loadingDesc.text = string.Empty;
 		if (needToChangeText) {
 			if (CurrentGameState.isBonusRound == true) {
 				loadingTitle.text = "Bonus Mode"; 
@@ -31,8 +32,6 @@ public class LoaderView : MonoBehaviour {
 			}
 		}
 		
-		loadingDesc.text = string.Empty;
-		
 	}
 	
 	IEnumerator DisplayAd(){
@@ -45,7 +44,7 @@ public class LoaderView : MonoBehaviour {
 	
 	public void OnClickAd(){
 		if (Singleton < CustomAdView >.Instance.adLink != string.Empty) {
-			Application.OpenURL(adlink);
+			Application.OpenURL(Singleton < CustomAdView >.Instance.adLink);
 		}
 	}
 }

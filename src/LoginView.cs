@@ -274,7 +274,11 @@ public class LoginView : MonoBehaviour {
 		
 		WWW login = new WWW (url);
 		yield return login;
-		ParceLoginData(login.text);
+		try {
+			ParceLoginData(login.text);
+		} catch {
+			ShowMessage ("Host Not Found!\nPlease, Check Your Internet-Connection!");
+		}
 
 		loadingScreen.SetActive (false);
 		register.SetActive (false);
@@ -283,10 +287,11 @@ public class LoginView : MonoBehaviour {
 	IEnumerator Login() {
 		loadingScreen.SetActive (true);
 		string LOGIN_URL = GlobalUtility.GetHostName (false) + "login.php?email=";
-		string url = LOGIN_URL + WWW.EscapeURL (usernameAtLogin.value.Trim())
-			+ "&password=" + WWW.EscapeURL (passwordAtLogin.value.Trim());
+		string url = LOGIN_URL + WWW.EscapeURL (usernameAtLogin.value.Trim());
+		WWWForm form = new WWWForm ();
+		form.AddField ("password", passwordAtLogin.value.Trim());
 		StartCoroutine ("TimeOutCounter");
-		WWW login = new WWW (url);
+		WWW login = new WWW (url, form);
 		yield return login;
 		try {
 			ParceLoginData(login.text);
@@ -308,9 +313,10 @@ public class LoginView : MonoBehaviour {
 				string url = REGISTER_URL + WWW.EscapeURL (usernameAtRegister.value)
 					+ "&email=" + WWW.EscapeURL (emailAtRegister.value)
 					+ "&newsletter=" + WWW.EscapeURL (PlayerPrefs.GetInt("Subscription", 0).ToString())
-					+ "&password=" + WWW.EscapeURL (passwordAtRegister.value)
 						+ "&device_type=" + GetDeviceType ();
-				WWW register = new WWW (url);
+				WWWForm form = new WWWForm ();
+				form.AddField ("password", passwordAtRegister.value);
+				WWW register = new WWW (url, form);
 				yield return register;
 				ParceRegisterData (register.text);
 			}else{
@@ -326,6 +332,7 @@ public class LoginView : MonoBehaviour {
 	IEnumerator UpdateUserDetail() {
 		loadingScreen.SetActive (true);
 		string url = string.Empty;
+		WWWForm form = new WWWForm ();
 		if(editableUserType == 1){
 			StartCoroutine ("TimeOutCounter");
 			string REGISTER_URL = GlobalUtility.GetHostName (false) + "update_profile.php?userid=";
@@ -349,14 +356,14 @@ public class LoginView : MonoBehaviour {
 				url = REGISTER_URL + WWW.EscapeURL (PlayerPrefs.GetString ("ID"))
 					+ "&name=" + WWW.EscapeURL (usernameAtRegister.value)
 						+ "&email=" + WWW.EscapeURL (emailAtRegister.value)
-							+ "&password=" + WWW.EscapeURL (passwordAtRegister.value)
-						+ "&newsletter=" + WWW.EscapeURL (PlayerPrefs.GetInt("Subscription", 0).ToString()); 
+						+ "&newsletter=" + WWW.EscapeURL (subStatus.ToString()); 
+				form.AddField ("password", passwordAtRegister.value);
 			
 		}
 		
 		if (editableUserType == 1 || confirmPassAtRegister.value.Equals (passwordAtRegister.value)) {
 			yield return null;
-			WWW register = new WWW (url);
+			WWW register = new WWW (url, form);
 			
 			yield return register;
 			ParceUpdateData (register.text);
@@ -402,6 +409,9 @@ public class LoginView : MonoBehaviour {
 				int fbUserType = int.Parse(userInfo [0].GetField ("New_user").str);
 				
 				MakeEditableFBRegister (un, uEmail, fbUserType);
+			} else {
+				ShowMessage (jsonObject.GetField ("message").str);
+				loadingScreen.SetActive (false);
 			}
 		} else {
 			loginPanel.SetActive(false);

@@ -34,6 +34,7 @@ public class ShopPanelManager: MonoBehaviour
 	public UISprite 	selectionPanel;
 
 	private bool isPlayerChanged;
+	private PlayerType playerTypeInPlay;
 	
             public GameObject mainScreenCharacterOnlyCamera;
 
@@ -65,6 +66,7 @@ public class ShopPanelManager: MonoBehaviour
 
 		void Awake ()
 		{
+			playerTypeInPlay = GlobalUtility.playerType;
 			if (GlobalUtility.playerType == PlayerType.Woman) {
 					if (_currentCharacterItem + 1 == characterItems.Count) {
 							_currentCharacterItem = -1;
@@ -187,6 +189,12 @@ public class ShopPanelManager: MonoBehaviour
                         mainScreenCharacterOnlyCamera.SetActive (false);
                 }
 			DeInitialize ();
+			selectedSki.onCenterFinished -= new UICenterOnChild.OnCenterFinished(SkiSelected);
+			selectedSki.onCenterManually -= new UICenterOnChild.OnCenterFinished(OnCenterSelectedSki);
+			selectedCloth.onCenterFinished -= new UICenterOnChild.OnCenterFinished(ClothSelected);
+			selectedCloth.onCenterManually -= new UICenterOnChild.OnCenterFinished(OnCenterSelectedCloth);
+			selectedClothFemale.onCenterFinished -= new UICenterOnChild.OnCenterFinished(ClothSelected);
+			selectedClothFemale.onCenterManually -= new UICenterOnChild.OnCenterFinished(OnCenterSelectedCloth);
 		}
 
 		public void Initialize()
@@ -938,7 +946,7 @@ public class ShopPanelManager: MonoBehaviour
 		{
 			confirmationOfPlayerChange.SetActive(false);
 			
-				OnLeftArrowClick();
+				if (playerTypeInPlay == PlayerType.Man) SelectMan (); else SelectWoman ();
 			isPlayerChanged = false;
 			
 		}

@@ -1,5 +1,6 @@
-// Stand-in for the game's web server: plain GET pages on 127.0.0.1, JSON replies whose values are
-// all strings (success "true"/"false"), users, scores and progress kept in memory while it runs.
+// Stand-in for the game's web server: plain GET pages on 127.0.0.1 (a password comes in a POSTed form, never
+// in the address), JSON replies whose values are all strings (success "true"/"false"), users, scores and
+// progress kept in memory while it runs.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -74,8 +75,12 @@ namespace GameServerStandIn
 				string page = context.Request.Url.AbsolutePath.TrimStart('/');
 				Func<NameValueCollection, Dictionary<string, object>> handler;
 				Dictionary<string, object> reply;
+				var fields = new NameValueCollection(context.Request.QueryString);
+				fields.Remove("password");
+				if (context.Request.HasEntityBody)
+					using (var form = new System.IO.StreamReader(context.Request.InputStream)) fields.Add(System.Web.HttpUtility.ParseQueryString(form.ReadToEnd()));
 				if (pages.TryGetValue(page, out handler))
-					reply = handler(context.Request.QueryString);
+					reply = handler(fields);
 				else
 				{
 					context.Response.StatusCode = 404;

@@ -96,12 +96,23 @@ public class MenuTests
 			Assert.StartsWith("refused", game.Try(U + "OnPlayButtonClickAtDifficulty"));
 			game.Do(D + "OnOkButtonClickAtMSG", D + "OnDifficultyIntermediateButtonClick");
 			Assert.False(On("PlayButton/disable"));
+			// An unlocked diamond, tapped or scrolled to after a locked one, can be played.
+			DataManager.instance.SetGameProgressLocally(new LevelProgressTemplate { difficulty = Difficulty.MoreDifficult }, 1);
+			game.Do(U + "OnBackButtonClickAtDifficulty", P + "OnNextButtonClick", "wait 0.1", D + "OnDifficulty3ButtonClick", D + "OnOkButtonClickAtMSG", D + "OnDifficulty2ButtonClick");
+			Assert.False(On("PlayButton/disable"));
+			DifficultyPanelManager panel = TestGame.Find<DifficultyPanelManager>();
+			panel.gridCenterChild.CenterOn(panel.difficulty3Button.transform);
+			game.Do("wait 0.1");
+			Assert.True(On("PlayButton/disable"));
+			panel.gridCenterChild.CenterOn(panel.difficulty2Button.transform);
+			game.Do("wait 0.1");
+			Assert.False(On("PlayButton/disable"));
 			AudioController.Stop("MainMenuForwardButton");
 			game.Do(U + "OnPlayButtonClickAtDifficulty");
 			Assert.True(On("UI Root/Loading") && AudioController.IsPlaying("MainMenuForwardButton"));
 			game.Do("wait 2");
 			Assert.Equal(1, Application.loadedLevel);
-			Assert.Equal(Difficulty.Intermediate, GlobalUtility.difficulty);
+			Assert.Equal(Difficulty.MoreDifficult, GlobalUtility.difficulty);
 		}
 	}
 
@@ -243,8 +254,8 @@ public class MenuTests
 		{
 			game.Do(U + "OnLeaderBoardButtonClickAtMain");
 			Assert.Equal("No scores yet.", Text("LeaderboardPanel/Message"));
-			Get("register.php?name=Ann&email=a@x.io&password=p");
-			Get("register.php?name=Ben&email=b@x.io&password=p");
+			TestGame.Register("Ann", "a@x.io");
+			TestGame.Register("Ben", "b@x.io");
 			Get("post_score.php?game_mode=1&score=120&userid=1&score_time=75");
 			Get("post_score.php?game_mode=1&score=300&userid=2&score_time=3700");
 			game.Do(U + "OnBackButtonClickAtLeadeboard", U + "OnLeaderBoardButtonClickAtMain");
@@ -258,7 +269,7 @@ public class MenuTests
 			// With more rows than a page, holding an arrow moves the list's scroll bar until it is let go.
 			for (int i = 3; i <= 7; i++)
 			{
-				Get("register.php?name=P" + i + "&email=p" + i + "@x.io&password=p");
+				TestGame.Register("P" + i, "p" + i + "@x.io");
 				Get("post_score.php?game_mode=1&score=" + i + "&userid=" + i + "&score_time=1");
 			}
 			game.Do(U + "OnBackButtonClickAtLeadeboard", U + "OnLeaderBoardButtonClickAtMain", "tap LeaderboardManager.OnDownButtonClick", "wait 0.1");

@@ -94,6 +94,9 @@ public class SlopeJobsTests
 			Assert.True(debug.jumpButtonLable.text == "Jump On" && debug.shadowLabel.text == "Shadow Off" && debug.jumpButtonInGameView.GetComponent<UIAnchor>().side == UIAnchor.Side.BottomLeft);
 			game.Do("tap PausePanelManager.OnBackButtonClickAtSettingPanel", "tap PausePanelManager.OnShopButtonClick");
 			Assert.True(On("ShopPanel") && Look().Contains("SkiCard/nameLabel: All Mountain"));
+			// Cancelling a change of skier keeps the one in play, whichever tab is open.
+			game.Do("tap ShopPanelManager.SelectWoman", "tap ShopPanelManager.OnCancelButtonClickAtConfirmPlayerChange");
+			Assert.True(GlobalUtility.playerType == PlayerType.Man && !On("ConfirmPlayerChange") && Look().Contains("SkiCard/nameLabel: All Mountain"));
 			game.Do("tap PausePanelManager.OnBackButtonClickAtShopPanel", "tap PausePanelManager.PostScoreOnAPI", "wait 0.2");
 			Assert.True(On("pausePanel") && !On("ShopPanel"));
 			Assert.Contains("PostScoreMessage: Score posted.", Look());
@@ -116,7 +119,7 @@ public class SlopeJobsTests
 	{
 		using (var game = new TestGame())
 		{
-			new WWW(GlobalUtility.GetHostName(false) + "register.php?name=Ann&email=ann@x.io&password=pw");
+			TestGame.Register("Ann", "ann@x.io", "pw");
 			game.Do("tap UiEventManager.OnPracticeButtonClick", "wait 4", "tap InGameView.OnPause", "tap PausePanelManager.PostScoreOnAPI");
 			Assert.True(On("LoginPanel"));
 			game.Do("tap LoginView.OnBackButtonClick");

@@ -64,6 +64,14 @@ public sealed class TestGame : IDisposable
 	}));
 
 	public string Try(string command) => host.Execute(command);
+
+	/// <summary>Registers an account on the server stand-in, the password in a posted form as the game sends it.</summary>
+	public static void Register(string name, string email, string password = "p")
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("password", password);
+		new WWW(GlobalUtility.GetHostName(false) + "register.php?name=" + name + "&email=" + email, form);
+	}
 	public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
 	public void Dispose()

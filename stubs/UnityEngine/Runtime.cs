@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's runtime services: Time, Input, PlayerPrefs (kept in the file that the setting
 // GAME_PREFS_FILE names), Application (scene loading through the host's builders), Debug, Resources, yield
-// instructions, WWW (a real HTTP GET), Screen, SystemInfo, QualitySettings and RenderSettings.
+// instructions, WWW (a real HTTP GET, or POST of a WWWForm), Screen, SystemInfo, QualitySettings and RenderSettings.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -117,23 +117,29 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1f };
 	}
 
-	// A real HTTP GET, done at once: the servers it talks to are on this machine.
+	// A real HTTP GET, or a POST of a form, done at once: the servers it talks to are on this machine.
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		public string url, text = "", error;
-		public WWW(string url)
+		public WWW(string url) : this(url, null) { }
+		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
 			try
 			{
-				HttpResponseMessage r = client.GetAsync(url).GetAwaiter().GetResult();
+				HttpResponseMessage r = (form == null ? client.GetAsync(url) : client.PostAsync(url, new FormUrlEncodedContent(form.fields))).GetAwaiter().GetResult();
 				text = r.Content.ReadAsStringAsync().GetAwaiter().GetResult();
 				if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
 			}
 			catch (Exception e) { error = e.Message; }
 		}
 		public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
+	}
+	public class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 	}
 
 	public static class Screen
