@@ -456,9 +456,9 @@ public class DebugView : BaseView
 			isAccSensitivity = false;
 		}
 
-		// Relies on the Difficulty enum order: levels below MoreDifficult use the debug skybox
-		// cycle, higher ones take the stored difficulty directly.
-		if(GlobalUtility.difficulty < Difficulty.MoreDifficult)
+		// Relies on the Difficulty enum order: the diamond levels, up to MostDifficult, use the debug
+		// skybox cycle, Beginner and Intermediate take the stored difficulty directly.
+		if(GlobalUtility.difficulty <= Difficulty.MostDifficult)
 		{
 			switch (skyBoxcount)
 			{
@@ -584,6 +584,10 @@ public class DebugView : BaseView
 			jumpButtonInGameView.GetComponent<UIAnchor>().side = UIAnchor.Side.BottomLeft;
 			jumpButtonInGameView.GetComponent<UIAnchor>().relativeOffset = new Vector2(jumpAnchorX, 0.2f);
 			joyStickInGameView.GetComponent<UIAnchor>().side = UIAnchor.Side.BottomRight;
+			if(joyStickInGameView.GetComponent<UIAnchor>().relativeOffset.x < 1)
+			{
+				joyStickInGameView.GetComponent<UIAnchor>().relativeOffset = new Vector2(-0.18f, 0.2f);
+			}
 		}
 	}
 	

@@ -385,6 +385,7 @@ public class GameManager : MonoBehaviour {
 		LandingPad.onD2 -= OnD2;
 		LandingPad.onD3 -= OnD3;
 		LandingPad.onRaceCheckPoint -= OnRaceCheckPoint;
+		LandingPad.onPracticeLandingZone -= OnPracticeLandingZone;
 	}
 	
 	void Start()
@@ -934,6 +935,7 @@ public class GameManager : MonoBehaviour {
 	public void DestroyYellowArrows()
 	{
 		if (_level1DirLines != null) Destroy (_level1DirLines);
+		if (_level2DirLines != null) Destroy (_level2DirLines);
 		if (_raceModeDirLines != null) Destroy (_raceModeDirLines);
 		
 	}

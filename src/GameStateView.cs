@@ -107,7 +107,7 @@ public class GameStateView : MonoBehaviour
 		// it shows as minutes:seconds, for example 125 s gives "02:05".
 		int timeInMin = (int) ((InGameView.instance.skiCliffTime - InGameView.instance.tempCliffRoundTime) / 60f);
 		if(timeInMin < 60) {
-			timeTextLabel.text = timeInMin.ToString("00") + ":" + ((InGameView.instance.skiCliffTime - InGameView.instance.tempCliffRoundTime)% 60f).ToString("00");
+			timeTextLabel.text = timeInMin.ToString("00") + ":" + ((int) ((InGameView.instance.skiCliffTime - InGameView.instance.tempCliffRoundTime)% 60f)).ToString("00");
 		} else {
 			// From an hour up the display switches to hours:minutes, for example 3725 s gives 62
 			// min, shown as "01:02".
@@ -146,13 +146,14 @@ public class GameStateView : MonoBehaviour
 			i += rate*Time.deltaTime;
 			if ((int) GameManager.Instance.difficulty > 2) {
 				// Difficulty values above 2 leave out the weather-times-zone term, so only tier
-				// points times trick points are counted; at 2 or below both terms are added.
+				// points times trick points are counted; at 2 or below both terms are added, and the
+				// trick label still shows only the trick share.
 				levelScoreLabel.text = ((int) Mathf.Lerp(0, GameManager.Instance._tierPoints * GameManager.Instance.inAirMovementPoints, i)).ToString();
 				trickTextLabel.text = ((int) Mathf.Lerp(0, GameManager.Instance._tierPoints * GameManager.Instance.inAirMovementPoints, i)).ToString();
 				scoreTextLable.text = ((int) Mathf.Lerp(tempScore, tempScore + GameManager.Instance._tierPoints * GameManager.Instance.inAirMovementPoints, i)).ToString();
 			} else {
 				levelScoreLabel.text = ((int) Mathf.Lerp(0, GameManager.Instance._whetherPoints * GameManager.Instance.zoneDiff + GameManager.Instance._tierPoints * GameManager.Instance.inAirMovementPoints, i)).ToString();
-				trickTextLabel.text = ((int) Mathf.Lerp(0, GameManager.Instance._whetherPoints * GameManager.Instance.zoneDiff + GameManager.Instance._tierPoints * GameManager.Instance.inAirMovementPoints, i)).ToString();
+				trickTextLabel.text = ((int) Mathf.Lerp(0, GameManager.Instance._tierPoints * GameManager.Instance.inAirMovementPoints, i)).ToString();
 				scoreTextLable.text = ((int) Mathf.Lerp(tempScore, tempScore + (GameManager.Instance._whetherPoints * GameManager.Instance.zoneDiff + GameManager.Instance._tierPoints * GameManager.Instance.inAirMovementPoints), i)).ToString();
 			}
 			yield return 0;

@@ -135,6 +135,7 @@ public class HuckItCharacterController : MonoBehaviour {
 						rightFlip = true;
 					}
 			}
+			Flip();
 			// Sideways tilt beyond ±0.3 rolls the rider in the air at 40 degrees per second per
 			// unit of tilt.
 			if(Utility.GetAccelerationInput().x >.3f || Utility.GetAccelerationInput().x < -.3f)	
@@ -429,6 +430,7 @@ public class HuckItCharacterController : MonoBehaviour {
 		float i = 0;
 		float rate = 0.5f;
 		while(i < 1){
+			i += Time.deltaTime * rate;
 			speedDisplacement = Mathf.Clamp(speedDisplacement - iceFriction*10 , 0, maxSpeed );
 			HuckItAnimationController.Instance.SetTiltFactor(Mathf.Lerp(0,1,i));
 			yield return 0;

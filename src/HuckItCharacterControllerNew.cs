@@ -542,7 +542,7 @@ public class HuckItCharacterControllerNew : MonoBehaviour {
 		{
 			if(Physics.Raycast(thisTransform.position, -thisTransform.up, out mch, 100))
 			{
-				float dotForward = Vector3.Dot(mch.point.normalized, innerHuckItCharacter.forward);
+				float dotForward = Vector3.Dot(mch.normal, innerHuckItCharacter.forward);
 				if(GlobalUtility.gameMode == GameModes.Race && isStartSking)
 				{
 					if(GameManager.Instance.currentLandingZone != LandingPad.LandingZone.Race)
@@ -1031,7 +1031,7 @@ public class HuckItCharacterControllerNew : MonoBehaviour {
 			
 			float dotRight = Vector3.Dot(cfch.normal, innerHuckItCharacter.right);
 			
-			float yAngle = innerHuckItCharacter.eulerAngles.y;
+			float yAngle = lastLongJumpEularAngles.y + Mathf.DeltaAngle(lastLongJumpEularAngles.y, innerHuckItCharacter.eulerAngles.y);
 			
 			float minAngle = lastLongJumpEularAngles.y - 60;
 			float maxAngle = lastLongJumpEularAngles.y + 60;
@@ -1054,7 +1054,7 @@ public class HuckItCharacterControllerNew : MonoBehaviour {
 			
 			float dotRight = Vector3.Dot(cfch.normal, innerHuckItCharacter.right);
 			
-			float yAngle = innerHuckItCharacter.eulerAngles.y;
+			float yAngle = lastLongJumpEularAngles.y + Mathf.DeltaAngle(lastLongJumpEularAngles.y, innerHuckItCharacter.eulerAngles.y);
 			
 			float minAngle = lastLongJumpEularAngles.y - 60;
 			float maxAngle = lastLongJumpEularAngles.y + 60;

@@ -230,7 +230,7 @@ public class InGameView : BaseView {
             int mnt = (int)(skiCliffTime / 60f);
             if(mnt < 60)
             {
-                timeValue.text = (mnt.ToString("00") + ":" + (skiCliffTime % 60f).ToString("00"));
+                timeValue.text = (mnt.ToString("00") + ":" + ((int)(skiCliffTime % 60f)).ToString("00"));
             }
             else
             {
@@ -1251,7 +1251,7 @@ public class InGameView : BaseView {
             {
                 yield return new WaitForSeconds(1f);
                 postScoreMessage.GetComponent<UILabel>().text = json.GetField("message").str;
-                postScoreMessage.SetActive(false);
+                postScoreMessage.SetActive(true);
             }
         }
     }
@@ -1403,7 +1403,7 @@ public class InGameView : BaseView {
             int mnt = (int)(skiCliffTime / 60);
             if(mnt < 60)
             {
-                timeValue.text = (mnt.ToString("00") + ":" + (skiCliffTime % 60).ToString("00"));
+                timeValue.text = (mnt.ToString("00") + ":" + ((int)(skiCliffTime % 60)).ToString("00"));
             }
             else
             {
@@ -1470,7 +1470,7 @@ public class InGameView : BaseView {
     {
         float i = 0.0f;
         float rate = 5f;
-        joystickBGTexture.color = new Color(200, 200, 200);
+        joystickBGTexture.color = new Color(200 / 255f, 200 / 255f, 200 / 255f);
         Color temp = joystickBGTexture.color;
         while (i < 1.0)
         {

@@ -11,7 +11,7 @@ public class KamCordManager : Singleton<KamCordManager>
     internal bool firstVideoRecorded = false;
     private System.DateTime recordingStartedAt;
     /// <summary>
-    /// Set by either start method; stop and pause calls do nothing until it is true.
+    /// Set by either start method and cleared by either stop; stop and pause calls do nothing while it is false.
     /// </summary>
     private bool _isRecordingStart = false;
     #endregion
@@ -62,6 +62,7 @@ public class KamCordManager : Singleton<KamCordManager>
         if (_isRecordingStart)
         {
             Everyplay.StopRecording();
+            _isRecordingStart = false;
             double length = (System.DateTime.Now - recordingStartedAt).TotalSeconds;
 
             // Bonus clips carry level and mode only; no score is attached.
@@ -75,6 +76,7 @@ public class KamCordManager : Singleton<KamCordManager>
         if (_isRecordingStart)
         {
             Everyplay.StopRecording();
+            _isRecordingStart = false;
             double length = (System.DateTime.Now - recordingStartedAt).TotalSeconds;
 
             // Marks that a normal round clip exists; a bonus start clears it again.

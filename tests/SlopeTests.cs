@@ -108,7 +108,7 @@ public class SlopeTests
 	}
 
 	[Fact]
-	public void AHelicopterByTheStickSetsTheTrickTextAndMultiplier()
+	public void AHelicopterByTheStickSetsTheTrickTextAndMultiplierAndASmallTurnAcrossZeroDegreesLands()
 	{
 		using (var game = new TestGame())
 		{
@@ -119,6 +119,11 @@ public class SlopeTests
 			game.Do("tap InGameView.Jump", "stick 1 0", "wait 2.7", "stick 0.01 0", "wait 9");
 			Assert.True(On("gameStatePanel/trickLabel: RIGHT HELICOPTER (X2)") && On("gameStatePanel/levelScoreLabel: 10"));
 			Assert.Equal(2, GameManager.Instance.inAirMovementPoints);
+			// A heading turned a little left of a straight takeoff, across 0°, lands.
+			Slope(game);
+			Until(-160);
+			game.Do("tap InGameView.Jump", "wait 0.5", "stick -0.2 0", "wait 0.3", "stick 0.01 0", "wait 9");
+			Assert.True(Skier.innerHuckItCharacter.eulerAngles.y > 355 && !Skier.isCrashed && On("banner: NICE LANDING!"));
 		}
 	}
 
@@ -134,6 +139,7 @@ public class SlopeTests
 			game.Do("tap InGameView.Jump", "stick 0.01 0", "wait 9");
 			Assert.Equal(LandingPad.LandingZone.D2, GameManager.Instance.currentLandingZone);
 			Assert.Equal(1 * 25 + 50, GameManager.Instance.currentPoints);
+			Assert.Contains("gameStatePanel/trickTextLabel: 50", Host.Look());
 			Assert.Equal(75, GlobalUtility.level2Score);
 		}
 	}
@@ -163,6 +169,7 @@ public class SlopeTests
 		{
 			GlobalUtility.gameMode = GameModes.Race;
 			Slope(game, Difficulty.MostDifficult, 3, 2);
+			Assert.Equal("Difficulty\n[Most Difficult]", TestGame.Find<DebugView>().skyboxLabel.text);
 			game.Do("stick 0.01 0", "wait 16");
 			Assert.Equal(LandingPad.LandingZone.Race, GameManager.Instance.currentLandingZone);
 			game.Do("wait 8");
