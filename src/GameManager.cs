@@ -364,8 +364,7 @@ public class GameManager : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(.15f);
 		
-		AsyncOperation asyncOperation = Resources.UnloadUnusedAssets();
-		yield return asyncOperation;
+		yield return Resources.UnloadUnusedAssets();
 		System.GC.Collect();
 	}
 	
@@ -637,7 +636,7 @@ public class GameManager : MonoBehaviour {
 						}
 					}
 				}
-			}else if((int)gameMode != 0){
+			}else if(gameMode != GameModes.Race){
 				if((difficulty.Equals(Difficulty.Beginner) && !IsD1Complete) ||
 				   (difficulty.Equals(Difficulty.Intermediate) && (!IsD1Complete || !IsD2Complete))){
 					if(!InGameView.instance.gameStatePanel.activeInHierarchy) {
@@ -722,7 +721,7 @@ public class GameManager : MonoBehaviour {
 		} else {
 			if (_currentTier > Levels [_currentLevel - 1].tiers.Count) {
 				if (_currentLevel <= Levels.Count) {
-					if ((int)difficulty == 0) {
+					if (difficulty == Difficulty.Difficult) {
 						GlobalUtility.difficulty = Difficulty.MoreDifficult;
 					} else if (difficulty == Difficulty.MoreDifficult) {
 						GlobalUtility.difficulty = Difficulty.MostDifficult;
@@ -786,8 +785,8 @@ public class GameManager : MonoBehaviour {
 	
 	void OnChrash ()
 	{
-		// Game mode value 0 removes the banner ad on a crash.
-		if ((int)GlobalUtility.gameMode == 0) {
+		// A race removes the banner ad on a crash.
+		if (GlobalUtility.gameMode == GameModes.Race) {
 			admobView.DestroyAd();
 		}
 		
@@ -917,7 +916,7 @@ public class GameManager : MonoBehaviour {
 	{
 		// Guide arrows are created at most once each. The YellowArrow preference defaults to on,
 		// and a setting of 0 disables them.
-		if(GlobalUtility.currentLevel == 2 && ((int)Instance.gameMode == 0) && ((int)GlobalUtility.difficulty == 0) && (PlayerPrefs.GetInt("YellowArrow",1) == 1)){
+		if(GlobalUtility.currentLevel == 2 && (Instance.gameMode == GameModes.Race) && (GlobalUtility.difficulty == Difficulty.Difficult) && (PlayerPrefs.GetInt("YellowArrow",1) == 1)){
 			if(_level2DirLines == null) _level2DirLines = (GameObject) Instantiate(level2DirectionalLinesPrefab);
 			if (GlobalUtility.gameMode.Equals (GameModes.Race)) {
 				if(_raceModeDirLines == null) _raceModeDirLines = (GameObject) Instantiate(raceModeDirectionalLinesPrefab);
@@ -951,7 +950,7 @@ public class GameManager : MonoBehaviour {
 		// The coroutines are started and stopped by name, so StopCoroutine with that name only
 		// affects copies started by the string form.
 		StopCoroutine ("RandomizeAirFrequency");
-		if ((int)currentDifficulty != 0) {
+		if (currentDifficulty != Difficulty.Difficult) {
 			StartCoroutine ("RandomizeAirFrequency");
 		} else {
 			StopCoroutine ("SmoothLerpWindDirections");

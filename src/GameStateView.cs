@@ -111,8 +111,8 @@ public class GameStateView : MonoBehaviour
 		} else {
 			// From an hour up the display switches to hours:minutes, for example 3725 s gives 62
 			// min, shown as "01:02".
-			int timeInHour = (int) (timeInMin / 60);
-			timeTextLabel.text = timeInHour.ToString("00") + ":" + ((int) (timeInMin % 60)).ToString("00");
+			int timeInHour = timeInMin / 60;
+			timeTextLabel.text = timeInHour.ToString("00") + ":" + (timeInMin % 60).ToString("00");
 		}
 
 		// Only one sprite is switched on here and none are switched off, so the array needs at
@@ -144,7 +144,7 @@ public class GameStateView : MonoBehaviour
 			// i reaches 1 after about `time` seconds of frames; the last frame can overshoot past
 			// 1, which Mathf.Lerp clamps, so the final label shows the exact target.
 			i += rate*Time.deltaTime;
-			if ((int) GameManager.Instance.difficulty > 2) {
+			if (GameManager.Instance.difficulty > Difficulty.MostDifficult) {
 				// Difficulty values above 2 leave out the weather-times-zone term, so only tier
 				// points times trick points are counted; at 2 or below both terms are added, and the
 				// trick label still shows only the trick share.

@@ -62,7 +62,7 @@ public class StartCinematics : MonoBehaviour
 		// are used.
 		yield return new WaitForEndOfFrame();
 
-		if((int)GameManager.Instance.gameMode != 0)
+		if(GameManager.Instance.gameMode != GameModes.Race)
 		{
 			GameObject clone = Instantiate(envPrefab) as GameObject;
 			clone.transform.SetParent(transform);
