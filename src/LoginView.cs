@@ -404,11 +404,10 @@ public class LoginView : MonoBehaviour {
 			if (bool.Parse (jsonObject.GetField ("success").str)) {
 				JSONObject userInfo = JSONObject.Create (jsonObject.GetField ("data").ToString (), -2, false, false);
 				
-				string un = userName;
 				string uEmail = userInfo[0].GetField("Email").str;
 				int fbUserType = int.Parse(userInfo [0].GetField ("New_user").str);
 				
-				MakeEditableFBRegister (un, uEmail, fbUserType);
+				MakeEditableFBRegister (userName, uEmail, fbUserType);
 			} else {
 				ShowMessage (jsonObject.GetField ("message").str);
 				loadingScreen.SetActive (false);
@@ -563,8 +562,7 @@ public class LoginView : MonoBehaviour {
 					subscriptionToggle.value = true;
 				}
 				
-				int UserType = int.Parse(userInfo[0].GetField("User Type").str);
-				editableUserType = UserType;
+				editableUserType = int.Parse(userInfo[0].GetField("User Type").str);
 				if (editableUserType == 1) {
 					usernameAtRegister.enabled = false;
 					emailAtRegister.enabled = false;

@@ -4,10 +4,6 @@ public class NetGlowMovement : MonoBehaviour
 {
     public AnimationCurve aniamtionCurve;
 
-    public NetGlowMovement()
-    {
-    }
-
     private void Start()
     {
 

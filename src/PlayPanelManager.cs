@@ -54,7 +54,6 @@ public class PlayPanelManager : MonoBehaviour
 
     private Levels _selectedLevel;
 
-    private static System.Collections.Generic.Dictionary<string, int> nv;
 
     void OnEnable()
     {

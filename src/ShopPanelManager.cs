@@ -106,14 +106,14 @@ public class ShopPanelManager: MonoBehaviour
 		{
 			skiTunesAttemptsValue.text = GlobalUtility.SkiTuneAttempts.ToString();
 
-			selectedSki.onCenterFinished += new UICenterOnChild.OnCenterFinished(SkiSelected);
-			selectedSki.onCenterManually += new UICenterOnChild.OnCenterFinished(OnCenterSelectedSki);
+			selectedSki.onCenterFinished += SkiSelected;
+			selectedSki.onCenterManually += OnCenterSelectedSki;
 			
-			selectedCloth.onCenterFinished += new UICenterOnChild.OnCenterFinished(ClothSelected);
-			selectedCloth.onCenterManually += new UICenterOnChild.OnCenterFinished(OnCenterSelectedCloth);
+			selectedCloth.onCenterFinished += ClothSelected;
+			selectedCloth.onCenterManually += OnCenterSelectedCloth;
 				
-			selectedClothFemale.onCenterFinished += new UICenterOnChild.OnCenterFinished(ClothSelected);
-			selectedClothFemale.onCenterManually += new UICenterOnChild.OnCenterFinished(OnCenterSelectedCloth);
+			selectedClothFemale.onCenterFinished += ClothSelected;
+			selectedClothFemale.onCenterManually += OnCenterSelectedCloth;
 			
 				switch (GlobalUtility.SelectedClothCombination) {
 				case 0:
@@ -189,12 +189,12 @@ public class ShopPanelManager: MonoBehaviour
                         mainScreenCharacterOnlyCamera.SetActive (false);
                 }
 			DeInitialize ();
-			selectedSki.onCenterFinished -= new UICenterOnChild.OnCenterFinished(SkiSelected);
-			selectedSki.onCenterManually -= new UICenterOnChild.OnCenterFinished(OnCenterSelectedSki);
-			selectedCloth.onCenterFinished -= new UICenterOnChild.OnCenterFinished(ClothSelected);
-			selectedCloth.onCenterManually -= new UICenterOnChild.OnCenterFinished(OnCenterSelectedCloth);
-			selectedClothFemale.onCenterFinished -= new UICenterOnChild.OnCenterFinished(ClothSelected);
-			selectedClothFemale.onCenterManually -= new UICenterOnChild.OnCenterFinished(OnCenterSelectedCloth);
+			selectedSki.onCenterFinished -= SkiSelected;
+			selectedSki.onCenterManually -= OnCenterSelectedSki;
+			selectedCloth.onCenterFinished -= ClothSelected;
+			selectedCloth.onCenterManually -= OnCenterSelectedCloth;
+			selectedClothFemale.onCenterFinished -= ClothSelected;
+			selectedClothFemale.onCenterManually -= OnCenterSelectedCloth;
 		}
 
 		public void Initialize()
