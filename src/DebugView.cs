@@ -695,7 +695,7 @@ public class DebugView : BaseView
 		else
 		{
 			shadowLabel.text = "Shadow On";
-			light.shadows = LightShadows.No;
+			light.shadows = LightShadows.None;
 			isShadow = false;
 		}
 	}
@@ -714,7 +714,7 @@ public class DebugView : BaseView
 		else
 		{
 			shadowLabel.text = "Shadow On";
-			light.shadows = LightShadows.No;
+			light.shadows = LightShadows.None;
 		}
 	}
 	
@@ -973,7 +973,7 @@ public class DebugView : BaseView
 		light.enabled = true;
 		isLight = true;
 		shadowLabel.text = "Shadow On";
-		light.shadows =LightShadows.No;
+		light.shadows =LightShadows.None;
 		// Also writes the persisted shadow setting back to off.
 		isShadow = false;
 		cordButtonLabel.text = "Cord On";

@@ -22,7 +22,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LightShadows { No, Soft }
+	public enum LightShadows { None, Soft }
 	public class Light : Behaviour { public LightShadows shadows; }
 
 	public class Texture : Object { public int width, height; }
