@@ -1,5 +1,0 @@
-using UnityEngine;
-
-public static partial class Scenes
-{
-}
