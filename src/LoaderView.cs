@@ -5,7 +5,6 @@ public class LoaderView : MonoBehaviour {
 	public UILabel loadingTitle;
 	public UILabel loadingDesc;
 	public UITexture adTexture;
-	private string adlink;
 	public bool needToChangeText = true;
 	
 	void OnEnable() {
@@ -15,7 +14,6 @@ public class LoaderView : MonoBehaviour {
 			adTexture.mainTexture = Singleton < CustomAdView >.Instance.texture2D;
 			adTexture.SetDimensions(Singleton<CustomAdView>.Instance.texture2D.width, Singleton<CustomAdView>.Instance.texture2D.width);
 			adTexture.MakePixelPerfect ();
-			adlink = Singleton < CustomAdView >.Instance.adLink;
 		}
 		
 		loadingDesc.text = string.Empty;

@@ -54,7 +54,6 @@ public class PlayPanelManager : MonoBehaviour
 
     private Levels _selectedLevel;
 
-
     void OnEnable()
     {
         CheckFullGamePurchased();

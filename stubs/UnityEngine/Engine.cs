@@ -125,7 +125,6 @@ namespace UnityEngine
 			return methods[(t, name, args)] = m;
 		}
 
-
 		/// <summary>Calls a method by name, as the engine calls messages; a script's exception is logged.</summary>
 		public static object Call(object target, string name, params object[] args)
 		{
